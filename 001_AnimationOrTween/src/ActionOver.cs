@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ActionOver : MonoBehaviour
+{
+	private void Over()
+	{
+		Destroy(this.gameObject);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Card
+{
+	public Card(){}
+	
+	public Card(int cardId)
+	{
+	}
+}

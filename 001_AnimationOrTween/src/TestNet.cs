@@ -1,0 +1,6 @@
+using UnityEngine;
+using protoNet;
+
+public class TestNet : Base {
+	
+}
