@@ -138,7 +138,7 @@ public class NetSocket : Base
 				{
 					//初始化数据
 					msgData md = new msgData();
-					md.id=(int)MsgType.connBegin;
+					md.id=(int)MsgType.tip_conn_ok;
 					md.body =null;
 					mMsgRecv.Add(md);
 				}
@@ -146,7 +146,7 @@ public class NetSocket : Base
 			else
 			{
 				msgData md = new msgData();
-				md.id=(int)MsgType.connFail;
+				md.id=(int)MsgType.tip_not_server;
 				md.body =null;
 				mMsgRecv.Add(md);
 			}
@@ -154,7 +154,7 @@ public class NetSocket : Base
 		catch( Exception ex )
 		{
 			msgData md = new msgData();
-			md.id=(int)MsgType.connEnd;
+			md.id=(int)MsgType.tip_lost_server;
 			md.body =null;
 			mMsgRecv.Add(md);
 			Base.Log( "######11 连接错误error " + ex.Message );
@@ -186,7 +186,7 @@ public class NetSocket : Base
 					
 					nowType = ConnType.e_disConn;
 					msgData md = new msgData();
-					md.id=(int)MsgType.breakConnect;
+					md.id=(int)MsgType.tip_disconn;
 					md.body =null;
 					mMsgRecv.Add(md);
 
@@ -202,7 +202,7 @@ public class NetSocket : Base
 				nowType = ConnType.e_disConn;
 
 				msgData md = new msgData();
-				md.id=(int)MsgType.breakConnect;
+				md.id=(int)MsgType.tip_disconn;
 				md.body =null;
 				mMsgRecv.Add(md);
 

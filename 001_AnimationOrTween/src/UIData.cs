@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataType;
-using Renvoro;
 
 
 public class UIData : Base {

@@ -172,7 +172,7 @@ public class UI_FightPVE : FightFun{
 	}
 	private string GetHpProName(int cardId)
 	{
-		Card card = DataMng.mCardDic [cardId];
+		ConCard card = DataMng.mCardDic [cardId];
 		int pro = card.pro;
 		if(1 == pro)
 		{

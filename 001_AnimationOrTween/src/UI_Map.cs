@@ -1,5 +1,4 @@
 using UnityEngine;
-using proto;
 using System.Collections.Generic;
 
 public class UI_Map : BaseUI {

@@ -32,20 +32,20 @@ public class UI_MsgChatInfo : BaseUI {
 			protoNet.Msg_Friend tar= NetSocket.mSender.DeCode_Msg_Friend(body);
 			UI_PlayerInfo3.nowTar = tar;
 
-			DataMng.s_instance.mUI[uiName.UI_Loading].Hide();
+			DataMng.s_instance.mUI["UI_Loading"].Hide();
 
 
 			Hide();
 			// The profile view is opened with the chat window as its return target, then chat is
 			// hidden.
-			UI_Chat ui = (UI_Chat)DataMng.s_instance.mUI[uiName.UI_Chat];
-			UI_PlayerInfo3 info = (UI_PlayerInfo3)DataMng.s_instance.mUI[uiName.UI_PlayerInfo3];
+			UI_Chat ui = (UI_Chat)DataMng.s_instance.mUI["UI_Chat"];
+			UI_PlayerInfo3 info = (UI_PlayerInfo3)DataMng.s_instance.mUI["UI_PlayerInfo3"];
 			info.Show(ui);
 			ui.Hide();
 
 		}else if(id == MsgType.ID_Player_Error){
 			Base.Log("没有这个玩家");
-			DataMng.s_instance.mUI[uiName.UI_Loading].Hide();
+			DataMng.s_instance.mUI["UI_Loading"].Hide();
 		}
 	}
 
@@ -53,10 +53,10 @@ public class UI_MsgChatInfo : BaseUI {
 		base.NClick (cmd);
 		if(cmd == "btnChat"){
 			Hide();
-			UI_Chat ui = (UI_Chat)DataMng.s_instance.mUI[uiName.UI_Chat];
+			UI_Chat ui = (UI_Chat)DataMng.s_instance.mUI["UI_Chat"];
 			ui.TalkToOne(playerId,otherName);
 		}else if(cmd == "btnInfo"){
-			DataMng.s_instance.mUI[uiName.UI_Loading].Show();
+			DataMng.s_instance.mUI["UI_Loading"].Show();
 			NetSocket.mSender.Send_Msg_Int2(MsgType.ID_Player_Info,playerId,0);
 			Hide();
 		}else if(cmd == "btnCancel"){

@@ -36,7 +36,7 @@ public class UI_MsgChooseFriend : BaseUI {
 	public override void Show(){
 		if (isWait) {
 			mTrans.localPosition = new Vector3 (0, 0, mTrans.localPosition.z);
-			UI_ChooseFriend mUI = (UI_ChooseFriend)DataMng.s_instance.mUI [uiName.UI_ChooseFriend];
+			UI_ChooseFriend mUI = (UI_ChooseFriend)DataMng.s_instance.mUI ["UI_ChooseFriend"];
 			mUI.mSubData.transform.localPosition = new Vector3 (0, 0, 0);
 
 		} else {
@@ -71,10 +71,10 @@ public class UI_MsgChooseFriend : BaseUI {
 			Hide ();
 			isWait = false;
 		} else if (cmd == "btnInfo") {
-			UI_CardInfo ui = (UI_CardInfo)DataMng.s_instance.mUI [uiName.UI_CardInfo];
+			UI_CardInfo ui = (UI_CardInfo)DataMng.s_instance.mUI ["UI_CardInfo"];
 			ui.Show (mCard);
 			isWait = true;
-			UI_ChooseFriend uiteam = (UI_ChooseFriend)DataMng.s_instance.mUI [uiName.UI_ChooseFriend];
+			UI_ChooseFriend uiteam = (UI_ChooseFriend)DataMng.s_instance.mUI ["UI_ChooseFriend"];
 			// Viewing card info moves the chooser list off-screen and sets isWait so the next Show
 			// restores it.
 			uiteam.mSubData.transform.localPosition = new Vector3 (-1000, 0, 0);

@@ -21,9 +21,9 @@ public class UI_MsgFail : BaseUI {
 			// screen returns.
 			if(data.id == 0){
 				//钱不够 回主页
-				DataMng.s_instance.mUI[uiName.UI_Main].Show();
-				DataMng.s_instance.mUI[uiName.UI_FightPVE].Hide();
-				DataMng.s_instance.mUI[uiName.UI_FightGame].Hide();
+				DataMng.s_instance.mUI["UI_Main"].Show();
+				DataMng.s_instance.mUI["UI_FightPVE"].Hide();
+				DataMng.s_instance.mUI["UI_FightGame"].Hide();
 				Hide();
 				UI_Msg1.s_instance.ShowMsgID("Fail_empty");
 			}else{
@@ -56,25 +56,25 @@ public class UI_MsgFail : BaseUI {
 			// Closes the sub-view for the current fight type, then returns to the map for PvE or
 			// to the main screen otherwise.
 			if(UI_FightGame.mUIType == UI_FightGame.FightType.e_calraVik1){
-				DataMng.s_instance.mUI[uiName.UI_FightFun1].Hide();
+				DataMng.s_instance.mUI["UI_FightFun1"].Hide();
 			}else if(UI_FightGame.mUIType == UI_FightGame.FightType.e_calraVik2){
-				DataMng.s_instance.mUI[uiName.UI_FightFun2].Hide();
+				DataMng.s_instance.mUI["UI_FightFun2"].Hide();
 			}else if(UI_FightGame.mUIType == UI_FightGame.FightType.e_calraVik3){
-				DataMng.s_instance.mUI[uiName.UI_FightFun3].Hide();
+				DataMng.s_instance.mUI["UI_FightFun3"].Hide();
 			}else if(UI_FightGame.mUIType == UI_FightGame.FightType.e_calraVik4){
-				DataMng.s_instance.mUI[uiName.UI_FightFun4].Hide();
+				DataMng.s_instance.mUI["UI_FightFun4"].Hide();
 			}else if(UI_FightGame.mUIType == UI_FightGame.FightType.e_calraVik5){
-				DataMng.s_instance.mUI[uiName.UI_FightFun5].Hide();
+				DataMng.s_instance.mUI["UI_FightFun5"].Hide();
 			}else if(UI_FightGame.mUIType == UI_FightGame.FightType.e_calraVik6){
-				DataMng.s_instance.mUI[uiName.UI_FightFun6].Hide();
+				DataMng.s_instance.mUI["UI_FightFun6"].Hide();
 			}
 			if(UI_FightGame.mUIType == UI_FightGame.FightType.e_pve){
-				DataMng.s_instance.mUI[uiName.UI_FightPVE].Hide();
-				DataMng.s_instance.mUI[uiName.UI_MapGo].Show();
+				DataMng.s_instance.mUI["UI_FightPVE"].Hide();
+				DataMng.s_instance.mUI["UI_MapGo"].Show();
 			}else{
-				DataMng.s_instance.mUI[uiName.UI_Main].Show();
+				DataMng.s_instance.mUI["UI_Main"].Show();
 			}
-			DataMng.s_instance.mUI[uiName.UI_FightGame].Hide();
+			DataMng.s_instance.mUI["UI_FightGame"].Hide();
 			Hide();
 
 		}

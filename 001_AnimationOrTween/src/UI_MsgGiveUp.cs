@@ -19,7 +19,7 @@ public class UI_MsgGiveUp  : BaseUI{
 		base.NClick (cmd);
 		if (cmd == "btnOk") {
 			Hide();
-			DataMng.s_instance.mUI[uiName.UI_Main].Show();
+			DataMng.s_instance.mUI["UI_Main"].Show();
 		}else if(cmd == "btnCancel" ){
 			Hide ();
 		}

@@ -47,7 +47,7 @@ public class UI_MyInfo : BaseUI {
 	void NetData(MsgType id,byte[] body){
 		if (id == MsgType.ID_MyInfo) {
 			selfInfo = NetSocket.mSender.DeCode_Msg_MyInfo (body);
-			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI [uiName.UI_Main];
+			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI ["UI_Main"];
 			if (mUI.isShow) {
 				mUI.SetMoney ();
 				mUI.SetRmb ();
@@ -56,15 +56,15 @@ public class UI_MyInfo : BaseUI {
 			SetItem ();
 		} else if (id == MsgType.ID_Other_Town) {
 			otherInfo = NetSocket.mSender.DeCode_Msg_MyInfo (body);
-			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI [uiName.UI_Main];
+			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI ["UI_Main"];
 			UI_Town.nowTown = otherInfo.id;
-			UI_Friends ui = (UI_Friends)DataMng.s_instance.mUI [uiName.UI_Friends];
+			UI_Friends ui = (UI_Friends)DataMng.s_instance.mUI ["UI_Friends"];
 			mUI.ShowInOther (ui);
-			DataMng.s_instance.mUI [uiName.UI_Loading].Hide ();
-			DataMng.s_instance.mUI [uiName.UI_PlayerInfo1].Hide ();
-			DataMng.s_instance.mUI [uiName.UI_PlayerInfo2].Hide ();
-			DataMng.s_instance.mUI [uiName.UI_PlayerInfo3].Hide ();
-			DataMng.s_instance.mUI [uiName.UI_PlayerInfo4].Hide ();
+			DataMng.s_instance.mUI ["UI_Loading"].Hide ();
+			DataMng.s_instance.mUI ["UI_PlayerInfo1"].Hide ();
+			DataMng.s_instance.mUI ["UI_PlayerInfo2"].Hide ();
+			DataMng.s_instance.mUI ["UI_PlayerInfo3"].Hide ();
+			DataMng.s_instance.mUI ["UI_PlayerInfo4"].Hide ();
 		} else if (id == MsgType.ID_MyNick) {
 			protoNet.Msg_Int_Str str = NetSocket.mSender.DeCode_Msg_Int_Str (body);
 			selfInfo.nick = str.name;
@@ -85,7 +85,7 @@ public class UI_MyInfo : BaseUI {
 				// 120 to 200 shows 80.
 				int nowNum=data.id-selfInfo.money;
 				if(nowNum>0){
-					if(DataMng.s_instance.mUI[uiName.UI_MapGo].isShow)
+					if(DataMng.s_instance.mUI["UI_MapGo"].isShow)
 						return;
 					
 					string str=Base.GetLocMsg("item_get_money");
@@ -94,11 +94,11 @@ public class UI_MyInfo : BaseUI {
 				}
 			}
 			selfInfo.money=data.id;
-			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI [uiName.UI_Main];
+			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI ["UI_Main"];
 			if (mUI.isShow) {
 				mUI.SetMoney ();
 			}
-			UI_Shop shop = (UI_Shop)DataMng.s_instance.mUI [uiName.UI_Shop];
+			UI_Shop shop = (UI_Shop)DataMng.s_instance.mUI ["UI_Shop"];
 			if (shop.isShow) {
 				shop.UpdateMoney();
 			}
@@ -114,11 +114,11 @@ public class UI_MyInfo : BaseUI {
 				UI_Msg1.s_instance.ShowMsg(Base.GetLocMsg("UI_Victor_rmb")+" "+temp);
 			}
 			selfInfo.rmb=data.id;
-			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI [uiName.UI_Main];
+			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI ["UI_Main"];
 			if (mUI.isShow) {
 				mUI.SetRmb ();
 			}
-			UI_Shop shop = (UI_Shop)DataMng.s_instance.mUI [uiName.UI_Shop];
+			UI_Shop shop = (UI_Shop)DataMng.s_instance.mUI ["UI_Shop"];
 			Base.Log("shop show="+shop.isShow);
 			if (shop.isShow) {
 				shop.UpdateMoney();
@@ -130,7 +130,7 @@ public class UI_MyInfo : BaseUI {
 			if (data.id > 0) {
 				selfInfo.lv = data.id;
 				Base.Log ("显示人物升级界面");
-				DataMng.s_instance.mUI [uiName.UI_LevelUp].Show ();
+				DataMng.s_instance.mUI ["UI_LevelUp"].Show ();
 			}
 			selfInfo.exp = data.state;
 		}else if(id == MsgType.ID_Buff){
@@ -242,13 +242,13 @@ public class UI_MyInfo : BaseUI {
 		base.NClick (cmd);
 		if (cmd == "btnExit") {
 			Hide ();
-			DataMng.s_instance.mUI [uiName.UI_Main].Show ();
+			DataMng.s_instance.mUI ["UI_Main"].Show ();
 		} else if (cmd == "btnRename") {
-			UI_MsgRename ui = (UI_MsgRename)DataMng.s_instance.mUI [uiName.UI_MsgRename];
+			UI_MsgRename ui = (UI_MsgRename)DataMng.s_instance.mUI ["UI_MsgRename"];
 			ui.Show (this,selfInfo.id);
 	
 		} else if (cmd == "btnEdit") {
-			UI_MsgEditInfo ui = (UI_MsgEditInfo)DataMng.s_instance.mUI [uiName.UI_MsgEditInfo];
+			UI_MsgEditInfo ui = (UI_MsgEditInfo)DataMng.s_instance.mUI ["UI_MsgEditInfo"];
 			ui.Show (selfInfo.id);
 		} else if (cmd == "btnVip") {
 			if(nowState== UIState.e_vip)

@@ -52,7 +52,7 @@ public class UI_PlayerInfo : BaseUI {
         // Buttons are hidden only when isFriendOperation is false; they are never re-enabled here,
         // so once hidden on this instance they stay hidden for later targets.
         if (UI_Friends.isFriendOperation) {
-            if (UI_Friends.nowType == UI_Friends.TYPE.FRIENDS) {
+            if (UI_Friends.nowType == UI_Friends.FriendType.e_friend) {
                 SetText("btnAsk/Label", Base.GetLocMsg("UI_Friend_11"));
                 SetText("btnAdd/Label", Base.GetLocMsg("UI_Friend_32"));
                 SetText("btnMail/Label", Base.GetLocMsg("mail"));
@@ -99,7 +99,7 @@ public class UI_PlayerInfo : BaseUI {
 
         // Ask, add and mail work only in friend-operation mode on the FRIENDS tab; otherwise only
         // exit responds.
-        if (UI_Friends.isFriendOperation && UI_Friends.nowType == UI_Friends.TYPE.FRIENDS) {
+        if (UI_Friends.isFriendOperation && UI_Friends.nowType == UI_Friends.FriendType.e_friend) {
             if (cmd == "btnAsk") {
                 UI_Friends.SayHello(nowTar.id);
             } else if (cmd == "btnAdd") {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using p5Net;
 
 /// <summary>
 /// Pre-fight screen: places enemy monsters in slots 1 to 5 and lets the player swap their own five
@@ -336,7 +335,7 @@ public class UI_PreFight : BaseUI
         string idList = string.Empty;
         if (UI_ChooseFriend.nowType == UI_FightGame.FightType.e_calraVik3)
         {
-            string bossID = DataMng.mCalraVik3[1].bossId;
+            string bossID = "" + DataMng.mCalraVik3[1].bossId;
             // The boss always takes the centre slot 3; the "#" prefix lets SetOtherPng parse its
             // id.
             tarList.Add(3, "#" + bossID);
@@ -344,13 +343,13 @@ public class UI_PreFight : BaseUI
         }
         if (UI_ChooseFriend.nowType == UI_FightGame.FightType.e_calraVik4)
         {
-            string bossID = DataMng.mCalraVik4[UI_CalraVik4.nowSelect].bossId;
+            string bossID = "" + DataMng.mCalraVik4[UI_CalraVik4.nowSelect].bossId;
             tarList.Add(3, "#" + bossID);
             idList = DataMng.mCalraVik4[UI_CalraVik4.nowSelect].monsters;
         }
         if (UI_ChooseFriend.nowType == UI_FightGame.FightType.e_calraVik5)
         {
-            string bossID = DataMng.mCalraVik5[1].bossId;
+            string bossID = "" + DataMng.mCalraVik5[1].bossId;
             tarList.Add(3, "#" + bossID);
             idList = DataMng.mCalraVik5[1].monsters;
         }

@@ -70,7 +70,7 @@ public class UI_Recruiter : BaseUI {
 
             // The result screen is shown before this one hides, so the pulled ids must already be
             // in mItem.
-            DataMng.s_instance.mUI["UI_NewCard"].Show();
+            DataMng.s_instance.mUI["UI_NewCardList"].Show();
             this.Hide();
         }
         else if (id == MsgType.ID_Gift_Error) {

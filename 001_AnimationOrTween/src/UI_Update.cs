@@ -59,14 +59,14 @@ public class UI_Update : BaseUI
 		}
 		
 		// Only after Over, any press closes this screen, and the login scene loads unless
-		// UI_FightGame.felixTest is set.
+		// UI_FightGame.synolinTest is set.
 		if(nowType==NewType.e_over)
 		{
 			if(Input_CheckPressDown())
 			{
 				Base.Log("over");
 				Hide();
-				if(!UI_FightGame.felixTest)
+				if(!UI_FightGame.synolinTest)
 				{
 					DataMng.s_instance.ChangeScene(DataMng.SceneType.e_login);
 				}

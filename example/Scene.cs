@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's part of the game's scene: the root objects with the components and inspector values
+/// the scene would hold, and the player's typed commands as taps, keys and the screen's picture.
+/// </summary>
+public class Scene
+{
+	public Transform uiRoot;
+	GameObject pressed;
+
+	public Scene(string ip, int port)
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<Camera>();
+		uiRoot = root.transform;
+
+		GameObject mng = new GameObject("DataMng");
+		mng.AddComponent<DataMng>().mUITrans = uiRoot;
+		NetSocket net = new GameObject("NetSocket").AddComponent<NetSocket>();
+		net.isNet = true;
+		net.mIP = ip;
+		net.mPort = port;
+		new GameObject("LocalServer").AddComponent<LocalServer>();
+		new GameObject("PlatformServer").AddComponent<PlatformServer>();
+		GameObject bg = new GameObject("bgMusic");
+		bg.AddComponent<AudioSource>();
+		GameObject music = new GameObject("MusicMng");
+		music.AddComponent<MusicMng>().bgTrans = bg.transform;
+		new GameObject("EffectMng").AddComponent<EffectMng>();
+		GameObject map = new GameObject("UI_MapControl");
+		GameObject tex = new GameObject("Texture");
+		tex.transform.parent = map.transform;
+		tex.AddComponent<UITexture>();
+		map.AddComponent<UI_MapControl>();
+
+		// One controller for each screen; DataMng registers them under their class names.
+		foreach (Type t in typeof(BaseUI).Assembly.GetTypes())
+		{
+			if (t.IsSubclassOf(typeof(BaseUI)) && !t.IsAbstract && t != typeof(FirstLoad))
+			{
+				new GameObject(t.Name).AddComponent(t);
+			}
+		}
+		new GameObject("FirstLoad").AddComponent<FirstLoad>();
+	}
+
+	/// <summary>
+	/// Runs one typed command; false for a word it does not know.
+	/// </summary>
+	public bool Command(string line)
+	{
+		string[] w = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0)
+		{
+			return true;
+		}
+		string arg = w.Length > 1 ? line.Trim().Substring(w[0].Length).Trim() : null;
+		switch (w[0])
+		{
+			case "click":
+				Find(arg).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+				break;
+			case "press":
+				Engine.PressPointer();
+				if (arg != null)
+				{
+					pressed = Find(arg);
+					pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				}
+				break;
+			case "release":
+				if (arg != null || pressed != null)
+				{
+					GameObject go = arg != null ? Find(arg) : pressed;
+					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				}
+				pressed = null;
+				Engine.ReleasePointer();
+				break;
+			case "drag":
+				float x = float.Parse(w[1]);
+				float y = float.Parse(w[2]);
+				Vector3 from = Input.mousePosition;
+				Engine.SetPointer(x, y);
+				if (pressed != null)
+				{
+					pressed.SendMessage("OnDrag", new Vector2(x - from.x, y - from.y), SendMessageOptions.DontRequireReceiver);
+				}
+				break;
+			case "type":
+				Find(w[1]).GetComponent<UILabel>().text = w.Length > 2 ? w[2] : string.Empty;
+				break;
+			case "toggle":
+				Find(w[1]).GetComponent<UIToggle>().value = w[2] == "on";
+				break;
+			case "slide":
+				Find(w[1]).GetComponent<UISlider>().value = float.Parse(w[2]);
+				break;
+			case "key":
+				Engine.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+				break;
+			case "quit":
+				Application.Quit();
+				break;
+			default:
+				return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The shown object of that name, or whose path ends with it; the last shown screen first.
+	/// </summary>
+	public GameObject Find(string name)
+	{
+		for (int i = uiRoot.childCount - 1; i >= 0; i--)
+		{
+			Transform found = Find(uiRoot.GetChild(i), name, string.Empty);
+			if (found != null)
+			{
+				return found.gameObject;
+			}
+		}
+		throw new ArgumentException("nothing shown is named " + name);
+	}
+
+	Transform Find(Transform tr, string name, string path)
+	{
+		if (!tr.gameObject.activeSelf)
+		{
+			return null;
+		}
+		path = path + "/" + tr.name;
+		if (tr.name == name || path.EndsWith("/" + name))
+		{
+			return tr;
+		}
+		for (int i = 0; i < tr.childCount; i++)
+		{
+			Transform found = Find(tr.GetChild(i), name, path);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The renderer's stand-in: each shown screen with its active labels' text and sprites' names.
+	/// </summary>
+	public string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		for (int i = 0; i < uiRoot.childCount; i++)
+		{
+			Transform view = uiRoot.GetChild(i);
+			if (view.gameObject.activeSelf)
+			{
+				sb.Append("[" + view.name.Replace("(Clone)", "") + "]\n");
+				Describe(view, string.Empty, sb);
+			}
+		}
+		return sb.ToString();
+	}
+
+	void Describe(Transform tr, string path, StringBuilder sb)
+	{
+		for (int i = 0; i < tr.childCount; i++)
+		{
+			Transform c = tr.GetChild(i);
+			if (!c.gameObject.activeSelf)
+			{
+				continue;
+			}
+			string p = path + c.name;
+			UILabel lb = c.GetComponent<UILabel>();
+			if (lb != null && !string.IsNullOrEmpty(lb.text))
+			{
+				sb.Append("  " + p + ": " + lb.text.Replace("\n", "\\n") + "\n");
+			}
+			UISprite sp = c.GetComponent<UISprite>();
+			if (sp != null && !string.IsNullOrEmpty(sp.spriteName))
+			{
+				sb.Append("  " + p + " (" + sp.spriteName + ")\n");
+			}
+			Describe(c, p + "/", sb);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+// Stand-in for the game's server and content server: a console program on one loopback address.
+// GAME_HOST  the address to listen on (default 127.0.0.1): TCP GAME_PORT (default 12710), HTTP 9980
+using System;
+using System.Threading;
+
+namespace GameServer
+{
+	public static class Program
+	{
+		public static int Main()
+		{
+			string host = Environment.GetEnvironmentVariable("GAME_HOST") ?? "127.0.0.1";
+			int port = int.Parse(Environment.GetEnvironmentVariable("GAME_PORT") ?? "12710");
+			Server server = new Server(Content.FindConfig());
+			server.Start(host, port);
+			Console.WriteLine("game server on " + host + ":" + port + ", content on http://" + host + ":" + Content.Port + "/cardGame/");
+			Thread.Sleep(Timeout.Infinite);
+			return 0;
+		}
+	}
+}

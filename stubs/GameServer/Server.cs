@@ -1,0 +1,202 @@
+// Stand-in for the game's server: TCP, the game's frame format ([u16 length = body+2][u16 MsgType]
+// [protobuf body], big-endian), bodies written and read by the game's own protoSerializer. Players
+// are kept in memory by login name; each request is answered from the player's state and the
+// config tables. One frame a write.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using protoNet;
+
+namespace GameServer
+{
+	public class Conn
+	{
+		public Socket socket;
+		public Account account;
+	}
+
+	public partial class Server
+	{
+		TcpListener listener;
+		Content content;
+		readonly protoSerializer model = new protoSerializer();
+		readonly object gate = new object();
+		readonly Dictionary<MsgType, Action<Conn, byte[]>> handlers = new Dictionary<MsgType, Action<Conn, byte[]>>();
+		public readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+		public readonly Tables tables;
+
+		public Server(string configDir)
+		{
+			tables = new Tables(configDir);
+			content = new Content(configDir);
+			RegisterLogin();
+		}
+
+		public void Start(string host, int port)
+		{
+			content.Start(host);
+			listener = new TcpListener(IPAddress.Parse(host), port);
+			listener.Start();
+			new Thread(Accept) { IsBackground = true }.Start();
+		}
+
+		public void Stop()
+		{
+			listener.Stop();
+			content.Stop();
+			lock (gate)
+			{
+				foreach (Account a in accounts.Values)
+				{
+					if (a.conn != null)
+					{
+						a.conn.socket.Close();
+					}
+				}
+			}
+		}
+
+		void Accept()
+		{
+			while (true)
+			{
+				Socket s;
+				try
+				{
+					s = listener.AcceptSocket();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				Conn c = new Conn();
+				c.socket = s;
+				new Thread(() => Receive(c)) { IsBackground = true }.Start();
+			}
+		}
+
+		void Receive(Conn c)
+		{
+			try
+			{
+				byte[] head = new byte[2];
+				while (ReadAll(c.socket, head))
+				{
+					byte[] frame = new byte[(head[0] << 8) | head[1]];
+					if (!ReadAll(c.socket, frame))
+					{
+						break;
+					}
+					MsgType type = (MsgType)((frame[0] << 8) | frame[1]);
+					byte[] body = new byte[frame.Length - 2];
+					Array.Copy(frame, 2, body, 0, body.Length);
+					Action<Conn, byte[]> h;
+					lock (gate)
+					{
+						if (handlers.TryGetValue(type, out h))
+						{
+							h(c, body);
+						}
+						else
+						{
+							Console.WriteLine("no handler for " + type);
+						}
+					}
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("connection closed: " + e.Message);
+			}
+			lock (gate)
+			{
+				if (c.account != null && c.account.conn == c)
+				{
+					c.account.conn = null;
+				}
+			}
+			c.socket.Close();
+		}
+
+		static bool ReadAll(Socket s, byte[] buf)
+		{
+			int got = 0;
+			while (got < buf.Length)
+			{
+				int n = s.Receive(buf, got, buf.Length - got, SocketFlags.None);
+				if (n <= 0)
+				{
+					return false;
+				}
+				got += n;
+			}
+			return true;
+		}
+
+		public T Read<T>(byte[] body)
+		{
+			return (T)model.Deserialize(new MemoryStream(body), null, typeof(T));
+		}
+
+		/// <summary>
+		/// One frame to the player, if online; a null body is sent empty.
+		/// </summary>
+		public void Send(Account to, MsgType type, object body)
+		{
+			if (to == null || to.conn == null)
+			{
+				return;
+			}
+			MemoryStream ms = new MemoryStream();
+			if (body != null)
+			{
+				model.Serialize(ms, body);
+			}
+			byte[] b = ms.ToArray();
+			byte[] frame = new byte[4 + b.Length];
+			frame[0] = (byte)((b.Length + 2) >> 8);
+			frame[1] = (byte)(b.Length + 2);
+			frame[2] = (byte)((int)type >> 8);
+			frame[3] = (byte)type;
+			Array.Copy(b, 0, frame, 4, b.Length);
+			try
+			{
+				to.conn.socket.Send(frame);
+				// The client's receive buffer copes with whole frames: give it each on its own.
+				Thread.Sleep(2);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("send failed: " + e.Message);
+			}
+		}
+
+		public void Send(Account to, MsgType type, int id, int state)
+		{
+			Msg_Int2 m = new Msg_Int2();
+			m.id = id;
+			m.state = state;
+			Send(to, type, m);
+		}
+
+		public void Send(Account to, MsgType type, int id, string name)
+		{
+			Msg_Int_Str m = new Msg_Int_Str();
+			m.id = id;
+			m.name = name;
+			Send(to, type, m);
+		}
+
+		public void Send(Account to, MsgType type, int x, int y, int z)
+		{
+			Msg_Int3 m = new Msg_Int3();
+			m.x = x;
+			m.y = y;
+			m.z = z;
+			Send(to, type, m);
+		}
+	}
+}
