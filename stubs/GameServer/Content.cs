@@ -11,7 +11,7 @@ namespace GameServer
 	public class Content
 	{
 		public const int Port = 9980;
-		HttpListener listener = new HttpListener();
+		HttpListener listener;
 		string dir;
 
 		public Content(string configDir)
@@ -40,6 +40,7 @@ namespace GameServer
 
 		public void Start(string host)
 		{
+			listener = new HttpListener();
 			listener.Prefixes.Add("http://" + host + ":" + Port + "/cardGame/");
 			listener.Start();
 			new Thread(Serve) { IsBackground = true }.Start();

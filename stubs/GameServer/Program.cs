@@ -1,5 +1,7 @@
 // Stand-in for the game's server and content server: a console program on one loopback address.
 // GAME_HOST  the address to listen on (default 127.0.0.1): TCP GAME_PORT (default 12710), HTTP 9980
+// Typed on its stdin: "restart" drops every connection and listens again 6 seconds later, keeping
+// the players; "quit" ends it.
 using System;
 using System.Threading;
 
@@ -14,7 +16,22 @@ namespace GameServer
 			Server server = new Server(Content.FindConfig());
 			server.Start(host, port);
 			Console.WriteLine("game server on " + host + ":" + port + ", content on http://" + host + ":" + Content.Port + "/cardGame/");
-			Thread.Sleep(Timeout.Infinite);
+			string line;
+			while ((line = Console.ReadLine()) != "quit")
+			{
+				if (line == null)
+				{
+					Thread.Sleep(Timeout.Infinite);
+				}
+				else if (line == "restart")
+				{
+					server.Stop();
+					Thread.Sleep(6000);
+					server.Start(host, port);
+					Console.WriteLine("listening again");
+				}
+			}
+			server.Stop();
 			return 0;
 		}
 	}

@@ -57,7 +57,7 @@ namespace GameServer
 				a.login = m.name;
 				a.money = startMoney;
 				a.rmb = startRmb;
-				a.ap = tables.player.ap;
+				a.ap = MaxAp(a);
 				foreach (ConCard card in tables.cards.Values)
 				{
 					if (card.star == 1 && a.cards.Count < 3)
@@ -69,6 +69,7 @@ namespace GameServer
 			}
 			a.conn = c;
 			c.account = a;
+			Send(a, MsgType.ID_Use_Name, a.id, a.login);
 			if (a.tutorial)
 			{
 				Send(a, MsgType.ID_First_Load, null);
@@ -146,10 +147,10 @@ namespace GameServer
 			Send(a, MsgType.ID_Team_Pos, m);
 		}
 
-		/// <summary>The player's AP cap: the player row's base AP, one more each level.</summary>
+		/// <summary>The player's AP cap, as the client's VGet.Player_AP counts it.</summary>
 		public int MaxAp(Account a)
 		{
-			return tables.player.ap + a.lv - 1;
+			return 100 + tables.player.ap * a.lv;
 		}
 	}
 }

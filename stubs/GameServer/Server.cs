@@ -142,7 +142,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// One frame to the player, if online; a null body is sent empty.
+		/// One frame to the player, if online. A reply the client reads no body from still gets one
+		/// (an empty Msg_Int2): the client decodes a frame only once more than its 4-byte head is in.
 		/// </summary>
 		public void Send(Account to, MsgType type, object body)
 		{
@@ -151,10 +152,7 @@ namespace GameServer
 				return;
 			}
 			MemoryStream ms = new MemoryStream();
-			if (body != null)
-			{
-				model.Serialize(ms, body);
-			}
+			model.Serialize(ms, body ?? new Msg_Int2());
 			byte[] b = ms.ToArray();
 			byte[] frame = new byte[4 + b.Length];
 			frame[0] = (byte)((b.Length + 2) >> 8);

@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The scene as example/ builds it, on the server stand-in in-process, frames stepped by hand.
+// Each game start begins from the game's static state as it was before any start.
+public class Play : IDisposable
+{
+	static int nextHost = 2;
+	public readonly string host = "127.0.13." + nextHost++;
+	public const int port = 12710;
+	public readonly string data = Path.Combine(Path.GetTempPath(), "cardgame-test-" + Guid.NewGuid().ToString("N"));
+	public GameServer.Server server;
+	public Scene scene;
+
+	public Play(string account)
+	{
+		Environment.SetEnvironmentVariable("UC_ACCOUNT", account);
+		StartServer();
+	}
+
+	public void StartServer()
+	{
+		server = new GameServer.Server(GameServer.Content.FindConfig());
+		server.Start(host, port);
+	}
+
+	/// <summary>Starts the game: a fresh scene on the same data folder.</summary>
+	public void StartGame()
+	{
+		if (scene != null)
+		{
+			Application.Quit();
+		}
+		Statics.Reset();
+		Engine.Reset();
+		Engine.PersistentDataPath = data;
+		Base.isLog = false;
+		scene = new Scene(host, port);
+		Wait(1);
+	}
+
+	public void Run(params string[] commands)
+	{
+		foreach (string c in commands)
+		{
+			Assert.True(scene.Command(c), c);
+			Wait(0.5f);
+		}
+	}
+
+	public void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 1f / 30f)
+		{
+			Engine.Step(1f / 30f);
+			Thread.Sleep(2);
+		}
+	}
+
+	public string Shown
+	{
+		get { return scene.Show(); }
+	}
+
+	public void Dispose()
+	{
+		Application.Quit();
+		server.Stop();
+	}
+}
+
+static class Statics
+{
+	static List<KeyValuePair<FieldInfo, object>> saved;
+
+	public static void Reset()
+	{
+		if (saved == null)
+		{
+			saved = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in Types())
+			{
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!f.IsLiteral)
+					{
+						saved.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+					}
+				}
+			}
+			return;
+		}
+		foreach (KeyValuePair<FieldInfo, object> p in saved)
+		{
+			if (!p.Key.IsInitOnly)
+			{
+				p.Key.SetValue(null, Copy(p.Value));
+			}
+			else if (p.Value is IEnumerable && !(p.Value is string))
+			{
+				MethodInfo clear = p.Key.FieldType.GetMethod("Clear", Type.EmptyTypes);
+				if (clear != null)
+				{
+					clear.Invoke(p.Key.GetValue(null), null);
+				}
+			}
+		}
+	}
+
+	static IEnumerable<Type> Types()
+	{
+		foreach (Type t in typeof(BaseUI).Assembly.GetTypes())
+		{
+			if (!t.ContainsGenericParameters)
+			{
+				yield return t;
+			}
+		}
+		yield return typeof(UCGameSdk);
+	}
+
+	static object Copy(object v)
+	{
+		if (v is string || v is Array || !(v is IEnumerable))
+		{
+			return v;
+		}
+		// A collection is copied, so that a start never sees what an earlier one added.
+		foreach (ConstructorInfo c in v.GetType().GetConstructors())
+		{
+			ParameterInfo[] ps = c.GetParameters();
+			if (ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(v))
+			{
+				return c.Invoke(new object[] { v });
+			}
+		}
+		return v;
+	}
+}
