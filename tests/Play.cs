@@ -15,20 +15,25 @@ public class Play : IDisposable
 	static int nextHost = 2;
 	public readonly string host = "127.0.13." + nextHost++;
 	public const int port = 12710;
-	public readonly string data = Path.Combine(Path.GetTempPath(), "cardgame-test-" + Guid.NewGuid().ToString("N"));
+	public readonly string data = Temp("data");
+	public readonly string config = Temp("config");
 	public GameServer.Server server;
 	public Scene scene;
 
 	public Play(string account)
 	{
 		Environment.SetEnvironmentVariable("UC_ACCOUNT", account);
-		StartServer();
+		foreach (string f in Directory.GetFiles(GameServer.Content.FindConfig()))
+		{
+			File.Copy(f, Path.Combine(config, Path.GetFileName(f)));
+		}
+		server = new GameServer.Server(config);
+		server.Start(host, port);
 	}
 
-	public void StartServer()
+	static string Temp(string what)
 	{
-		server = new GameServer.Server(GameServer.Content.FindConfig());
-		server.Start(host, port);
+		return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cardgame-" + what + "-" + Guid.NewGuid().ToString("N"))).FullName;
 	}
 
 	/// <summary>Starts the game: a fresh scene on the same data folder.</summary>
@@ -60,8 +65,19 @@ public class Play : IDisposable
 		for (float t = 0; t < seconds; t += 1f / 30f)
 		{
 			Engine.Step(1f / 30f);
-			Thread.Sleep(2);
+			Thread.Sleep(10);
 		}
+	}
+
+	/// <summary>Lets the game run until the screen shows the text, ten seconds at most.</summary>
+	public void WaitFor(string text)
+	{
+		for (int i = 0; i < 300 && !Shown.Contains(text); i++)
+		{
+			Wait(1f / 30f);
+		}
+		Assert.Contains(text, Shown);
+		Wait(0.2f);
 	}
 
 	public string Shown
