@@ -1,10 +1,11 @@
-// A player of the server stand-in, kept in memory by login name.
+// A player of the server stand-in, kept in memory by login name. Each group of requests keeps
+// its own part of the player's state in its own file (Account.<Group>.cs).
 using System.Collections.Generic;
 using protoNet;
 
 namespace GameServer
 {
-	public class Account
+	public partial class Account
 	{
 		public int id;
 		public string login;

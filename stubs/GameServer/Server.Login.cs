@@ -1,4 +1,5 @@
 // Login, reconnect and the tutorial's first requests.
+using System;
 using System.Collections.Generic;
 using protoNet;
 
@@ -87,6 +88,10 @@ namespace GameServer
 			Send(a, MsgType.ID_Country_OK, a.country, 0);
 			Send(a, MsgType.ID_Max_AP, MaxAp(a), 0);
 			Send(a, MsgType.ID_AP, a.ap, a.ap > 0 ? 0 : 1);
+			foreach (Action<Account> push in onLogin)
+			{
+				push(a);
+			}
 			Send(a, MsgType.ID_Change_Scene, null);
 		}
 

@@ -27,12 +27,42 @@ namespace GameServer
 		readonly Dictionary<MsgType, Action<Conn, byte[]>> handlers = new Dictionary<MsgType, Action<Conn, byte[]>>();
 		public readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		public readonly Tables tables;
+		/// <summary>What each group pushes at login, after the player's info, cards and team.</summary>
+		readonly List<Action<Account>> onLogin = new List<Action<Account>>();
 
 		public Server(string configDir)
 		{
 			tables = new Tables(configDir);
 			content = new Content(configDir);
 			RegisterLogin();
+			RegisterAdventure();
+			RegisterCards();
+			RegisterShop();
+			RegisterHub();
+			RegisterTown();
+			RegisterSocial();
+			RegisterGames();
+		}
+
+		partial void RegisterAdventure();
+		partial void RegisterCards();
+		partial void RegisterShop();
+		partial void RegisterHub();
+		partial void RegisterTown();
+		partial void RegisterSocial();
+		partial void RegisterGames();
+
+		/// <summary>The player with that id, online or not; null if none.</summary>
+		public Account Find(int id)
+		{
+			foreach (Account a in accounts.Values)
+			{
+				if (a.id == id)
+				{
+					return a;
+				}
+			}
+			return null;
 		}
 
 		public void Start(string host, int port)
