@@ -12,8 +12,9 @@ using Xunit;
 // Each game start begins from the game's static state as it was before any start.
 public class Play : IDisposable
 {
+	// Each game its own loopback address, since the content server's port 9980 is fixed.
 	static int nextHost = 2;
-	public readonly string host = "127.0.13." + nextHost++;
+	public readonly string host = "127." + (Environment.ProcessId % 250 + 1) + ".13." + nextHost++;
 	public const int port = 12710;
 	public readonly string data = Temp("data");
 	public readonly string config = Temp("config");
