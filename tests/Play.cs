@@ -89,7 +89,7 @@ public class Play : IDisposable
 	public void Dispose()
 	{
 		Application.Quit();
-		server.Stop();
+		server.Close();
 	}
 }
 

@@ -38,6 +38,11 @@ namespace GameServer
 			throw new DirectoryNotFoundException("001_AnimationOrTween/Config");
 		}
 
+		public bool running
+		{
+			get { return listener != null && listener.IsListening; }
+		}
+
 		public void Start(string host)
 		{
 			listener = new HttpListener();

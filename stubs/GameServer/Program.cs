@@ -1,7 +1,7 @@
 // Stand-in for the game's server and content server: a console program on one loopback address.
 // GAME_HOST  the address to listen on (default 127.0.0.1): TCP GAME_PORT (default 12710), HTTP 9980
-// Typed on its stdin: "restart" drops every connection and listens again 6 seconds later, keeping
-// the players; "quit" ends it.
+// Typed on its stdin: "restart" stops the game server, dropping every connection, and starts it
+// again 6 seconds later, keeping the players; "quit" ends it.
 using System;
 using System.Threading;
 
@@ -31,7 +31,7 @@ namespace GameServer
 					Console.WriteLine("listening again");
 				}
 			}
-			server.Stop();
+			server.Close();
 			return 0;
 		}
 	}

@@ -65,18 +65,26 @@ namespace GameServer
 			return null;
 		}
 
+		/// <summary>
+		/// Starts the game server, and the content server the first time.
+		/// </summary>
 		public void Start(string host, int port)
 		{
-			content.Start(host);
+			if (!content.running)
+			{
+				content.Start(host);
+			}
 			listener = new TcpListener(IPAddress.Parse(host), port);
 			listener.Start();
 			new Thread(Accept) { IsBackground = true }.Start();
 		}
 
+		/// <summary>
+		/// Stops the game server and drops every connection; the content server goes on.
+		/// </summary>
 		public void Stop()
 		{
 			listener.Stop();
-			content.Stop();
 			lock (gate)
 			{
 				foreach (Account a in accounts.Values)
@@ -87,6 +95,12 @@ namespace GameServer
 					}
 				}
 			}
+		}
+
+		public void Close()
+		{
+			Stop();
+			content.Stop();
 		}
 
 		void Accept()
