@@ -49,7 +49,7 @@ namespace GameServer
 			m.lv = lv;
 			m.exp = exp;
 			m.itemid = team.Count > 0 ? cards[team[1]].itemid : 0;
-			m.townlv = 1;
+			m.townlv = townLv;
 			return m;
 		}
 	}
