@@ -85,9 +85,11 @@ public class TownTests
 			GameServer.Account a = NewPlayer(play, "Tara", "btn2");
 			play.Run("click btnTown", "click btn3");
 			play.WaitFor("lbTip: " + T("item_get_money").Replace("%s", "220"));
+			play.Run("click btnClose", "click btnTown");
+			Assert.Contains("lbCount: " + T("UI_Town_count") + ":9/10", play.Shown);
+			Assert.Matches("posMy/lbGetTime: " + T("UI_Town_time") + " (10:00|09:5)", play.Shown);
 			play.Wait(1.2f);
 			Assert.Contains("btn3/Label: " + T("UI_Town_up"), play.Shown);
-			Assert.Contains("posMy/lbGetTime: " + T("UI_Town_time") + " 09:5", play.Shown);
 			play.Run("click btn3");
 			play.WaitFor("txtMsg: " + T("UI_Town_speed"));
 			play.Run("click btnOK");
@@ -101,6 +103,93 @@ public class TownTests
 			play.Run("click btn3", "click btnOK");
 			play.WaitFor("txtMsg: " + T("UI_Town_Up3"));
 			Assert.Equal(1440, a.money);
+		}
+	}
+
+	[Fact]
+	public void RaidWinStationsACardSeenOnBothSidesThenReleased()
+	{
+		using (Play play = new Play("rhea"))
+		{
+			GameServer.Account a = NewPlayer(play, "Rhea", "btn2");
+			using (Peer peer = Rival(play, "rival", 4))
+			{
+				int rivalId = play.server.accounts["rival"].id;
+				play.Run("click btnTown", "click btn2");
+				Assert.Contains("pos1/Label: " + T("UI_TownName2") + "1537", play.Shown);
+				play.Run("click btnGo");
+				play.WaitFor("pos2/Label: rival" + T("UI_TownName") + "1477");
+				play.WaitFor("posDown/btnOK/Label: " + T("UI_Town_zhu"));
+				Assert.Contains("posDown/lbName: rival", play.Shown);
+				play.Run("click btnOK");
+				play.WaitFor("[UI_CardLook]");
+				play.Run("click Checkbox", "click btnOK");
+				Msg_Int4 owner = peer.Get<Msg_Int4>(MsgType.ID_Occupy_Add);
+				int card = owner.b;
+				Assert.Equal(a.id, owner.a);
+				Assert.Equal("Rhea", peer.Get<Msg_Int4>(MsgType.ID_Occupy_Get).name);
+				Assert.Equal(card, peer.Get<Msg_Card>(MsgType.ID_Occupy_Card).id);
+				play.Wait(0.5f);
+				UI_Town.OccData mine = Assert.Single(UI_Town.mOccupys);
+				Assert.Equal(rivalId, mine.occID);
+				Assert.Equal(card, mine.cardID);
+				Assert.Equal(2, UI_Bag.mCardList[card].state);
+
+				// The only rival's town is taken: the march finds no one and stops.
+				play.Run("click btnGo");
+				play.Wait(3);
+				Assert.Contains("btnGo/Label", play.Shown);
+				Assert.Equal(19, UI_TownGo.OccNum);
+				NetSocket.mSender.Send_Msg_Int4(MsgType.ID_Walk_Win, rivalId, card, 0, 0, "rival");
+				play.WaitFor("txtMsg: " + T("UI_Town_error2"));
+				play.Run("click txtMsg");
+				NetSocket.mSender.Send_Msg_Int4(MsgType.ID_Walk_Win, 999, 1, 0, 0, "nobody");
+				play.WaitFor("txtMsg: " + T("UI_Town_null"));
+
+				peer.Send(MsgType.ID_Walk_Release, new Msg_Int3 { x = a.id, y = card, z = 1 });
+				peer.Get<Msg_Int2>(MsgType.ID_Release_Ask);
+				peer.Send(MsgType.ID_Walk_Release, new Msg_Int3 { x = a.id, y = card, z = 2 });
+				Assert.Equal("rival", peer.Get<Msg_Int_Str>(MsgType.ID_Occupy_GetNull).name);
+				play.Wait(0.5f);
+				Assert.Empty(UI_Town.mOccupys);
+				Assert.Equal(0, UI_Bag.mCardList[card].state);
+			}
+		}
+	}
+
+	[Fact]
+	public void RaidLostAddsTheRivalThenMapDuelWon()
+	{
+		using (Play play = new Play("lena"))
+		{
+			GameServer.Account a = NewPlayer(play, "Lena", "btn1");
+			using (Peer peer = Rival(play, "strong", 3))
+			{
+				play.Run("click btnTown", "click btn2", "click btnGo");
+				play.WaitFor("posDown/btnOK/Label: " + T("UI_Go_return"));
+				Assert.Contains("posRes/Label", play.Shown);
+				play.Run("click btnAdd");
+				Assert.Contains("lbTip: " + T("UI_Friend_add"), play.Shown);
+				Assert.Equal(a.id, peer.Get<Msg_Friend>(MsgType.ID_Friend_Want).id);
+				play.Run("click btnOK");
+				play.Wait(1);
+				Assert.Contains("btnGo/Label", play.Shown);
+				Assert.Empty(play.server.occupations);
+
+				// Met on the map: the walk's dropped player, a weaker card than the team.
+				Msg_Friend met = new Msg_Friend { id = play.server.accounts["strong"].id, name = "strong", lv = 1 };
+				met.card = new Msg_Card { id = 1, itemid = 1001, lv = 1, star = 1 };
+				UI_MapGo.dropFriend = met;
+				play.Run("click btnReturn");
+				((UI_TownGo)DataMng.s_instance.mUI["UI_TownGo"]).FightWithOther();
+				play.WaitFor("pos2/Label: strong" + T("UI_TownName") + "542");
+				play.WaitFor("posDown/btnOK/Label: " + T("UI_Town_zhu"));
+				play.Run("click btnOK");
+				play.WaitFor("[UI_CardLook]");
+				play.Run("click Checkbox", "click btnOK");
+				Assert.Equal(a.id, peer.Get<Msg_Int4>(MsgType.ID_Occupy_Add).a);
+				Assert.Equal(met.id, Assert.Single(play.server.occupations).owner.id);
+			}
 		}
 	}
 }

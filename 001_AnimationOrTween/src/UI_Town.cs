@@ -380,7 +380,7 @@ public class UI_Town : BaseUI
         }
         else
         {
-            SetText("posMy/lbGetTime", str + " " + mGet.needTime);
+            SetText("posMy/lbGetTime", str + " " + UI_Main.GetTimeInt(mGet.needTime));
         }
        
         SetUpCity();
