@@ -45,7 +45,10 @@ public class Scene
 		{
 			if (t.IsSubclassOf(typeof(BaseUI)) && !t.IsAbstract && t != typeof(FirstLoad))
 			{
-				new GameObject(t.Name).AddComponent(t);
+				// The broadcast ticker is an object of the scene's UI with its own nodes.
+				GameObject go = t == typeof(UI_Broadcast) ? (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI_Prefab/UI_Broadcast")) : new GameObject(t.Name);
+				go.transform.parent = t == typeof(UI_Broadcast) ? uiRoot : null;
+				go.AddComponent(t);
 			}
 		}
 		new GameObject("FirstLoad").AddComponent<FirstLoad>();
@@ -162,10 +165,15 @@ public class Scene
 		for (int i = 0; i < uiRoot.childCount; i++)
 		{
 			Transform view = uiRoot.GetChild(i);
+			StringBuilder v = new StringBuilder();
 			if (view.gameObject.activeSelf)
 			{
-				sb.Append("[" + view.name.Replace("(Clone)", "") + "]\n");
-				Describe(view, string.Empty, sb);
+				Describe(view, string.Empty, v);
+			}
+			// The ticker is listed only while it shows a message.
+			if (view.gameObject.activeSelf && (v.Length > 0 || view.GetComponent<UI_Broadcast>() == null))
+			{
+				sb.Append("[" + view.name.Replace("(Clone)", "") + "]\n").Append(v);
 			}
 		}
 		return sb.ToString();

@@ -34,6 +34,7 @@ public class UI_Broadcast : BaseUI {
         if (mTrans == null)
         {
             mTrans = transform;
+            lbTrans = mTrans.FindChild("NList/Label");
             mTrans.FindChild("bg").gameObject.SetActive(true);
         }
         if ((int)nowType == 0)

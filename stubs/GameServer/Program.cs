@@ -1,7 +1,7 @@
 // Stand-in for the game's server and content server: a console program on one loopback address.
 // GAME_HOST  the address to listen on (default 127.0.0.1): TCP GAME_PORT (default 12710), HTTP 9980
 // Typed on its stdin: "restart" drops every connection and listens again 6 seconds later, keeping
-// the players; "quit" ends it.
+// the players (a maintenance: each gets a compensation mail); "quit" ends it.
 using System;
 using System.Threading;
 
@@ -28,6 +28,7 @@ namespace GameServer
 					server.Stop();
 					Thread.Sleep(6000);
 					server.Start(host, port);
+					server.Maintenance(DateTime.Now);
 					Console.WriteLine("listening again");
 				}
 			}

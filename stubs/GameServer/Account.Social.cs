@@ -1,0 +1,55 @@
+// Group H's part of a player of the server stand-in: friends, requests, mail, chat settings,
+// friend points, and what the friends screen needs of the player's cards in other towns.
+using System;
+using System.Collections.Generic;
+using protoNet;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		/// <summary>Friends by id, both ways: a friendship is in each player's set.</summary>
+		public readonly List<int> friends = new List<int>();
+		/// <summary>Ids of the players who asked this one to be a friend, oldest first.</summary>
+		public readonly List<int> friendWants = new List<int>();
+		/// <summary>The inbox by mail id; a mail stays until deleted (a claimed compensation is deleted).</summary>
+		public readonly SortedDictionary<int, Mail> mails = new SortedDictionary<int, Mail>();
+		/// <summary>Friend points, gained by greeting friends (the recruiter spends them).</summary>
+		public int friendPoints;
+		/// <summary>Bag: item id to count. Group E's shop and bag keep the same; keep one when merging.</summary>
+		public readonly Dictionary<int, int> bag = new Dictionary<int, int>();
+		/// <summary>World chat shielded (UI_Chat btnShield): other players' world lines are not sent.</summary>
+		public bool shield;
+		/// <summary>When the player last logged in; "last online" of an offline player counts from it.</summary>
+		public DateTime seen = DateTime.Now;
+		/// <summary>
+		/// This player's cards sitting in other players' towns. Group G's raids (ID_Walk_Win) put
+		/// them there and keep the occupation state; this is what the friends screen's occupied-town
+		/// tab and its release need of it. Keep one when merging.
+		/// </summary>
+		public readonly List<TownStay> stays = new List<TownStay>();
+	}
+
+	/// <summary>One mail in an inbox.</summary>
+	public class Mail
+	{
+		public int id;
+		/// <summary>1 from a player, 2 from the system.</summary>
+		public int type;
+		public string title;
+		public string msg;
+		public Account from;
+		public DateTime sent;
+		public bool read;
+		/// <summary>Sent to the client since its login.</summary>
+		public bool pushed;
+	}
+
+	/// <summary>A card of one player occupying another player's town since a time.</summary>
+	public class TownStay
+	{
+		public Account owner;
+		public int card;
+		public DateTime since;
+	}
+}
