@@ -79,4 +79,184 @@ public class SocialTests
 			}
 		}
 	}
+
+	/// <summary>Makes the peer a friend of the scene's player through a request the player accepts.</summary>
+	static void Befriend(Play play, Peer p, GameServer.Account me, string login)
+	{
+		p.Send(MsgType.ID_Friend_Want, me.id, 0);
+		play.Wait(0.5f);
+		NetSocket.mSender.Send_Msg_Int2(MsgType.ID_Friend_Add, play.server.accounts[login].id, 0);
+		p.Get<Msg_Friend>(MsgType.ID_Friend_Add);
+		play.Wait(0.5f);
+	}
+
+	[Fact]
+	public void GreetingEarnsPointsOnceACooldownAndProfilesOpen()
+	{
+		using (Play play = new Play("h2"))
+		{
+			GameServer.Account me = NewPlayer(play, "Ann");
+			using (Peer bob = Other(play, "bob", "Bob"))
+			using (Peer cid = Other(play, "cid", "Cid"))
+			{
+				Befriend(play, bob, me, "bob");
+				cid.Send(MsgType.ID_Friend_Want, me.id, 0);
+				play.Run("click btnFriend");
+				play.WaitFor("lbName: Bob");
+				play.Run("click btn1");
+				play.WaitFor("lbTip: " + Base.GetLocMsg("friendPoint") + "+10");
+				Assert.Equal("#hello#", bob.Get<Msg_Mail>(MsgType.ID_Mail).title);
+				play.Run("click btn1");
+				play.WaitFor("lbTip: " + Base.GetLocMsg("UI_FriendTalk").Replace("%s", "10"));
+				Assert.Equal(10, me.friendPoints);
+
+				play.Run("click btnInfo");
+				play.WaitFor("[UI_PlayerInfo1]");
+				Assert.Contains("lbName: [fff000]" + Base.GetLocMsg("UI_name") + "[-]Bob", play.Shown);
+				play.Run("click btnExit", "click btnwant", "click btnInfo");
+				play.WaitFor("[UI_PlayerInfo2]");
+				play.Run("click btnAdd");
+				Assert.Empty(me.friendWants);
+				play.Run("click btnExit", "click btnpush");
+				play.WaitFor("lbName: Cid");
+				play.Run("click btnIcon");
+				play.WaitFor("[UI_PlayerInfo3]");
+				Assert.Contains("[-]Cid", play.Shown);
+			}
+		}
+	}
+
+	[Fact]
+	public void ChatWorldHornPrivateShieldShownCardsAndCheat()
+	{
+		using (Play play = new Play("h3"))
+		{
+			GameServer.Account me = NewPlayer(play, "Ann");
+			Peer bob = Other(play, "bob", "Bob");
+			Befriend(play, bob, me, "bob");
+			play.Run("click btnChat");
+			Msg_Int_Str line = new Msg_Int_Str();
+			line.name = "card#1033|2016";
+			bob.Send(MsgType.ID_Talk_World, line);
+			play.WaitFor("展示了");
+			play.Run("click ChatWindow/New Game Object");
+			play.WaitFor("lbName: " + DataMng.mCardDic[2016].name);
+			Assert.Contains("lbName: " + DataMng.mCardDic[1033].name, play.Shown);
+			play.Run("click btnExit", "type Input/Label hello all", "click btnSend");
+			play.WaitFor("[FFF000]Ann[-]:hello all");
+			Assert.Equal("world#hello all", bob.Get<Msg_Int_Str2>(MsgType.ID_Talk_World).state);
+
+			int rmb = me.rmb;
+			play.Run("toggle Checkbox on", "type Input/Label big news", "click btnSend");
+			play.WaitFor("NList/Label: " + Base.GetLocMsg("system") + ":big news");
+			Assert.Equal(rmb - 5, me.rmb);
+			Assert.Equal(rmb - 5, UI_MyInfo.selfInfo.rmb);
+
+			play.Run("click btnShield");
+			Assert.Contains("btnShield/Label: " + Base.GetLocMsg("UI_Chat_yes"), play.Shown);
+			line.name = "world#anyone?";
+			bob.Send(MsgType.ID_Talk_World, line);
+			play.Wait(1);
+			Assert.True(me.shield);
+			Assert.DoesNotContain("anyone?", play.Shown);
+
+			play.Run("click btnself", "click btnWho", "click NList1/UIGrid/Item(Clone)", "click btnChat");
+			play.Run("type Input/Label psst", "click btnSend");
+			play.WaitFor("Ann" + Base.GetLocMsg("talk_to") + "psst");
+			Msg_Int_Str2 got = bob.Get<Msg_Int_Str2>(MsgType.ID_Talk_Target);
+			Assert.Equal(me.id, got.id);
+			Assert.Equal("psst", got.state);
+			bob.Dispose();
+			play.Wait(0.5f);
+			play.Run("type Input/Label still there?", "click btnSend");
+			play.WaitFor("lbTip: " + Base.GetLocMsg("UI_Chat_err"));
+
+			play.Run("type Input/Label @add:101,3", "click btnSend");
+			play.Wait(1);
+			Assert.Equal(3, me.bag[101]);
+			Assert.Equal(3, UI_Bag.mBagList[101]);
+		}
+	}
+
+	[Fact]
+	public void MailReadReplyDeleteAndClaimCompensation()
+	{
+		using (Play play = new Play("h4"))
+		{
+			GameServer.Account me = NewPlayer(play, "Ann");
+			using (Peer bob = Other(play, "bob", "Bob"))
+			{
+				Msg_Mail m = new Msg_Mail();
+				m.toid = me.id;
+				m.type = 1;
+				m.title = "Hi";
+				m.msg = "Team up?";
+				bob.Send(MsgType.ID_Mail, m);
+				play.Run("click btnMail");
+				play.WaitFor("lbTitle: " + Base.GetLocMsg("mail_title") + "Hi");
+				Assert.Contains("icon (mail_new)", play.Shown);
+				play.Run("click btnOpen");
+				play.WaitFor("lbContent: Team up?");
+				Assert.True(me.mails[1].read);
+				play.Run("click btn2", "click btnSend");
+				play.WaitFor("lbTip: " + Base.GetLocMsg("UI_mail_error"));
+				play.Run("type inputTitle/Label Re", "type inputContent/Label Sure", "click btnSend");
+				Msg_Mail reply = bob.Get<Msg_Mail>(MsgType.ID_Mail);
+				Assert.Equal("Sure", reply.msg);
+				Assert.Equal("Ann", reply.from);
+				play.WaitFor("lbFrom: " + Base.GetLocMsg("mail_from") + "Bob");
+				play.Run("click btnOpen", "click btn1");
+				play.WaitFor("[UI_MailList]");
+				Assert.DoesNotContain("lbTitle", play.Shown);
+			}
+
+			play.server.Maintenance(new DateTime(2024, 5, 1, 8, 30, 0));
+			play.WaitFor("lbTitle: " + Base.GetLocMsg("mail_title") + Base.GetLocMsg("UI_Mail_sys0"));
+			play.Run("click btnDelete");
+			play.WaitFor("lbTip: " + Base.GetLocMsg("UI_Mail_sys6"));
+			play.Run("click btnOpen");
+			play.WaitFor("lbContent: Compensation (05-01 08:30): Compensation Gift x1.");
+			play.Run("click btn2");
+			play.WaitFor("txtMsg: Compensation received: Compensation Gift x1.");
+			Assert.Equal(1, me.bag[903]);
+			Assert.Empty(me.mails);
+			Assert.Contains("[UI_MailList]", play.Shown);
+		}
+	}
+
+	[Fact]
+	public void OccupiedTownShowsItsOwnerAndReleasesAfterAsking()
+	{
+		using (Play play = new Play("h5"))
+		{
+			GameServer.Account me = NewPlayer(play, "Ann");
+			using (Peer bob = Other(play, "bob", "Bob"))
+			{
+				GameServer.TownStay stay = new GameServer.TownStay();
+				stay.owner = play.server.accounts["bob"];
+				stay.card = me.team[2];
+				stay.since = DateTime.Now.AddSeconds(-200);
+				me.stays.Add(stay);
+				me.cards[stay.card].state = 2;
+				play.StartGame();
+				play.Wait(3);
+				play.Run("click btnLogin");
+				play.WaitFor("[UI_Main]");
+				play.Run("click btnFriend", "click btnoccupy");
+				play.WaitFor("lbName: Bob");
+				Assert.Contains("lbTime: 1:56:", play.Shown);
+				play.Run("click btnInfo");
+				play.WaitFor("[UI_PlayerInfo4]");
+				play.Run("click btnExit");
+				play.WaitFor("lbName: Bob");
+				play.Run("click btnLeave");
+				play.WaitFor("txtMsg: " + Base.GetLocMsg("UI_Town_ask"));
+				play.Run("click btnOK");
+				play.Wait(1);
+				Assert.Empty(me.stays);
+				Assert.Equal(1, UI_Bag.mCardList[stay.card].state);
+				Assert.DoesNotContain("lbName: Bob", play.Shown);
+			}
+		}
+	}
 }
