@@ -26,7 +26,6 @@ namespace GameServer
 			handlers[MsgType.ID_Walk_Release] = WalkRelease;
 			// UI_TownGo btnAdd's friend request, passed on to the rival; group H's friends code
 			// registers after this and takes the request over.
-			handlers[MsgType.ID_Friend_Want] = (c, body) => Send(Find(Read<Msg_Int2>(body).id), MsgType.ID_Friend_Want, TownFriend(c.account, null));
 			onLogin.Add(TownLogin);
 		}
 
@@ -336,17 +335,11 @@ namespace GameServer
 		/// </summary>
 		Msg_Friend TownFriend(Account p, Msg_Card card)
 		{
-			Msg_Friend f = new Msg_Friend();
-			f.id = p.id;
-			f.name = p.nick;
-			f.lv = p.lv;
-			f.sign = p.sign;
-			f.townlv = p.townLv;
-			foreach (int id in p.team.Values)
+			Msg_Friend f = Profile(p);
+			if (card != null)
 			{
-				f.power += CardPower(p.cards[id]);
+				f.card = card;
 			}
-			f.card = card ?? (p.team.Count > 0 ? p.cards[p.team[1]] : null);
 			return f;
 		}
 
