@@ -38,6 +38,12 @@ public class UCCallbackMessage : MonoBehaviour
 	void OnPayResult(string jsonstr)
 	{
 		print("UCCallbackMessage - OnPayResult: " + jsonstr);
+		JsonData data = JsonMapper.ToObject(jsonstr);
+		if ((int)data["code"] != 0)
+		{
+			// Nothing was paid, so nothing is credited: the player is told UC's answer.
+			UI_Msg1.s_instance.ShowMsg((string)data["msg"]);
+		}
 	}
 
 	void OnLogout(string jsonstr)

@@ -37,6 +37,7 @@ public class UI_NewCardList : BaseUI {
         if (mTrans == null) {
             return;
         }
+        mList.Clear();
         // Each entry of UI_Recruiter.mTemp is used as a key into UI_Bag.mCardList, so it must
         // already be in the bag or the lookup throws.
         for (int a = 0; a < UI_Recruiter.mTemp.Count; a++) {
