@@ -81,16 +81,18 @@ public class ShopTests
 			play.WaitFor("txtMsg: " + T("UI_Recruiter_Err1"));
 			play.Run("click btnOK", "click btn2", "click btnOK");
 			play.WaitFor("txtMsg: " + T("UI_Recruiter_Err2"));
+			a.bag[909] = 1;
 			play.Run("click btnOK", "click btn1", "click btnOK");
 			play.WaitFor("lbLv: Lv:1");
+			Assert.False(a.bag.ContainsKey(909));
 			play.Run("click btnAgain", "click btnOK");
-			play.WaitFor("pos/lbRmb: " + T("rmbNum") + "40");
+			play.WaitFor("pos/lbRmb: " + T("rmbNum") + "45");
 			play.Wait(1.5f);
 			Assert.Equal(11, Count(play.Shown, "lbLv: Lv:1"));
 			Assert.Contains("pos/lbNum: " + T("cardNum") + a.cards.Count, play.Shown);
 			play.Run("click btnReturn", "click btn3", "click btnOK");
 			play.WaitFor("txtMsg: " + T("UI_Recruiter_Err3"));
-			Assert.Equal(40, a.rmb);
+			Assert.Equal(45, a.rmb);
 
 			a.bag[106] = 12;
 			a.friendPoints = 50;
