@@ -7,9 +7,9 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		/// <summary>Bag: item id to count. Groups D and H keep the same; keep one when merging.</summary>
+		/// <summary>Bag: item id to count.</summary>
 		public readonly Dictionary<int, int> bag = new Dictionary<int, int>();
-		/// <summary>Friend points (the recruiter's btn4 spends them). Group H keeps the same; keep one when merging.</summary>
+		/// <summary>Friend points: greetings earn them, the recruiter's btn4 spends them.</summary>
 		public int friendPoints;
 		/// <summary>Gems bought by a top-up. UC credits them through the game server's notify URL;
 		/// the stand-in's UC answers unpaid, so only a test sets this.</summary>

@@ -1,5 +1,4 @@
-// Group H's part of a player of the server stand-in: friends, requests, mail, chat settings,
-// friend points.
+// Group H's part of a player of the server stand-in: friends, requests, mail, chat settings.
 using System;
 using System.Collections.Generic;
 using protoNet;
@@ -14,10 +13,6 @@ namespace GameServer
 		public readonly List<int> friendWants = new List<int>();
 		/// <summary>The inbox by mail id; a mail stays until deleted (a claimed compensation is deleted).</summary>
 		public readonly SortedDictionary<int, Mail> mails = new SortedDictionary<int, Mail>();
-		/// <summary>Friend points, gained by greeting friends (the recruiter spends them).</summary>
-		public int friendPoints;
-		/// <summary>Bag: item id to count. Group E's shop and bag keep the same; keep one when merging.</summary>
-		public readonly Dictionary<int, int> bag = new Dictionary<int, int>();
 		/// <summary>World chat shielded (UI_Chat btnShield): other players' world lines are not sent.</summary>
 		public bool shield;
 		/// <summary>When the player last logged in; "last online" of an offline player counts from it.</summary>

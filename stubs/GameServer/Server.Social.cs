@@ -62,7 +62,7 @@ namespace GameServer
 				Msg_Int2 m = Read<Msg_Int2>(body);
 				if (tables.items.ContainsKey(m.id) && m.state > 0)
 				{
-					GiveItem(c.account, m.id, m.state);
+					BagPut(c.account, m.id, BagHeld(c.account, m.id) + m.state);
 				}
 			};
 			handlers[MsgType.ID_Want_OccInfo] = (c, body) =>
@@ -398,18 +398,10 @@ namespace GameServer
 			string[] part = mail.msg.Split('|');
 			int count = int.Parse(part[1]);
 			int item = int.Parse(part[2]);
-			GiveItem(c.account, item, count);
+			BagPut(c.account, item, BagHeld(c.account, item) + count);
 			Send(c.account, MsgType.ID_BuChang, count, item);
 			c.account.mails.Remove(id);
 			Send(c.account, MsgType.ID_Mail_Delete, id, 0);
-		}
-
-		void GiveItem(Account a, int item, int count)
-		{
-			int have;
-			a.bag.TryGetValue(item, out have);
-			a.bag[item] = have + count;
-			Send(a, MsgType.ID_Item_Buy, item, a.bag[item]);
 		}
 	}
 }
