@@ -120,12 +120,17 @@ public class Scene
 
 	/// <summary>
 	/// The shown object of that name, or whose path ends with it; the last shown screen first.
+	/// NAME#N is the N-th of them in that screen (rows of a list share their name).
 	/// </summary>
 	public GameObject Find(string name)
 	{
+		int hash = name.LastIndexOf('#');
+		int nth = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 1;
+		name = hash > 0 ? name.Substring(0, hash) : name;
 		for (int i = uiRoot.childCount - 1; i >= 0; i--)
 		{
-			Transform found = Find(uiRoot.GetChild(i), name, string.Empty);
+			int left = nth;
+			Transform found = Find(uiRoot.GetChild(i), name, string.Empty, ref left);
 			if (found != null)
 			{
 				return found.gameObject;
@@ -134,20 +139,20 @@ public class Scene
 		throw new ArgumentException("nothing shown is named " + name);
 	}
 
-	Transform Find(Transform tr, string name, string path)
+	Transform Find(Transform tr, string name, string path, ref int left)
 	{
 		if (!tr.gameObject.activeSelf)
 		{
 			return null;
 		}
 		path = path + "/" + tr.name;
-		if (tr.name == name || path.EndsWith("/" + name))
+		if ((tr.name == name || path.EndsWith("/" + name)) && --left == 0)
 		{
 			return tr;
 		}
 		for (int i = 0; i < tr.childCount; i++)
 		{
-			Transform found = Find(tr.GetChild(i), name, path);
+			Transform found = Find(tr.GetChild(i), name, path, ref left);
 			if (found != null)
 			{
 				return found;
