@@ -129,6 +129,7 @@ namespace GameServer
 						if (handlers.TryGetValue(type, out h))
 						{
 							h(c, body);
+							HubAfter(c, type, body);
 						}
 						else
 						{
