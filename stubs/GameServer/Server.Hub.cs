@@ -521,6 +521,7 @@ namespace GameServer
 			return Board(board).IndexOf(a) + 1;
 		}
 
+		/// <summary>The top ranks with something to show (greetings, games won) take a reward once a day.</summary>
 		bool CanTake(Account a, int board)
 		{
 			if (a.takenDay != DateTime.Today)
@@ -529,7 +530,7 @@ namespace GameServer
 				a.taken.Clear();
 			}
 			int rank = Rank(a, board);
-			return rank > 0 && rank <= rewardRanks && !a.taken.Contains(board);
+			return rank > 0 && rank <= rewardRanks && BoardValue(this, a, board) > 0 && !a.taken.Contains(board);
 		}
 
 		/// <summary>
