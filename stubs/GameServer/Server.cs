@@ -143,6 +143,7 @@ namespace GameServer
 						if (handlers.TryGetValue(type, out h))
 						{
 							h(c, body);
+							HubAfter(c, type, body);
 						}
 						else
 						{
