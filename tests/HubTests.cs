@@ -34,10 +34,7 @@ public class HubTests
 
 	static void LogIn(Play play)
 	{
-		play.StartGame();
-		play.Wait(3);
-		play.Run("click btnLogin");
-		play.Wait(2);
+		play.LogIn();
 	}
 
 	[Fact]
@@ -143,7 +140,7 @@ public class HubTests
 			Assert.Contains("lbName: " + play.server.tables.tasks[102].name, play.Shown);
 			Assert.DoesNotContain(play.server.tables.tasks[101].name, play.Shown);
 			Assert.Equal(1000 + 500, a.money);
-			Assert.Equal(5, a.friendPoint);
+			Assert.Equal(5, a.friendPoints);
 
 			// Bounties: give up one, finish one with gems (too few first), receive it.
 			play.Run("click btnBounty");

@@ -56,7 +56,14 @@ public class Play : IDisposable
 	{
 		foreach (string c in commands)
 		{
-			Assert.True(scene.Command(c), c);
+			try
+			{
+				Assert.True(scene.Command(c), c);
+			}
+			catch (ArgumentException e)
+			{
+				throw new ArgumentException(e.Message + ", shown:\n" + Shown);
+			}
 			Wait(0.5f);
 		}
 	}
@@ -68,6 +75,37 @@ public class Play : IDisposable
 			Engine.Step(1f / 30f);
 			Thread.Sleep(10);
 		}
+	}
+
+	/// <summary>
+	/// A new account through the tutorial's first screens (download, login, name, country), on
+	/// UI_Main's first hint.
+	/// </summary>
+	public GameServer.Account NewPlayer(string name, string country)
+	{
+		StartGame();
+		WaitFor("lbMsg: " + Base.GetLocMsg("UI_Update"));
+		Run("press", "release");
+		Wait(3);
+		Run("click btnLogin");
+		WaitFor("[UI_GameInfo]");
+		Run("click btnNext", "type Input/Label " + name, "click btnOk", "click " + country, "click btnOk");
+		WaitFor("pos2/item1");
+		Run("press", "release");
+		return server.accounts["uc_" + Environment.GetEnvironmentVariable("UC_ACCOUNT")];
+	}
+
+	/// <summary>Starts the game again and logs in, until the login screen has gone.</summary>
+	public void LogIn()
+	{
+		StartGame();
+		Wait(3);
+		Run("click btnLogin");
+		for (int i = 0; i < 300 && Shown.Contains("[UI_Begin]"); i++)
+		{
+			Wait(1f / 30f);
+		}
+		Wait(0.5f);
 	}
 
 	/// <summary>Lets the game run until the screen shows the text, ten seconds at most.</summary>

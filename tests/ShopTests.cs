@@ -182,7 +182,8 @@ public class ShopTests
 			Assert.Equal(100 - 24, a.rmb);
 			Assert.Equal(1000 + 5000, a.money);
 			Assert.Equal(10, UI_Bag.mBagList[106]);
-			play.Run("click btnOK", "click btnGift4", "click btnOK", "click btnOK");
+			play.WaitFor("[UI_LevelUp]");
+			play.Run("click UI_LevelUp(Clone)/btnOK", "click btnOK", "click btnGift4", "click btnOK", "click btnOK");
 			play.WaitFor("lbTip: " + T("Fail_empty"));
 
 			play.Run("click btnExit", "click btnStore");

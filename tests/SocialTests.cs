@@ -240,6 +240,7 @@ public class SocialTests
 				stay.start = DateTime.Now.AddSeconds(-200);
 				play.server.occupations.Add(stay);
 				me.cards[stay.card].state = 2;
+				me.rewardDay = DateTime.Today;
 				play.StartGame();
 				play.Wait(3);
 				play.Run("click btnLogin");

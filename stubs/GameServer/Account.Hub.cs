@@ -24,7 +24,6 @@ namespace GameServer
 		public int flashLeft;
 		public DateTime flashDay;
 		public DateTime flashAt;
-		public int friendPoint;
 		/// <summary>Bonus games won and friends greeted: the game and hello rankings.</summary>
 		public int gamePoints;
 		public int helloPoints;

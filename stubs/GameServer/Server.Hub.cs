@@ -43,9 +43,6 @@ namespace GameServer
 			{ 208, new MsgType[] { MsgType.ID_Item_Buy } },
 		};
 
-		/// <summary>Puts an item in the player's bag: the bag is group E's (Account.Shop), which implements this.</summary>
-		partial void HubGiveItem(Account a, int itemId, int count);
-
 		partial void RegisterHub()
 		{
 			handlers[MsgType.ID_Farm_Seed] = (c, body) => FarmSeed(c.account);
@@ -411,8 +408,8 @@ namespace GameServer
 				a.rmb += t.rmb;
 				Send(a, MsgType.ID_Gift_Rmb, a.rmb, 0);
 			}
-			a.friendPoint += t.friend;
-			Send(a, MsgType.ID_Friend_point, a.friendPoint, 0);
+			a.friendPoints += t.friend;
+			Send(a, MsgType.ID_Friend_point, a.friendPoints, 0);
 			GainExp(a, (int)t.minExp);
 			if (t.type != 1)
 			{
@@ -573,7 +570,7 @@ namespace GameServer
 				return;
 			}
 			a.taken.Add(board);
-			HubGiveItem(a, boardReward[board], 1);
+			BagPut(a, boardReward[board], BagHeld(a, boardReward[board]) + 1);
 			Send(a, MsgType.ID_GetLB_Take, boardReward[board], board);
 		}
 	}

@@ -301,7 +301,7 @@ namespace GameServer
 			}
 			else if (use[0] == useBuff)
 			{
-				Send(a, MsgType.ID_Buff, use[1], 0);
+				AddBuff(a, use[1]);
 			}
 			else if (use[0] == usePoints)
 			{
@@ -430,13 +430,12 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Exp from an item or a pack: ID_Item_Get 3 (the client's "Exp +n") and ID_Level_Up
-		/// {0, exp} (the total, no new level: levelling is the adventure's).</summary>
+		/// <summary>Exp from an item or a pack: ID_Item_Get 3 (the client's "Exp +n"), then the exp
+		/// and any level it brings.</summary>
 		void ShopExp(Account a, int exp)
 		{
-			a.exp += exp;
 			Send(a, MsgType.ID_Item_Get, 3, exp);
-			Send(a, MsgType.ID_Level_Up, 0, a.exp);
+			GainExp(a, exp);
 		}
 	}
 }

@@ -271,13 +271,13 @@ namespace GameServer
 		/// <summary>The occupation as a row of to's list: the other side and the stationed card.</summary>
 		void OccupyAdd(Account to, Account other, Occupation o, int elapsed)
 		{
-			Send(to, MsgType.ID_Occupy_Friend, TownFriend(other, o.occupier.cards[o.card]));
 			Msg_Int4 m = new Msg_Int4();
 			m.a = other.id;
 			m.b = o.card;
 			m.c = elapsed;
 			m.name = other.nick;
 			Send(to, MsgType.ID_Occupy_Add, m);
+			Send(to, MsgType.ID_Occupy_Friend, TownFriend(other, o.occupier.cards[o.card]));
 		}
 
 		/// <summary>The owner learns who holds the town (ID_Occupy_Get) and with which card.</summary>
