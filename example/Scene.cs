@@ -11,6 +11,7 @@ public class Scene
 {
 	public Transform uiRoot;
 	GameObject pressed;
+	int skip;
 
 	public Scene(string ip, int port)
 	{
@@ -48,6 +49,10 @@ public class Scene
 				new GameObject(t.Name).AddComponent(t);
 			}
 		}
+		// The merge effect's speeds as its inspector holds them (pixels a second; the light grows a tenth).
+		UI_NewCom1 com = (UI_NewCom1)UnityEngine.Object.FindObjectOfType(typeof(UI_NewCom1));
+		com.speed = 400;
+		com.speed2 = 800;
 		new GameObject("FirstLoad").AddComponent<FirstLoad>();
 	}
 
@@ -120,6 +125,14 @@ public class Scene
 	/// </summary>
 	public GameObject Find(string name)
 	{
+		// "NAME#N": the Nth shown object of that name (a list's rows share their template's name).
+		int at = name.LastIndexOf('#');
+		skip = 0;
+		if (at > 0 && int.TryParse(name.Substring(at + 1), out skip))
+		{
+			name = name.Substring(0, at);
+			skip--;
+		}
 		for (int i = uiRoot.childCount - 1; i >= 0; i--)
 		{
 			Transform found = Find(uiRoot.GetChild(i), name, string.Empty);
@@ -138,7 +151,7 @@ public class Scene
 			return null;
 		}
 		path = path + "/" + tr.name;
-		if (tr.name == name || path.EndsWith("/" + name))
+		if ((tr.name == name || path.EndsWith("/" + name)) && skip-- == 0)
 		{
 			return tr;
 		}

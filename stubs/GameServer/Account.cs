@@ -34,6 +34,7 @@ namespace GameServer
 			c.itemid = itemid;
 			c.lv = 1;
 			c.star = 1;
+			c.state = (int)MsgType.SCardEmpty;
 			cards[c.id] = c;
 			return c;
 		}

@@ -1,7 +1,7 @@
 // Stand-in for the game's server and content server: a console program on one loopback address.
 // GAME_HOST  the address to listen on (default 127.0.0.1): TCP GAME_PORT (default 12710), HTTP 9980
 // Typed on its stdin: "restart" drops every connection and listens again 6 seconds later, keeping
-// the players; "quit" ends it.
+// the players; "give ..." hands a player cards or items (Server.Give); "quit" ends it.
 using System;
 using System.Threading;
 
@@ -22,6 +22,10 @@ namespace GameServer
 				if (line == null)
 				{
 					Thread.Sleep(Timeout.Infinite);
+				}
+				else if (line.StartsWith("give "))
+				{
+					Console.WriteLine(server.Give(line));
 				}
 				else if (line == "restart")
 				{

@@ -132,6 +132,7 @@ namespace GameServer
 				{
 					Msg_Card card = a.AddCard(itemid);
 					a.team[a.team.Count + 1] = card.id;
+					card.state = (int)MsgType.SCardTeam;
 					Send(a, MsgType.ID_Card_Add, card);
 				}
 				SendTeam(a);
