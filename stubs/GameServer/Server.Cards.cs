@@ -26,6 +26,14 @@ namespace GameServer
 			handlers[MsgType.ID_Card_Sale] = CardSale;
 			handlers[MsgType.ID_Card_UpLv] = CardUpLv;
 			handlers[MsgType.ID_Card_UpStar] = CardUpStar;
+			// The items held, which UI_CardCom weighs against the star-up costs.
+			onLogin.Add(a =>
+			{
+				foreach (int item in new List<int>(a.bag.Keys))
+				{
+					SendItem(a, item);
+				}
+			});
 		}
 
 		/// <summary>
