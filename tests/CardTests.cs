@@ -125,6 +125,33 @@ public class CardTests
 	}
 
 	[Fact]
+	public void ServerRefusesShortGoldAndBusyCardsAndKeepsThem()
+	{
+		using (Play play = Start("d6", true))
+		{
+			GameServer.Account a = play.server.accounts["uc_d6"];
+			a.money = 43;
+			play.Run("click btnCard", "click btnUp");
+			Open(play, "click btnMain");
+			Open(play, "click item(Clone)#3", "click btnOK", "click btnChoose");
+			play.Run("click item(Clone)#1", "click item(Clone)#2", "click btnOK", "click btnOK");
+			play.WaitFor("txtMsg: " + Loc("money_error"));
+			Assert.Equal(5, a.cards.Count);
+			Assert.Equal(1, a.cards[1].lv);
+			Assert.DoesNotContain("[UI_Loading]", play.Shown);
+
+			play.Run("click btnOK");
+			NetSocket.mSender.Send_Msg_Int2(MsgType.ID_Team_Add, 3, 5);
+			play.WaitFor("txtMsg: " + Loc("UI_Card_empty"));
+			play.Run("click btnOK");
+			NetSocket.mSender.Send_Msg_Int2(MsgType.ID_Team_Remove, 4, 0);
+			play.WaitFor("txtMsg: " + Loc("UI_Bag_no"));
+			Assert.Equal(2, a.team.Count);
+			Assert.Equal(5, a.team[2]);
+		}
+	}
+
+	[Fact]
 	public void StarUpNeedsTheLevelCapAndTheMaterialsThenAddsAStar()
 	{
 		using (Play play = Start("d4", true))
@@ -141,7 +168,7 @@ public class CardTests
 			// Storm Fox (lv 30) with the Wolf: 2 fragments and 2 thunder stones, none held.
 			Open(play, "click btnOK", "click btnCard");
 			Open(play, "click item(Clone)#4", "click btnOK", "click btnItem");
-			play.Run("click item(Clone)#1", "click btnOK");
+			Open(play, "click item(Clone)#1", "click btnOK");
 			Assert.Contains("lb2: [ff0000]2", play.Shown);
 			play.Run("click btnOK");
 			play.WaitFor("txtMsg: " + Loc("UI_Card_err3"));
@@ -170,8 +197,8 @@ public class CardTests
 			play.Run("click btnHide2", "click btnCard");
 			play.WaitFor("pos/lbInfo: " + Loc("UI_Card_Team_Info1"));
 			play.Run("click member2", "click btnHide", "click item(Clone)", "click btnOk");
-			play.WaitFor("pos/lbInfo: " + Loc("UI_Card_Team_Info3"));
-			Assert.Contains("member2/head (h1001)", play.Shown);
+			play.WaitFor("member2/head (h1001)");
+			Assert.Contains("pos/lbInfo: " + Loc("UI_Card_Team_Info3"), play.Shown);
 			play.Run("click btnHide", "click btnUp");
 			Assert.Contains("pos/lbInfo: " + Loc("UI_Card_Up_Info1"), play.Shown);
 			Open(play, "click btnMain");
