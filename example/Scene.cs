@@ -51,6 +51,10 @@ public class Scene
 				go.AddComponent(t);
 			}
 		}
+		// The merge effect's speeds as its inspector holds them (pixels a second; the light grows a tenth).
+		UI_NewCom1 com = (UI_NewCom1)UnityEngine.Object.FindObjectOfType(typeof(UI_NewCom1));
+		com.speed = 400;
+		com.speed2 = 800;
 		new GameObject("FirstLoad").AddComponent<FirstLoad>();
 	}
 

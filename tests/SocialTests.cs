@@ -247,7 +247,7 @@ public class SocialTests
 				play.WaitFor("[UI_Main]");
 				play.Run("click btnFriend", "click btnoccupy");
 				play.WaitFor("lbName: Bob");
-				Assert.Contains("lbTime: 1:56:", play.Shown);
+				play.WaitFor("lbTime: 1:56:");
 				play.Run("click btnInfo");
 				play.WaitFor("[UI_PlayerInfo4]");
 				play.Run("click btnExit");

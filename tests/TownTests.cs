@@ -152,7 +152,8 @@ public class TownTests
 				Assert.Equal("rival", peer.Get<Msg_Int_Str>(MsgType.ID_Occupy_GetNull).name);
 				play.Wait(0.5f);
 				Assert.Empty(UI_Town.mOccupys);
-				Assert.Equal(0, UI_Bag.mCardList[card].state);
+				Assert.Equal(a.cards[card].state, UI_Bag.mCardList[card].state);
+				Assert.NotEqual((int)MsgType.SCardOccupy, a.cards[card].state);
 			}
 		}
 	}

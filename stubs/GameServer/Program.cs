@@ -2,7 +2,7 @@
 // GAME_HOST  the address to listen on (default 127.0.0.1): TCP GAME_PORT (default 12710), HTTP 9980
 // Typed on its stdin: "restart" stops the game server, dropping every connection, and starts it
 // again 6 seconds later, keeping the players (a maintenance: each gets a compensation mail);
-// "quit" ends it.
+// "give ..." hands a player cards or items, or ends its tutorial (Server.Give); "quit" ends it.
 using System;
 using System.Threading;
 
@@ -23,6 +23,10 @@ namespace GameServer
 				if (line == null)
 				{
 					Thread.Sleep(Timeout.Infinite);
+				}
+				else if (line.StartsWith("give "))
+				{
+					Console.WriteLine(server.Give(line));
 				}
 				else if (line == "restart")
 				{
