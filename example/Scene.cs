@@ -20,6 +20,8 @@ public class Scene
 		GameObject root = new GameObject("UI Root");
 		root.AddComponent<Camera>();
 		uiRoot = root.transform;
+		// NGUI's UIRoot: the screen's 960 pixels are the 2 units its camera sees.
+		uiRoot.localScale = Vector3.one * (2f / 960f);
 
 		GameObject mng = new GameObject("DataMng");
 		mng.AddComponent<DataMng>().mUITrans = uiRoot;
@@ -68,10 +70,16 @@ public class Scene
 				Find(arg).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 				break;
 			case "press":
+				if (arg != null)
+				{
+					// The finger goes down on the object: the pointer first moves onto it.
+					pressed = Find(arg);
+					Vector3 at = ScreenPoint(pressed.transform.position);
+					Engine.SetPointer(at.x, at.y);
+				}
 				Engine.PressPointer();
 				if (arg != null)
 				{
-					pressed = Find(arg);
 					pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 				}
 				break;
@@ -113,6 +121,16 @@ public class Scene
 				return false;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The screen pixel where the UI camera sees a world position (its ScreenPointToRay reversed).
+	/// </summary>
+	Vector3 ScreenPoint(Vector3 world)
+	{
+		Camera cam = uiRoot.GetComponent<Camera>();
+		Vector3 d = (world - cam.transform.position) * (Screen.height / 2f / cam.orthographicSize);
+		return new Vector3(d.x + Screen.width / 2f, d.y + Screen.height / 2f, 0f);
 	}
 
 	/// <summary>

@@ -353,6 +353,7 @@ public class UI_MapGo : BaseUI {
                 {
                     mTrans.FindChild("btnD").gameObject.SetActive(false);
                     mTrans.Find("posNewPlayer").gameObject.SetActive(false);
+                    UI_ChooseFriend.nowType = UI_FightGame.FightType.e_pve;
                     UI_Begin.ChangeState(true, this, UI_Begin.NewPlayerState.e_selectFriends);
                     nowStep = NewPlayerStep.e_none;
                     nowDrop = DropItem.e_none;

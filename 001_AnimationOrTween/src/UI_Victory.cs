@@ -244,7 +244,7 @@ public class UI_Victory : BaseUI {
 		// other button is ignored.
 		if (UI_Begin.isNewPlayer) {
 			if (cmd == "btnHide") {
-				UI_Begin.ChangeState(true, this,UI_Begin.NewPlayerState.e_main_c);
+				UI_Begin.ChangeState(true, this,UI_Begin.NewPlayerState.e_main_b);
 			}
 			return;
 		}

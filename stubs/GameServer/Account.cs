@@ -22,9 +22,9 @@ namespace GameServer
 		public readonly Dictionary<int, Msg_Card> cards = new Dictionary<int, Msg_Card>();
 		/// <summary>Team position (from 1) to card id.</summary>
 		public readonly SortedDictionary<int, int> team = new SortedDictionary<int, int>();
-		/// <summary>Per map tier (1 normal, 2 great, 3 evil): the chapter id and the stages passed.</summary>
+		/// <summary>Per map tier (1 normal, 2 great, 3 evil): the chapter id and the stages open in it.</summary>
 		public readonly int[] sceneId = new int[] { 0, 101, 201, 301 };
-		public readonly int[] scenePass = new int[4];
+		public readonly int[] scenePass = new int[] { 0, 1, 1, 1 };
 		public Conn conn;
 
 		public Msg_Card AddCard(int itemid)

@@ -562,11 +562,22 @@ namespace UnityEngine
 
 		// --- hierarchy
 
-		// Setting the parent keeps the local position, rotation and scale; the child goes last.
+		// Setting the parent keeps the world position, rotation and scale, as Unity's does; the child
+		// goes last.
 		public Transform parent
 		{
 			get { return mParent; }
-			set { SetParentKeepLocal(value); }
+			set
+			{
+				Vector3 p = position;
+				Quaternion r = rotation;
+				Vector3 s = lossyScale;
+				SetParentKeepLocal(value);
+				position = p;
+				rotation = r;
+				Vector3 ps = mParent == null ? Vector3.one : mParent.lossyScale;
+				mLocalScale = new Vector3(s.x * Inv(ps.x), s.y * Inv(ps.y), s.z * Inv(ps.z));
+			}
 		}
 
 		internal void SetParentKeepLocal(Transform value)
