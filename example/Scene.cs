@@ -40,7 +40,8 @@ public class Scene
 		GameObject tex = new GameObject("Texture");
 		tex.transform.parent = map.transform;
 		tex.AddComponent<UITexture>();
-		map.AddComponent<UI_MapControl>();
+		// A step of the walk's animation takes 0.3 s (the inspector's passTime).
+		map.AddComponent<UI_MapControl>().passTime = 0.3f;
 
 		// One controller for each screen; DataMng registers them under their class names.
 		foreach (Type t in typeof(BaseUI).Assembly.GetTypes())
@@ -50,6 +51,8 @@ public class Scene
 				new GameObject(t.Name).AddComponent(t);
 			}
 		}
+		// The fight's power numbers rise and fall 300 pixels a second (the inspector's upSpeed).
+		((UI_Hit2)UnityEngine.Object.FindObjectOfType(typeof(UI_Hit2))).upSpeed = 300;
 		new GameObject("FirstLoad").AddComponent<FirstLoad>();
 	}
 
