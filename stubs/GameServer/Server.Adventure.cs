@@ -15,7 +15,8 @@ namespace GameServer
 		const int reviveGemsPerAp = 10;
 		/// <summary>The helpers listed, at least: the stand-in fills up with heroes of the card table.</summary>
 		const int helperCount = 3;
-		// Scene_Drop codes the client knows (UI_MapGo.NetData); 0 is a step with nothing (no drop sent).
+		// Scene_Drop codes the client knows (UI_MapGo.NetData). A step with nothing is an AP drop of 0,
+		// which the client shows as nothing (a code it does not know would leave its buttons hidden).
 		const int dropExp = 102, dropMoney = 103, dropCard = 104, dropPlayer = 106, dropMonster = 108, dropAp = 109, dropApEmpty = 68;
 		readonly Random adventureRandom = new Random();
 
@@ -103,10 +104,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A step of the walk: Q ID_Scene_Go; R ID_Scene_Go (the step), ID_AP, ID_Scene_Drop (none for a
-		/// step with nothing: a code the client does not know would leave its buttons hidden). With no
-		/// AP left only ID_AP {0, 1}; with too little for the step ID_Scene_Drop {68}. The step that
-		/// reaches the stage's walk meets its boss; before that the server draws the drop.
+		/// A step of the walk: Q ID_Scene_Go; R ID_Scene_Go (the step), ID_AP, ID_Scene_Drop. With no AP
+		/// left only ID_AP {0, 1}; with too little for the step ID_Scene_Drop {68}. The step that reaches
+		/// the stage's walk meets its boss; before that the server draws the drop.
 		/// </summary>
 		void SceneGo(Conn c, byte[] body)
 		{
@@ -142,15 +142,12 @@ namespace GameServer
 			}
 			a.walkMonster = kind == dropMonster;
 			Send(a, MsgType.ID_AP, a.ap, 0);
-			if (kind != 0)
-			{
-				Send(a, MsgType.ID_Scene_Drop, kind, value);
-			}
+			Send(a, MsgType.ID_Scene_Drop, kind, value);
 		}
 
 		/// <summary>
 		/// What a step finds: a monster (3 in 10), exp, gold, AP back, a card of the stage's monsters,
-		/// another player (when there is one) or nothing (0); sends what comes with it and gives the value.
+		/// another player (when there is one) or nothing (AP 0); sends what comes with it and gives the value.
 		/// </summary>
 		int DrawDrop(Account a, Map map, out int value)
 		{
@@ -199,7 +196,7 @@ namespace GameServer
 					return dropPlayer;
 				}
 			}
-			return 0;
+			return dropAp;
 		}
 
 		/// <summary>Every other player who has a team.</summary>

@@ -1,0 +1,226 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using protoNet;
+using Xunit;
+
+// Group C: chapters and stages, the walk, the fight on the board, victory and defeat.
+public class AdventureTests
+{
+	/// <summary>The typed commands, "wait SECONDS" letting the game run as example/ does.</summary>
+	static void Run(Play play, params string[] commands)
+	{
+		foreach (string c in commands)
+		{
+			if (c.StartsWith("wait "))
+			{
+				play.Wait(float.Parse(c.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
+			}
+			else
+			{
+				play.Run(c);
+			}
+		}
+	}
+
+	/// <summary>A new account through the tutorial's first screens to UI_Main's first hint.</summary>
+	static void NewPlayer(Play play, string name)
+	{
+		play.StartGame();
+		play.WaitFor("lbMsg: " + Base.GetLocMsg("UI_Update"));
+		Run(play, "press", "release");
+		play.Wait(3);
+		Run(play, "click btnLogin");
+		play.WaitFor("[UI_GameInfo]");
+		Run(play, "click btnNext", "type Input/Label " + name, "click btnOk", "click btn1", "click btnOk");
+		play.WaitFor("pos2/item1");
+		Run(play, "press", "release");
+	}
+
+	/// <summary>An account past the tutorial (as its last step tells the server), logged in again.</summary>
+	static GameServer.Account Veteran(Play play, string acct)
+	{
+		NewPlayer(play, "Vet");
+		GameServer.Account a = play.server.accounts["uc_" + acct];
+		a.tutorial = false;
+		play.StartGame();
+		play.Wait(3);
+		Run(play, "click btnLogin");
+		play.WaitFor("[UI_Main]");
+		return a;
+	}
+
+	/// <summary>Enters stage 1 of a chapter from UI_Main through the chapters and the stage list.</summary>
+	static void EnterStage(Play play, string tab)
+	{
+		Run(play, "click btnFight", "wait 1", "click " + tab, "wait 1", "click item(Clone)", "click btnEnter");
+		play.WaitFor("lbName: " + Base.GetLocMsg("UI_Map_title").Replace("%s", "1"));
+		Run(play, "click item(Clone)");
+		play.WaitFor("[UI_MapGo]");
+	}
+
+	/// <summary>The board's pieces by slot, as `show` names their sprites.</summary>
+	static Dictionary<int, string> Board(string shown)
+	{
+		Dictionary<int, string> b = new Dictionary<int, string>();
+		foreach (Match m in Regex.Matches(shown, @"^  (\d\d)/group/bg \((btn\d+)", RegexOptions.Multiline))
+		{
+			b[int.Parse(m.Groups[1].Value)] = m.Groups[2].Value;
+		}
+		return b;
+	}
+
+	/// <summary>A drag from the piece to the next slot on the right, as screen pixels of that slot.</summary>
+	static string DragRight(int slot)
+	{
+		return "drag " + (62.5 + slot % 10 * 103) + " " + (440 - (slot / 10 - 1) * 96);
+	}
+
+	[Fact]
+	public void TutorialGoesFromTheMapThroughAFightToVictoryAndBackToMain()
+	{
+		using (Play play = new Play("c1"))
+		{
+			NewPlayer(play, "Ann");
+			Run(play, "click btnEnter", "click btnFight", "wait 1", "click item(Clone)", "click btnEnter", "wait 1", "click item(Clone)");
+			play.WaitFor("lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info3"));
+			Run(play, "click btnHide1", "click btnGo", "wait 2");
+			Assert.Contains("posNewPlayer/lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info5"), play.Shown);
+			Run(play, "click btnFight");
+			play.WaitFor("lbName: Ancient Dragon");
+			Run(play, "click item(Clone)", "click btnChoose", "wait 1", "click btnFight", "wait 2");
+			Assert.Contains("card", Regex.Match(play.Shown, @"card\d/png \(s\d+\)").Value);
+			Run(play, "click btnHide", "press 11", DragRight(11), "release", "wait 6");
+			Assert.Contains("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"), play.Shown);
+			Run(play, "click btnHide", "click my1", "click btnOK");
+			// Map 101 stage 1: gold is the monsters' attack (40 + 10), exp a tenth of their hp (300 + 50).
+			play.WaitFor("lbGoldNum: 50");
+			Assert.Contains("lbExpNum: 35", play.Shown);
+			Assert.Contains("lbTitle: Green Meadow " + Base.GetLocMsg("game_now_lv").Replace("%s", "1"), play.Shown);
+			Run(play, "click btnHide");
+			Assert.Contains("pos/lbInfo: " + Base.GetLocMsg("UI_Main_Info2"), play.Shown);
+			Assert.Contains("labMoney: 1050", play.Shown);
+		}
+	}
+
+	[Fact]
+	public void WalkShowsTheApFallAndItsTipsWhenItRunsOut()
+	{
+		using (Play play = new Play("c2"))
+		{
+			GameServer.Account a = Veteran(play, "c2");
+			EnterStage(play, "btn2");
+			Assert.Contains("lbTitle: Burning Canyon", play.Shown);
+			a.ap = 2;
+			Run(play, "click btnGo", "wait 2");
+			Assert.Contains("lbTip: " + Base.GetLocMsg("ap_emyty"), play.Shown);
+			a.ap = 0;
+			Run(play, "click btnGo", "wait 2");
+			Assert.Contains("lbTip: " + Base.GetLocMsg("UI_MapGo_noAp"), play.Shown);
+			Assert.Contains("lbInfo2: " + Base.GetLocMsg("UI_MapGo_Info2") + "0", play.Shown);
+			a.ap = 50;
+			Run(play, "click btnGo", "wait 2");
+			Assert.Contains("lbInfo1: " + Base.GetLocMsg("UI_MapGo_Info1") + "16/100", play.Shown);
+			Assert.Contains("lbInfo2: " + Base.GetLocMsg("UI_MapGo_Info2") + a.ap, play.Shown);
+		}
+	}
+
+	[Fact]
+	public void BoardMoveSwapsThePiecesAndALostFightRevivesForGemsOrEnds()
+	{
+		using (Play play = new Play("c3"))
+		using (Peer peer = new Peer(play, "c3peer"))
+		{
+			// Another player with a team: the first helper listed, a weak one.
+			peer.Send(MsgType.ID_Country, 1, 0);
+			GameServer.Account a = Veteran(play, "c3");
+			EnterStage(play, "btn2");
+			for (int i = 0; i < 12 && !play.Shown.Contains("pos/lbName"); i++)
+			{
+				Run(play, play.Shown.Contains("btnGo/") ? "click btnGo" : "press", "release", "wait 1.5");
+			}
+			Run(play, "press", "release", "wait 1");
+			play.WaitFor("lbName: c3peer");
+			Run(play, "click item(Clone)", "click btnChoose", "wait 1");
+			Run(play, "press card1", "drag 200 330", "release", "wait 1");
+			Assert.Contains("card2/png/pngHead (h" + a.cards[a.team[1]].itemid + ")", play.Shown);
+			Run(play, "click btnFight", "wait 2");
+			if (play.Shown.Contains("[UI_Mission]"))
+			{
+				Run(play, "click btn1");
+			}
+			Dictionary<int, string> before = Board(play.Shown);
+			Run(play, "press 11", DragRight(11));
+			Dictionary<int, string> held = Board(play.Shown);
+			Assert.Equal(before[12], held[11].Replace("_1", ""));
+			Assert.Equal(before[11], held[12].Replace("_1", ""));
+			Run(play, "release");
+			// The monsters hit back until the team falls (the helper too): revive for gems.
+			for (int i = 0; i < 30 && !play.Shown.Contains("[UI_MsgFail]"); i++)
+			{
+				Run(play, "press 11", DragRight(11), "release", "wait 4");
+			}
+			Assert.Contains("lbYb: " + Base.GetLocMsg("Fail_rmb").Replace("%s", "" + a.rmb).Replace("\n", "\\n"), play.Shown);
+			int gems = a.rmb;
+			Run(play, "click btnOk", "wait 1");
+			Assert.DoesNotContain("[UI_MsgFail]", play.Shown);
+			Assert.Equal(gems - 30, a.rmb);
+			Assert.Contains("my1/Label:", play.Shown);
+			for (int i = 0; i < 30 && !play.Shown.Contains("[UI_MsgFail]"); i++)
+			{
+				Run(play, "press 11", DragRight(11), "release", "wait 4");
+			}
+			a.rmb = 5;
+			Run(play, "click btnOk", "wait 1");
+			Assert.Contains("txtMsg: " + Base.GetLocMsg("Fail_empty"), play.Shown);
+			Assert.Contains("[UI_Main]", play.Shown);
+		}
+	}
+
+	[Fact]
+	public void ServerOpensStagesByBossesAndPaysOnlyForFightsMet()
+	{
+		using (Play play = new Play("c4"))
+		using (Peer peer = new Peer(play, "c4peer"))
+		{
+			GameServer.Account a = play.server.accounts["c4peer"];
+			peer.Send(MsgType.ID_Scene_Enter, 101, 3);
+			Msg_Int2 entered = peer.Get<Msg_Int2>(MsgType.ID_Scene_Enter);
+			Assert.Equal(101, entered.id);
+			Assert.Equal(1, entered.state);
+			peer.Send(MsgType.ID_Win_Pve, 0, 0);
+			Assert.Equal(0, peer.Get<Msg_WinItem>(MsgType.ID_Win_Pve).money);
+			for (int step = 1; step <= 5; step++)
+			{
+				peer.Send(MsgType.ID_Scene_Go, 0, 0);
+			}
+			play.Wait(1);
+			Assert.Equal(108, peer.Get<Msg_Int2>(MsgType.ID_Scene_Drop).id);
+			lock (peer.got)
+			{
+				peer.got.Clear();
+			}
+			peer.Send(MsgType.ID_Win_Pve, 0, 1);
+			Msg_WinItem win = peer.Get<Msg_WinItem>(MsgType.ID_Win_Pve);
+			// The boss of 101-1, hard: gold 50 x 1.5 x 2, exp 35 x 3 x 2, its card and a gem.
+			Assert.Equal(150, win.money);
+			Assert.Equal(210, win.exp);
+			Assert.Equal(2040, win.cards[0].id);
+			Assert.Equal(1, win.rmb);
+			Assert.Equal(2, peer.Get<Msg_Int2>(MsgType.ID_Level_Up).id);
+			peer.Send(MsgType.ID_Scene_Pass, 101, 1);
+			Msg_Int3 now = peer.Get<Msg_Int3>(MsgType.ID_Scene_Now);
+			Assert.Equal(2, now.z);
+			peer.Send(MsgType.ID_Scene_Pass, 101, 1);
+			play.Wait(0.5f);
+			Assert.Equal(2, a.scenePass[1]);
+			a.scenePass[1] = 3;
+			a.bossBeaten = true;
+			a.walkMap = 101;
+			a.walkPass = 3;
+			peer.Send(MsgType.ID_Scene_Pass, 101, 3);
+			play.Wait(0.5f);
+			Assert.Equal(102, a.sceneId[1]);
+			Assert.Equal(1, a.scenePass[1]);
+		}
+	}
+}
