@@ -20,6 +20,8 @@ public class Scene
 		GameObject root = new GameObject("UI Root");
 		root.AddComponent<Camera>();
 		uiRoot = root.transform;
+		// NGUI's UIRoot: the screen's 960 pixels are the 2 units its camera sees.
+		uiRoot.localScale = Vector3.one * (2f / 960f);
 
 		GameObject mng = new GameObject("DataMng");
 		mng.AddComponent<DataMng>().mUITrans = uiRoot;
@@ -38,7 +40,8 @@ public class Scene
 		GameObject tex = new GameObject("Texture");
 		tex.transform.parent = map.transform;
 		tex.AddComponent<UITexture>();
-		map.AddComponent<UI_MapControl>();
+		// A step of the walk's animation takes 0.3 s (the inspector's passTime).
+		map.AddComponent<UI_MapControl>().passTime = 0.3f;
 
 		// One controller for each screen; DataMng registers them under their class names.
 		foreach (Type t in typeof(BaseUI).Assembly.GetTypes())
@@ -47,7 +50,12 @@ public class Scene
 			{
 				// The broadcast ticker is an object of the scene's UI with its own nodes.
 				GameObject go = t == typeof(UI_Broadcast) ? (GameObject)UnityEngine.Object.Instantiate(Resources.Load("UI_Prefab/UI_Broadcast")) : new GameObject(t.Name);
-				go.transform.parent = t == typeof(UI_Broadcast) ? uiRoot : null;
+				if (t == typeof(UI_Broadcast))
+				{
+					go.transform.parent = uiRoot;
+					go.transform.localPosition = Vector3.zero;
+					go.transform.localScale = Vector3.one;
+				}
 				go.AddComponent(t);
 			}
 		}
@@ -55,6 +63,8 @@ public class Scene
 		UI_NewCom1 com = (UI_NewCom1)UnityEngine.Object.FindObjectOfType(typeof(UI_NewCom1));
 		com.speed = 400;
 		com.speed2 = 800;
+		// The fight's power numbers rise and fall 300 pixels a second (the inspector's upSpeed).
+		((UI_Hit2)UnityEngine.Object.FindObjectOfType(typeof(UI_Hit2))).upSpeed = 300;
 		new GameObject("FirstLoad").AddComponent<FirstLoad>();
 	}
 
@@ -75,10 +85,16 @@ public class Scene
 				Find(arg).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 				break;
 			case "press":
+				if (arg != null)
+				{
+					// The finger goes down on the object: the pointer first moves onto it.
+					pressed = Find(arg);
+					Vector3 at = ScreenPoint(pressed.transform.position);
+					Engine.SetPointer(at.x, at.y);
+				}
 				Engine.PressPointer();
 				if (arg != null)
 				{
-					pressed = Find(arg);
 					pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 				}
 				break;
@@ -120,6 +136,16 @@ public class Scene
 				return false;
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// The screen pixel where the UI camera sees a world position (its ScreenPointToRay reversed).
+	/// </summary>
+	Vector3 ScreenPoint(Vector3 world)
+	{
+		Camera cam = uiRoot.GetComponent<Camera>();
+		Vector3 d = (world - cam.transform.position) * (Screen.height / 2f / cam.orthographicSize);
+		return new Vector3(d.x + Screen.width / 2f, d.y + Screen.height / 2f, 0f);
 	}
 
 	/// <summary>

@@ -20,21 +20,13 @@ public class CardTests
 	static Play Start(string name, bool tutorialDone)
 	{
 		Play play = new Play(name);
-		play.StartGame();
-		play.WaitFor("lbMsg: " + Loc("UI_Update"));
-		play.Run("press", "release");
-		play.Wait(3);
-		play.Run("click btnLogin");
-		play.WaitFor("[UI_GameInfo]");
-		play.Run("click btnNext", "type Input/Label Dana", "click btnOk", "click btn3", "click btnOk");
-		play.WaitFor("pos2/item1 (h1033)");
-		play.Run("press", "release");
 		if (tutorialDone)
 		{
-			play.server.Give("give uc_" + name + " tutorial");
-			play.server.accounts["uc_" + name].rewardDay = System.DateTime.Today;
-			play.LogIn();
-			play.WaitFor("[UI_Main]");
+			play.Returning("Dana", "btn3");
+		}
+		else
+		{
+			play.NewPlayer("Dana", "btn3");
 		}
 		return play;
 	}

@@ -13,28 +13,7 @@ public class HubTests
 	/// </summary>
 	static Account NewPlayer(Play play, string name, bool past = true)
 	{
-		play.StartGame();
-		play.WaitFor("lbMsg: " + Base.GetLocMsg("UI_Update"));
-		play.Run("press", "release");
-		play.Wait(3);
-		play.Run("click btnLogin");
-		play.WaitFor("[UI_GameInfo]");
-		play.Run("click btnNext", "type Input/Label " + name, "click btnOk", "click btn3", "click btnOk");
-		play.WaitFor("pos2/item1");
-		play.Run("press", "release");
-		Account a = play.server.accounts["uc_" + Environment.GetEnvironmentVariable("UC_ACCOUNT")];
-		if (past)
-		{
-			a.tutorial = false;
-			a.rewardDay = DateTime.Today;
-			LogIn(play);
-		}
-		return a;
-	}
-
-	static void LogIn(Play play)
-	{
-		play.LogIn();
+		return past ? play.Returning(name, "btn3") : play.NewPlayer(name, "btn3");
 	}
 
 	[Fact]
@@ -47,7 +26,7 @@ public class HubTests
 			play.WaitFor("btnFarm/Label: 00:5");
 			play.Run("click btnFarm");
 			a.farmSown = a.farmSown.Value.AddSeconds(-Server.FarmSeconds);
-			LogIn(play);
+			play.LogIn();
 			play.WaitFor("btnFarm/Label: " + Base.GetLocMsg("UI_Farm_ok"));
 			play.Run("click btnFarm");
 			play.WaitFor(Base.GetLocMsg("UI_FarmGet").Replace("%s", "50"));
@@ -72,7 +51,7 @@ public class HubTests
 			a.loginDay = DateTime.Today.AddDays(-1);
 			a.loginDays = 8;
 			a.rewardDay = DateTime.Today.AddDays(-1);
-			LogIn(play);
+			play.LogIn();
 			Assert.Contains(Base.GetLocMsg("UI_LoginReward_Info").Replace("%s", "9"), play.Shown);
 			Assert.Contains("reward1/Label2", play.Shown);
 			play.Run("click btnReward");
@@ -110,7 +89,7 @@ public class HubTests
 		{
 			NewPlayer(play, "Sam");
 			play.Run("click btnSetting", "slide pos1/Slider1 0.4", "toggle pos1/CheckOff on", "click btnOk");
-			LogIn(play);
+			play.LogIn();
 			play.Run("click btnSetting");
 			Assert.Equal(0.4f, play.scene.Find("pos1/Slider1").GetComponent<UISlider>().value);
 			Assert.True(play.scene.Find("pos1/CheckOff").GetComponent<UIToggle>().value);
@@ -231,7 +210,7 @@ public class HubTests
 			play.Run("click btnHide2");
 			play.Wait(0.5f);
 			Assert.False(a.tutorial);
-			LogIn(play);
+			play.LogIn();
 			Assert.StartsWith("[UI_LoginReward]", play.Shown);
 		}
 	}

@@ -56,6 +56,11 @@ public class Play : IDisposable
 	{
 		foreach (string c in commands)
 		{
+			if (c.StartsWith("wait "))
+			{
+				Wait(float.Parse(c.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
+				continue;
+			}
 			try
 			{
 				Assert.True(scene.Command(c), c);
@@ -93,6 +98,17 @@ public class Play : IDisposable
 		WaitFor("pos2/item1");
 		Run("press", "release");
 		return server.accounts["uc_" + Environment.GetEnvironmentVariable("UC_ACCOUNT")];
+	}
+
+	/// <summary>A new account whose tutorial is over, as its last step leaves it, logged in again.</summary>
+	public GameServer.Account Returning(string name, string country)
+	{
+		GameServer.Account a = NewPlayer(name, country);
+		a.tutorial = false;
+		a.rewardDay = DateTime.Today;
+		LogIn();
+		WaitFor("[UI_Main]");
+		return a;
 	}
 
 	/// <summary>Starts the game again and logs in, until the login screen has gone.</summary>

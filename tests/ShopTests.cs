@@ -20,16 +20,7 @@ public class ShopTests
 	/// <summary>A new player through the tutorial's first screens to UI_Main; its server account.</summary>
 	static GameServer.Account NewPlayer(Play play, string name)
 	{
-		play.StartGame();
-		play.WaitFor("lbMsg: " + T("UI_Update"));
-		play.Run("press", "release");
-		play.Wait(3);
-		play.Run("click btnLogin");
-		play.WaitFor("[UI_GameInfo]");
-		play.Run("click btnNext", "type Input/Label " + name, "click btnOk", "click btn1", "click btnOk");
-		play.WaitFor("pos2/item1");
-		play.Run("press", "release");
-		return play.server.accounts["uc_" + name.ToLower()];
+		return play.NewPlayer(name, "btn1");
 	}
 
 	/// <summary>A new player whose tutorial is over, as its last step leaves it.</summary>

@@ -11,15 +11,7 @@ public class SocialTests
 	/// </summary>
 	static GameServer.Account NewPlayer(Play play, string name)
 	{
-		play.StartGame();
-		play.WaitFor("lbMsg: " + Base.GetLocMsg("UI_Update"));
-		play.Run("press", "release");
-		play.Wait(3);
-		play.Run("click btnLogin");
-		play.WaitFor("[UI_GameInfo]");
-		play.Run("click btnNext", "type Input/Label " + name, "click btnOk", "click btn1", "click btnOk");
-		play.WaitFor("pos2/item1");
-		play.Run("press", "release");
+		play.NewPlayer(name, "btn1");
 		UI_Begin.ChangeState(true, DataMng.s_instance.mUI["UI_Main"], UI_Begin.NewPlayerState.e_main_f);
 		play.Wait(1);
 		play.Run("click btnHide2");

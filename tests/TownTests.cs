@@ -15,15 +15,7 @@ public class TownTests
 	/// </summary>
 	static GameServer.Account NewPlayer(Play play, string name, string btnCountry)
 	{
-		play.StartGame();
-		play.WaitFor("lbMsg: " + T("UI_Update"));
-		play.Run("press", "release");
-		play.Wait(3);
-		play.Run("click btnLogin");
-		play.WaitFor("[UI_GameInfo]");
-		play.Run("click btnNext", "type Input/Label " + name, "click btnOk", "click " + btnCountry, "click btnOk");
-		play.WaitFor("pos2/item1");
-		play.Run("press", "release");
+		play.NewPlayer(name, btnCountry);
 		UI_Begin.ChangeState(true, DataMng.s_instance.mUI["UI_Main"], UI_Begin.NewPlayerState.e_main_e);
 		play.Run("click btnHide2", "click btnTown");
 		play.WaitFor("pos/lbInfo: " + T("UI_Town_Info1"));
