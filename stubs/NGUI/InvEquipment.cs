@@ -7,12 +7,6 @@ public class InvEquipment : MonoBehaviour
 {
 	InvGameItem[] mItems = new InvGameItem[System.Enum.GetValues(typeof(InvBaseItem.Slot)).Length];
 
-	/// <summary>Worn items, indexed by (int)InvBaseItem.Slot; null where nothing is worn.</summary>
-	public InvGameItem[] equippedItems
-	{
-		get { return mItems; }
-	}
-
 	/// <summary>
 	/// Wears the item in its slot and returns the item that was there (null if none). An item
 	/// without a kind or whose kind has no slot cannot be worn: it is given back unchanged.

@@ -20,7 +20,6 @@ public class InvGameItem
 		Legendary,
 	}
 
-	int mBaseItemID;
 	InvBaseItem mBaseItem;
 
 	public Quality quality = Quality.Sturdy;
@@ -28,14 +27,7 @@ public class InvGameItem
 
 	public InvGameItem(int id, InvBaseItem bi)
 	{
-		mBaseItemID = id;
 		mBaseItem = bi;
-	}
-
-	/// <summary>The id it was made with (the database id for EquipItems, a list index for EquipRandomItem).</summary>
-	public int baseItemID
-	{
-		get { return mBaseItemID; }
 	}
 
 	public InvBaseItem baseItem

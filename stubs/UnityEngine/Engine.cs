@@ -94,10 +94,6 @@ namespace UnityEngine
 		}
 
 		// The live root objects of the scene, in creation order.
-		public static IEnumerable<GameObject> Roots
-		{
-			get { return Scene.RootList(); }
-		}
 
 		// The pointer (mouse or touch) position in screen pixels, origin bottom left.
 		public static void SetPointer(float x, float y)
@@ -131,9 +127,7 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Scene.sTime; } }
 		public static float deltaTime { get { return Scene.sDeltaTime; } }
-		public static int frameCount { get { return Scene.sFrame; } }
 		// The frame clock too, so that runs stay repeatable.
-		public static float realtimeSinceStartup { get { return (float)Scene.sTime; } }
 	}
 
 	// Input as the host feeds it (Engine.SetPointer/PressPointer/ReleasePointer/KeyUp); the pointer
@@ -148,7 +142,6 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> sKeysUp = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return sMouse; } }
-		public static int touchCount { get { return 0; } }
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && sDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && sUp; }
@@ -383,23 +376,12 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
 		public static void DeleteKey(string key)
 		{
 			if (Values.Remove(key)) Write();
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Write();
-		}
-
 		// Every change is already on disk.
-		public static void Save()
-		{
-		}
 	}
 
 	public enum SendMessageOptions

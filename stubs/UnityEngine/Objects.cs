@@ -66,17 +66,6 @@ namespace UnityEngine
 			Scene.QueueDestroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj)) return;
-			if (obj is Transform)
-			{
-				Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead.");
-				return;
-			}
-			Scene.DestroyNow(obj);
-		}
-
 		// No level is ever unloaded here, so this only records the wish.
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -268,10 +257,6 @@ namespace UnityEngine
 			return Scene.StartCoroutine(this, routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Scene.StopCoroutines(this);
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -657,15 +642,6 @@ namespace UnityEngine
 		public Transform FindChild(string name)
 		{
 			return Find(name);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.mParent)
-			{
-				if (t == parent) return true;
-			}
-			return false;
 		}
 
 		public IEnumerator GetEnumerator()

@@ -33,14 +33,6 @@ namespace UnityEngine
 			return layer;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> kv in sLayers)
-			{
-				if (kv.Value == layer) return kv.Key;
-			}
-			return string.Empty;
-		}
 	}
 
 	public static class Physics
