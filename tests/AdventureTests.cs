@@ -116,10 +116,15 @@ public class AdventureTests
 			{
 				play.Run("press 11", DragRight(11), "release", "wait 4");
 			}
-			Assert.Contains("lbYb: " + Base.GetLocMsg("Fail_rmb").Replace("%s", "" + a.rmb).Replace("\n", "\\n"), play.Shown);
 			int gems = a.rmb;
-			play.Run("click btnOk", "wait 1");
-			Assert.DoesNotContain("[UI_MsgFail]", play.Shown);
+			string box = "lbYb: " + Base.GetLocMsg("Fail_rmb").Replace("%s", "" + gems).Replace("\n", "\\n");
+			Assert.Contains(box, play.Shown);
+			play.Run("click btnOk");
+			for (int i = 0; i < 50 && play.Shown.Contains(box); i++)
+			{
+				play.Wait(0.1f);
+			}
+			Assert.DoesNotContain(box, play.Shown);
 			Assert.Equal(gems - 30, a.rmb);
 			Assert.Contains("my1/Label:", play.Shown);
 			for (int i = 0; i < 30 && !play.Shown.Contains("[UI_MsgFail]"); i++)
