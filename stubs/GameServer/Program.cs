@@ -2,7 +2,7 @@
 // GAME_HOST  the address to listen on (default 127.0.0.1): TCP GAME_PORT (default 12710), HTTP 9980
 // Typed on its stdin: "restart" stops the game server, dropping every connection, and starts it
 // again 6 seconds later, keeping the players (a maintenance: each gets a compensation mail);
-// "give ..." hands a player cards or items, or ends its tutorial (Server.Give); "quit" ends it.
+// "give ..." hands a player cards or items, ends its tutorial or sets its level (Server.Give); "quit" ends it.
 using System;
 using System.Threading;
 

@@ -276,7 +276,7 @@ namespace GameServer
 				if (w.Length < 3 || !accounts.TryGetValue(w[1], out a)
 					|| (w.Length > 3 && (!int.TryParse(w[3], out id) || (w.Length > 4 && !int.TryParse(w[4], out n)))))
 				{
-					return "usage: give LOGIN card ITEMID [LEVEL] | give LOGIN item ITEMID COUNT | give LOGIN tutorial";
+					return "usage: give LOGIN card ITEMID [LEVEL] | give LOGIN item ITEMID COUNT | give LOGIN tutorial | give LOGIN level LEVEL";
 				}
 				if (w[2] == "card" && tables.cards.ContainsKey(id))
 				{
@@ -294,6 +294,13 @@ namespace GameServer
 				{
 					a.tutorial = false;
 					return "tutorial done";
+				}
+				if (w[2] == "level" && id >= 1 && id <= tables.player.maxLv)
+				{
+					a.lv = id;
+					a.exp = id > 1 ? ExpToNext(id - 1) : 0;
+					Send(a, MsgType.ID_Level_Up, a.lv, a.exp);
+					return "level " + a.lv;
 				}
 			}
 			return "nothing given: no such card or item";
