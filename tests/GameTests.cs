@@ -1,85 +1,250 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using protoNet;
 using Xunit;
-using Xunit.Abstractions;
 
-// Group I: the bonus games' hub, modes 1-6 and the mid-autumn rewards.
+// Group I: the bonus games' hub, modes 1-6 with their fights, buying plays, the mid-autumn rewards.
 public class GameTests
 {
-	readonly ITestOutputHelper output;
-	public GameTests(ITestOutputHelper output) { this.output = output; }
-
-	static GameServer.Account Player(Play play, string name, int lv)
+	/// <summary>A new account past the tutorial at a level, its cards raised to 60 so fights end soon.</summary>
+	static GameServer.Account Player(Play play, int lv)
 	{
-		GameServer.Account a = play.NewPlayer(name, "btn1");
+		GameServer.Account a = play.NewPlayer("Ivy", "btn1");
 		a.tutorial = false;
 		a.rewardDay = DateTime.Today;
 		a.lv = lv;
-		foreach (Msg_Card c in a.cards.Values) c.lv = 30;
+		foreach (Msg_Card c in a.cards.Values)
+		{
+			c.lv = 60;
+		}
 		play.LogIn();
 		play.WaitFor("[UI_Main]");
 		return a;
 	}
 
-	/// <summary>
-	/// One move on the board that lines up three: a piece dragged onto its right or lower
-	/// neighbour, as press, drag (the neighbour's screen pixel) and release.
-	/// </summary>
-	static string[] Move(string shown)
+	/// <summary>Helper, line-up, fight: moves that line up three (the team's types first) until it ends.</summary>
+	static void Fight(Play play, GameServer.Account a)
 	{
+		play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
+		play.WaitFor("[UI_FightGame]");
+		for (int i = 0; i < 40 && !play.Shown.Contains("[UI_Victory]") && !play.Shown.Contains("[UI_MsgFail]"); i++)
+		{
+			play.Run(Move(play.Shown, a.team.Values.Select(id => a.cards[id].itemid).Append(1007), play.server.tables));
+		}
+		Assert.True(play.Shown.Contains("[UI_Victory]"), play.Shown);
+		play.WaitFor("lbLv: Lv:");
+	}
+
+	/// <summary>A piece dragged onto its right or lower neighbour where it lines up three, as press, drag, release.</summary>
+	public static string[] Move(string shown, IEnumerable<int> team, GameServer.Tables tables)
+	{
+		string[] pieces = { "", "btn023", "btn025", "btn024", "btn027", "btn026" };
+		HashSet<string> mine = new HashSet<string>(team.Select(id => pieces[tables.cards[id].pro]));
 		Dictionary<int, string> b = new Dictionary<int, string>();
 		foreach (Match m in Regex.Matches(shown, @"^  (\d\d)/group/bg \((btn\d+)", RegexOptions.Multiline))
 		{
 			b[int.Parse(m.Groups[1].Value)] = m.Groups[2].Value;
 		}
 		int from = 11, to = 12;
+		bool ours = false;
 		foreach (int s in b.Keys)
 		{
 			foreach (int t in new int[] { s + 1, s + 10 })
 			{
-				if (b.ContainsKey(t) && b[s] != b[t] && (Lines(b, s, t) || Lines(b, t, s)))
+				int moved = !b.ContainsKey(t) ? 0 : Lines(b, s, t) ? s : Lines(b, t, s) ? t : 0;
+				if (moved > 0 && (from == 11 && to == 12 || !ours && mine.Contains(b[moved])))
 				{
 					from = s;
 					to = t;
+					ours = mine.Contains(b[moved]);
 				}
 			}
 		}
 		return new string[] { "press " + from, "drag " + (62.5 + (to % 10 - 1) * 103) + " " + (440 - (to / 10 - 1) * 96), "release", "wait 4" };
 	}
 
-	/// <summary>Whether the piece of slot s, moved to slot t (swapped), is three in a line there.</summary>
+	/// <summary>Whether the piece of slot s, swapped into slot t, is three in a line there.</summary>
 	static bool Lines(Dictionary<int, string> b, int s, int t)
 	{
-		string p = b[s];
-		Func<int, bool> same = k => k != s && b.ContainsKey(k) && (k == t ? false : b[k] == p) || k == s && b[t] == p;
-		return (same(t - 1) && same(t - 2)) || (same(t + 1) && same(t + 2)) || (same(t - 1) && same(t + 1))
-			|| (same(t - 10) && same(t - 20)) || (same(t + 10) && same(t + 20)) || (same(t - 10) && same(t + 10));
+		Func<int, bool> same = k => k != t && (k == s ? b[t] == b[s] : b.ContainsKey(k) && b[k] == b[s]);
+		return b[s] != b[t] && (same(t - 1) && same(t - 2) || same(t + 1) && same(t + 2) || same(t - 1) && same(t + 1)
+			|| same(t - 10) && same(t - 20) || same(t + 10) && same(t + 20) || same(t - 10) && same(t + 10));
 	}
 
 	[Fact]
-	public void Explore()
+	public void HubRefusesAGameAboveTheLevelAndTheTowerGoesStageByStage()
 	{
 		using (Play play = new Play("i1"))
 		{
-			GameServer.Account a = Player(play, "Ivy", 40);
+			GameServer.Account a = Player(play, 20);
 			play.Run("click btnGame", "wait 1");
-			output.WriteLine(play.Shown);
-			play.Run("click btnEnter#1", "wait 1");
-			output.WriteLine(play.Shown);
+			Assert.Equal(5, Regex.Matches(play.Shown, "lbCount: " + Base.GetLocMsg("UI_CalraVik_ExcessNum") + "3").Count);
+			play.Run("click btnEnter#6");
+			Assert.Contains("lbTip: " + Base.GetLocMsg("not_fun").Replace("%s", "40"), play.Shown);
+			play.Run("click btnEnter#1", "click btnFight", "wait 1");
+			Fight(play, a);
+			// Stage 1 of row 1: gold the monsters' attack 40, exp a tenth of their hp 250.
+			Assert.Contains("lbTitle: " + Base.GetLocMsg("UI_CalraVik_Acti1").Replace("%s", "1"), play.Shown);
+			Assert.Contains("lbGoldNum: 40", play.Shown);
+			Assert.Contains("lbExpNum: 25", play.Shown);
+			Assert.Contains("Label: Card Fragment", play.Shown);
+			play.Run("click btnNext2", "wait 1");
+			Assert.DoesNotContain("[UI_Victory]", play.Shown);
+			Assert.Matches(@"card\d/png \(s\d+\)", play.Shown);
+			Assert.Equal(1, a.gameStage);
+			Assert.Equal(1, a.gameFreeUsed[101]);
+		}
+	}
+
+	[Theory]
+	[InlineData(2, "btnChoose", true)]
+	[InlineData(3, null, false)]
+	[InlineData(4, "btnChoose", false)]
+	[InlineData(5, "btnScale", false)]
+	public void EachModeChoosesEntersFightsAndShowsItsVictory(int mode, string spin, bool hard)
+	{
+		using (Play play = new Play("i" + mode))
+		{
+			GameServer.Account a = Player(play, 35);
+			play.Run("click btnGame", "wait 1", "click btnEnter#" + mode);
+			if (hard)
+			{
+				play.Run("toggle cbHard on");
+			}
+			if (spin != null)
+			{
+				play.Run("click " + spin);
+				play.WaitFor(spin + "/Label: " + Base.GetLocMsg("UI_CalraVik_ReChoose"));
+				Assert.Contains("lbCount: " + Base.GetLocMsg("UI_Game_count").Replace("%s", "2").Replace("%k", "5"), play.Shown);
+			}
 			play.Run("click btnFight", "wait 1");
-			output.WriteLine(play.Shown);
-			play.Run("click item(Clone)", "click btnChoose", "wait 1");
-			output.WriteLine(play.Shown);
-			play.Run("click btnFight", "wait 2");
-			output.WriteLine(play.Shown);
-			for (int i = 0; i < 20 && !play.Shown.Contains("[UI_Victory]"); i++)
-				play.Run(Move(play.Shown));
-			play.Wait(2);
-			output.WriteLine(play.Shown);
-			play.Run("click btnNext2", "wait 2");
-			output.WriteLine(play.Shown);
+			Fight(play, a);
+			Assert.Contains("lbTitle: " + Base.GetLocMsg("UI_CalraVik_Acti" + mode).Replace("%s", "1"), play.Shown);
+			Assert.Equal(1, a.gameFreeUsed[100 + mode]);
+			if (mode == 2)
+			{
+				// Stage 1 of the element spun: 50 exp and one stone, doubled in hard mode.
+				Assert.Contains("lbExpNum: 100", play.Shown);
+				Assert.Equal(2, a.bag[play.server.tables.calraVik2[UI_FightFun2.GetFightType() + 1].itemID]);
+				play.Run("click btnNext2", "wait 1");
+				Assert.Contains("[UI_FightFun2]", play.Shown);
+			}
+			else if (mode == 3)
+			{
+				Assert.Contains("lbExpNum: 100", play.Shown);
+				Assert.Contains("Label: Goblin Chief", play.Shown);
+			}
+			else if (mode == 4)
+			{
+				int up = play.server.tables.calraVik4[UI_CalraVik4.nowSelect].upType;
+				Assert.True(a.buffs.ContainsKey(up == 1 ? 5 : up == 2 ? 6 : 4));
+			}
+			else
+			{
+				Assert.Contains("lbGoldNum: " + play.server.tables.calraVik5[UI_CalraVik5.nowSelect].gold, play.Shown);
+			}
+		}
+	}
+
+	[Fact]
+	public void TheRaidRunsItsMinuteAndABoughtPlayStartsAFreshOne()
+	{
+		using (Play play = new Play("i6"))
+		{
+			GameServer.Account a = Player(play, 40);
+			a.rmb = 100;
+			play.Run("click btnGame", "wait 1", "click btnEnter#6", "click btnFight", "wait 1");
+			Fight(play, a);
+			Assert.Contains("lbGoldNum: " + a.gameHit / 10, play.Shown);
+			play.Run("click btnNext2", "click btnGame", "wait 1", "click btnEnter#6");
+			Assert.Contains("lbCount: " + Base.GetLocMsg("UI_Game_count").Replace("%s", "0").Replace("%k", "3"), play.Shown);
+			play.Run("click btnFight");
+			Assert.Contains("txtMsg: " + Base.GetLocMsg("UI_CalraVik_BuyMsg"), play.Shown);
+			play.Run("click btnOK", "wait 1", "click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
+			play.WaitFor("lbNum: " + Base.GetLocMsg("UI_CalraVik6"));
+			Assert.Equal(80, a.rmb);
+			Assert.Equal(1, a.gameBuyUsed[106]);
+			// A new minute: a move goes on fighting rather than ending on the last play's clock.
+			play.Run(Move(play.Shown, new int[0], play.server.tables));
+			Assert.DoesNotContain("[UI_Victory]", play.Shown);
+		}
+	}
+
+	[Fact]
+	public void ServerRefusesAboveTheLevelShortOfGemsOrPlaysAndPaysOnlyTheNextStage()
+	{
+		using (Play play = new Play("i7"))
+		using (Peer peer = new Peer(play, "i7peer"))
+		{
+			GameServer.Account a = play.server.accounts["i7peer"];
+			Func<MsgType, int, int, Msg_Int2> ask = (type, id, state) =>
+			{
+				lock (peer.got) peer.got.Clear();
+				peer.Send(type, id, state);
+				return peer.Get<Msg_Int2>(type);
+			};
+			Assert.Equal(2, ask(MsgType.ID_Game_Enter, 106, 0).id);
+			a.lv = 40;
+			Assert.Equal(1, ask(MsgType.ID_Game_Enter, 106, 0).id);
+			a.rmb = 0;
+			Assert.Equal(4, ask(MsgType.ID_Game_Enter, 106, 0).id);
+			a.rmb = 50;
+			Assert.Equal(1, ask(MsgType.ID_Game_Enter, 106, 0).id);
+			Msg_Int3 plays = peer.Get<Msg_Int3>(MsgType.ID_Game_New);
+			Assert.Equal(new[] { 106, 1, 1 }, new[] { plays.x, plays.y, plays.z });
+			Assert.Equal(30, a.rmb);
+			a.gameBuyUsed[106] = 3;
+			Assert.Equal(3, ask(MsgType.ID_Game_Enter, 106, 0).id);
+			// Game 1 sends the stage after the one won: a stage skipped or a game not entered pays nothing.
+			ask(MsgType.ID_Game_Enter, 101, 0);
+			lock (peer.got) peer.got.Clear();
+			peer.Send(MsgType.ID_Win_Game1, 3, 0);
+			Assert.Equal(0, peer.Get<Msg_WinItem>(MsgType.ID_Win_Game1).exp);
+			lock (peer.got) peer.got.Clear();
+			peer.Send(MsgType.ID_Win_Game3, 1, 0);
+			Assert.Equal(0, peer.Get<Msg_WinItem>(MsgType.ID_Win_Game3).exp);
+			// Stage 5 is row 1's boss, hard: attack 40x5 and hp 250x5 times addBoss 2, doubled; 100 more exp; its card.
+			a.gameStage = 4;
+			lock (peer.got) peer.got.Clear();
+			peer.Send(MsgType.ID_Win_Game1, 6, 1);
+			Msg_WinItem win = peer.Get<Msg_WinItem>(MsgType.ID_Win_Game1);
+			Assert.Equal(800, win.money);
+			Assert.Equal(700, win.exp);
+			Assert.Equal(2001, win.cards[0].id);
+			Assert.Equal(5, a.gameStage);
+		}
+	}
+
+	[Fact]
+	public void MidAutumnGivesARewardAsOftenAsItAllowsThenRefuses()
+	{
+		using (Play play = new Play("i8"))
+		using (Peer peer = new Peer(play, "i8peer"))
+		{
+			GameServer.Account a = Player(play, 5);
+			play.Run("click btnZhong");
+			Assert.Contains("btn333/lbName: " + Base.GetLocMsg("zhong3"), play.Shown);
+			Assert.Contains("btn915/lbCmd: 3" + Base.GetLocMsg("zhong6"), play.Shown);
+			play.Run("click btn333");
+			Assert.Contains("txtMsg: Receive " + Base.GetLocMsg("zhong3") + " x 1?", play.Shown);
+			play.Run("click btnOK", "wait 1");
+			Assert.Contains("txtMsg: " + Base.GetLocMsg("zhong_err4").Replace("a", Base.GetLocMsg("zhong3")), play.Shown);
+			Assert.Contains(a.cards.Values, c => c.itemid == 1020);
+			play.Run("click btnOK", "click btn333", "click btnOK", "wait 1");
+			Assert.Contains("lbTip: " + Base.GetLocMsg("zhong_err1"), play.Shown);
+			GameServer.Account b = play.server.accounts["i8peer"];
+			while (b.cards.Count < 60)
+			{
+				b.AddCard(2001);
+			}
+			peer.Send(MsgType.ID_Zhong_QiuYes, 444, 0);
+			Assert.Equal(3, peer.Get<Msg_Int2>(MsgType.ID_Zhong_Res).id);
+			play.server.zhongEnd = DateTime.Now;
+			lock (peer.got) peer.got.Clear();
+			peer.Send(MsgType.ID_Zhong_QiuYes, 915, 0);
+			Assert.Equal(2, peer.Get<Msg_Int2>(MsgType.ID_Zhong_Res).id);
 		}
 	}
 }

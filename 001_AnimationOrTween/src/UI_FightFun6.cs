@@ -21,6 +21,7 @@ public class UI_FightFun6 : FightFun
 		passCount = 60;
 		mPass = 0;
 		isPass = true;
+		isOver = false;
 	}
 	
 	protected override void SetGameSlot ()
