@@ -27,6 +27,7 @@ public class GameTests
 	/// <summary>Helper, line-up, fight: moves that line up three (the team's types first) until it ends.</summary>
 	static void Fight(Play play, GameServer.Account a)
 	{
+		play.WaitFor("item(Clone)/lbName");
 		play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 		play.WaitFor("[UI_FightGame]");
 		for (int i = 0; i < 40 && !play.Shown.Contains("[UI_Victory]") && !play.Shown.Contains("[UI_MsgFail]"); i++)
@@ -162,7 +163,9 @@ public class GameTests
 			Assert.Contains("lbCount: " + Base.GetLocMsg("UI_Game_count").Replace("%s", "0").Replace("%k", "3"), play.Shown);
 			play.Run("click btnFight");
 			Assert.Contains("txtMsg: " + Base.GetLocMsg("UI_CalraVik_BuyMsg"), play.Shown);
-			play.Run("click btnOK", "wait 1", "click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
+			play.Run("click btnOK");
+			play.WaitFor("item(Clone)/lbName");
+			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 			play.WaitFor("lbNum: " + Base.GetLocMsg("UI_CalraVik6"));
 			Assert.Equal(80, a.rmb);
 			Assert.Equal(1, a.gameBuyUsed[106]);

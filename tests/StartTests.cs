@@ -94,8 +94,7 @@ public class StartTests
 			ToLogin(play);
 			play.Run("click btnLogin");
 			play.server.Stop();
-			play.Wait(1);
-			Assert.Contains("[UI_Loading]", play.Shown);
+			play.WaitFor("[UI_Loading]");
 			play.server.Start(play.host, Play.port);
 			play.Wait(6);
 			Assert.DoesNotContain("[UI_Loading]", play.Shown);
