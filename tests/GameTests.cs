@@ -38,7 +38,10 @@ public class GameTests
 		play.WaitFor("lbLv: Lv:");
 	}
 
-	/// <summary>A piece dragged onto its right or lower neighbour where it lines up three, as press, drag, release.</summary>
+	/// <summary>
+	/// A drag of a piece through one or two neighbouring slots (each passed swaps with it) that lines
+	/// up the most threes, the team's colours counting triple: press, drags, release.
+	/// </summary>
 	public static string[] Move(string shown, IEnumerable<int> team, GameServer.Tables tables)
 	{
 		string[] pieces = { "", "btn023", "btn025", "btn024", "btn027", "btn026" };
@@ -48,30 +51,35 @@ public class GameTests
 		{
 			b[int.Parse(m.Groups[1].Value)] = m.Groups[2].Value;
 		}
-		int from = 11, to = 12;
-		bool ours = false;
+		int[] steps = { 1, -1, 10, -10 };
+		List<int> best = new List<int> { 11, 12 };
+		int bestScore = 0;
 		foreach (int s in b.Keys)
 		{
-			foreach (int t in new int[] { s + 1, s + 10 })
+			foreach (int t1 in steps.Select(d => s + d).Where(b.ContainsKey))
 			{
-				int moved = !b.ContainsKey(t) ? 0 : Lines(b, s, t) ? s : Lines(b, t, s) ? t : 0;
-				if (moved > 0 && (from == 11 && to == 12 || !ours && mine.Contains(b[moved])))
+				foreach (int t2 in steps.Select(d => t1 + d).Where(t => t != s && b.ContainsKey(t)).Append(0))
 				{
-					from = s;
-					to = t;
-					ours = mine.Contains(b[moved]);
+					List<int> path = t2 == 0 ? new List<int> { s, t1 } : new List<int> { s, t1, t2 };
+					Dictionary<int, string> n = new Dictionary<int, string>(b);
+					for (int i = 1; i < path.Count; i++)
+					{
+						string x = n[path[i - 1]];
+						n[path[i - 1]] = n[path[i]];
+						n[path[i]] = x;
+					}
+					int score = n.Sum(p => new[] { 1, 10 }.Count(d => n.GetValueOrDefault(p.Key + d) == p.Value
+						&& n.GetValueOrDefault(p.Key + 2 * d) == p.Value) * (mine.Contains(p.Value) ? 3 : 1));
+					if (score > bestScore)
+					{
+						bestScore = score;
+						best = path;
+					}
 				}
 			}
 		}
-		return new string[] { "press " + from, "drag " + (62.5 + (to % 10 - 1) * 103) + " " + (440 - (to / 10 - 1) * 96), "release", "wait 4" };
-	}
-
-	/// <summary>Whether the piece of slot s, swapped into slot t, is three in a line there.</summary>
-	static bool Lines(Dictionary<int, string> b, int s, int t)
-	{
-		Func<int, bool> same = k => k != t && (k == s ? b[t] == b[s] : b.ContainsKey(k) && b[k] == b[s]);
-		return b[s] != b[t] && (same(t - 1) && same(t - 2) || same(t + 1) && same(t + 2) || same(t - 1) && same(t + 1)
-			|| same(t - 10) && same(t - 20) || same(t + 10) && same(t + 20) || same(t - 10) && same(t + 10));
+		return new[] { "press " + best[0] }.Concat(best.Skip(1).Select(t => "drag " + (62.5 + (t % 10 - 1) * 103) + " " + (440 - (t / 10 - 1) * 96)))
+			.Concat(new[] { "release", "wait 4" }).ToArray();
 	}
 
 	[Fact]
