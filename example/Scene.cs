@@ -82,7 +82,13 @@ public class Scene
 		switch (w[0])
 		{
 			case "click":
-				Find(arg).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+				GameObject tapped = Find(arg);
+				Collider box = tapped.GetComponent<Collider>();
+				if (box != null && !box.enabled)
+				{
+					throw new ArgumentException(arg + " can't be tapped now");
+				}
+				tapped.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 				break;
 			case "press":
 				if (arg != null)

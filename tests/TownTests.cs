@@ -127,11 +127,12 @@ public class TownTests
 				Assert.Equal(card, mine.cardID);
 				Assert.Equal(2, UI_Bag.mCardList[card].state);
 
-				// The only rival's town is taken: the march finds no one and stops.
+				// The only rival's town is taken: the march finds no one, stops and counts no raid.
+				int left = UI_TownGo.OccNum;
 				play.Run("click btnGo");
 				play.Wait(3);
 				Assert.Contains("btnGo/Label", play.Shown);
-				Assert.Equal(19, UI_TownGo.OccNum);
+				Assert.Equal(left, UI_TownGo.OccNum);
 				NetSocket.mSender.Send_Msg_Int4(MsgType.ID_Walk_Win, rivalId, card, 0, 0, "rival");
 				play.WaitFor("txtMsg: " + T("UI_Town_error2"));
 				play.Run("click txtMsg");
