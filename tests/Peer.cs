@@ -27,15 +27,7 @@ public class Peer : IDisposable
 
 	public void Send(MsgType type, object body)
 	{
-		MemoryStream ms = new MemoryStream();
-		model.Serialize(ms, body);
-		byte[] b = ms.ToArray();
-		byte[] frame = new byte[4 + b.Length];
-		frame[0] = (byte)((b.Length + 2) >> 8);
-		frame[1] = (byte)(b.Length + 2);
-		frame[2] = (byte)((int)type >> 8);
-		frame[3] = (byte)type;
-		Array.Copy(b, 0, frame, 4, b.Length);
+		byte[] frame = GameServer.Server.Frame(type, body);
 		tcp.GetStream().Write(frame, 0, frame.Length);
 	}
 

@@ -22,7 +22,7 @@ namespace GameServer
 	{
 		TcpListener listener;
 		Content content;
-		readonly protoSerializer model = new protoSerializer();
+		static readonly protoSerializer model = new protoSerializer();
 		readonly object gate = new object();
 		readonly Dictionary<MsgType, Action<Conn, byte[]>> handlers = new Dictionary<MsgType, Action<Conn, byte[]>>();
 		public readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
@@ -186,6 +186,21 @@ namespace GameServer
 			return (T)model.Deserialize(new MemoryStream(body), null, typeof(T));
 		}
 
+		/// <summary>One frame: the length of type and body, the type (2 bytes each, high byte first), the body.</summary>
+		public static byte[] Frame(MsgType type, object body)
+		{
+			MemoryStream ms = new MemoryStream();
+			model.Serialize(ms, body);
+			byte[] b = ms.ToArray();
+			byte[] frame = new byte[4 + b.Length];
+			frame[0] = (byte)((b.Length + 2) >> 8);
+			frame[1] = (byte)(b.Length + 2);
+			frame[2] = (byte)((int)type >> 8);
+			frame[3] = (byte)type;
+			Array.Copy(b, 0, frame, 4, b.Length);
+			return frame;
+		}
+
 		/// <summary>
 		/// One frame to the player, if online. A reply the client reads no body from still gets one
 		/// (an empty Msg_Int2): the client decodes a frame only once more than its 4-byte head is in.
@@ -196,18 +211,9 @@ namespace GameServer
 			{
 				return;
 			}
-			MemoryStream ms = new MemoryStream();
-			model.Serialize(ms, body ?? new Msg_Int2());
-			byte[] b = ms.ToArray();
-			byte[] frame = new byte[4 + b.Length];
-			frame[0] = (byte)((b.Length + 2) >> 8);
-			frame[1] = (byte)(b.Length + 2);
-			frame[2] = (byte)((int)type >> 8);
-			frame[3] = (byte)type;
-			Array.Copy(b, 0, frame, 4, b.Length);
 			try
 			{
-				to.conn.socket.Send(frame);
+				to.conn.socket.Send(Frame(type, body ?? new Msg_Int2()));
 				// The client's receive buffer copes with whole frames: give it each on its own.
 				Thread.Sleep(2);
 			}

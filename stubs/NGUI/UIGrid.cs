@@ -32,9 +32,9 @@ public class UIGrid : MonoBehaviour
 		}
 	}
 
-	public void Reposition()
+	/// <summary>The children to lay out: the active ones only if hideInactive, by name if sorted.</summary>
+	public static List<Transform> Children(Transform t, bool hideInactive, bool sorted)
 	{
-		Transform t = transform;
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < t.childCount; ++i)
 		{
@@ -43,6 +43,12 @@ public class UIGrid : MonoBehaviour
 			list.Add(c);
 		}
 		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		return list;
+	}
+
+	public void Reposition()
+	{
+		List<Transform> list = Children(transform, hideInactive, sorted);
 
 		for (int i = 0; i < list.Count; ++i)
 		{

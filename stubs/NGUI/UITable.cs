@@ -40,15 +40,7 @@ public class UITable : MonoBehaviour
 
 	public void Reposition()
 	{
-		Transform t = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < t.childCount; ++i)
-		{
-			Transform c = t.GetChild(i);
-			if (hideInactive && !c.gameObject.activeSelf) continue;
-			list.Add(c);
-		}
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		List<Transform> list = UIGrid.Children(transform, hideInactive, sorted);
 		if (list.Count == 0) return;
 
 		int cols = columns > 0 ? columns : list.Count;
