@@ -229,7 +229,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void MidAutumnGivesARewardAsOftenAsItAllowsThenRefuses()
+	public void MidAutumnGivesEachRewardOnceWithItsCountThenRefuses()
 	{
 		using (Play play = new Play("i8"))
 		using (Peer peer = new Peer(play, "i8peer"))
@@ -252,6 +252,11 @@ public class GameTests
 			}
 			peer.Send(MsgType.ID_Zhong_QiuYes, 444, 0);
 			Assert.Equal(3, peer.Get<Msg_Int2>(MsgType.ID_Zhong_Res).id);
+			// A claim gives all of the count the screen asks about: "Receive Mooncake x 3?".
+			lock (peer.got) peer.got.Clear();
+			peer.Send(MsgType.ID_Zhong_QiuYes, 915, 0);
+			Assert.Equal(4, peer.Get<Msg_Int2>(MsgType.ID_Zhong_Res).id);
+			Assert.Equal(3, b.bag[915]);
 			play.server.zhongEnd = DateTime.Now;
 			lock (peer.got) peer.got.Clear();
 			peer.Send(MsgType.ID_Zhong_QiuYes, 915, 0);

@@ -16,7 +16,7 @@ namespace GameServer
 		public int gameStage;
 		/// <summary>The damage dealt in bonus games, all told (ID_CalravikPower).</summary>
 		public long gameHit;
-		/// <summary>Mid-autumn rewards taken, by reward id.</summary>
-		public readonly Dictionary<int, int> zhongTaken = new Dictionary<int, int>();
+		/// <summary>The mid-autumn rewards taken (reward ids).</summary>
+		public readonly HashSet<int> zhongTaken = new HashSet<int>();
 	}
 }

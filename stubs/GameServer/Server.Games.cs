@@ -18,8 +18,8 @@ namespace GameServer
 		const int dropScale = 10000000;
 		/// <summary>
 		/// The mid-autumn event: reward id, the card it gives (333/444/555, as UI_Zhongqiu shows them)
-		/// or 0 for the mall item of that id, and how many of it a player may take. It runs
-		/// zhongDays from the server's start.
+		/// or 0 for the mall item of that id, and how many of it a claim gives; each is claimed once.
+		/// It runs zhongDays from the server's start.
 		/// </summary>
 		static readonly int[][] zhongRewards = { new[] { 333, 1020, 1 }, new[] { 444, 1007, 1 }, new[] { 555, 1001, 1 }, new[] { 915, 0, 3 } };
 		const int zhongDays = 7;
@@ -53,7 +53,7 @@ namespace GameServer
 				{
 					foreach (int[] r in zhongRewards)
 					{
-						Send(a, MsgType.ID_Zhong_Qiu, r[0], ZhongLeft(a, r));
+						Send(a, MsgType.ID_Zhong_Qiu, r[0], r[2]);
 					}
 				}
 			});
@@ -330,18 +330,10 @@ namespace GameServer
 			return 1;
 		}
 
-		/// <summary>How many of a mid-autumn reward the player may still take.</summary>
-		static int ZhongLeft(Account a, int[] reward)
-		{
-			int n;
-			a.zhongTaken.TryGetValue(reward[0], out n);
-			return reward[2] - n;
-		}
-
 		/// <summary>
 		/// Q ID_Zhong_QiuYes {reward}: after the event or for a reward it has not, R ID_Zhong_Res {2};
-		/// none left {1}; a card with the card bag full {3}; else the card (ID_Card_Add) or the item
-		/// (ID_Item_Buy), ID_Zhong_Qiu {reward, left} and ID_Zhong_Res {4}.
+		/// taken already {1}; a card with the card bag full {3}; else the cards (ID_Card_Add) or the
+		/// items (ID_Item_Buy) and ID_Zhong_Res {4}.
 		/// </summary>
 		void ZhongTake(Account a, int id)
 		{
@@ -351,7 +343,7 @@ namespace GameServer
 			{
 				code = zhongOver;
 			}
-			else if (ZhongLeft(a, reward) <= 0)
+			else if (a.zhongTaken.Contains(id))
 			{
 				code = zhongTaken;
 			}
@@ -361,16 +353,18 @@ namespace GameServer
 			}
 			else
 			{
-				a.zhongTaken[id] = reward[2] - ZhongLeft(a, reward) + 1;
+				a.zhongTaken.Add(id);
 				if (reward[1] > 0)
 				{
-					Send(a, MsgType.ID_Card_Add, a.AddCard(reward[1]));
+					for (int i = 0; i < reward[2]; i++)
+					{
+						Send(a, MsgType.ID_Card_Add, a.AddCard(reward[1]));
+					}
 				}
 				else
 				{
-					BagPut(a, id, BagHeld(a, id) + 1);
+					BagPut(a, id, BagHeld(a, id) + reward[2]);
 				}
-				Send(a, MsgType.ID_Zhong_Qiu, id, ZhongLeft(a, reward));
 			}
 			Send(a, MsgType.ID_Zhong_Res, code, 0);
 		}
