@@ -44,7 +44,8 @@ public class AdventureTests
 			Assert.Contains("posNewPlayer/lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info5"), play.Shown);
 			play.Run("click btnFight");
 			play.WaitFor("lbName: Ancient Dragon");
-			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight", "wait 2");
+			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
+			play.WaitFor("11/group/bg");
 			Assert.Contains("card", Regex.Match(play.Shown, @"card\d/png \(s\d+\)").Value);
 			play.Run("click btnHide", "press 11", DragRight(11), "release", "wait 6");
 			Assert.Contains("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"), play.Shown);
@@ -105,6 +106,7 @@ public class AdventureTests
 			{
 				play.Run("click btn1");
 			}
+			play.WaitFor("11/group/bg");
 			Dictionary<int, string> before = Board(play.Shown);
 			play.Run("press 11", DragRight(11));
 			Dictionary<int, string> held = Board(play.Shown);

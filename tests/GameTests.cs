@@ -29,10 +29,12 @@ public class GameTests
 	{
 		play.WaitFor("item(Clone)/lbName");
 		play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
-		play.WaitFor("[UI_FightGame]");
+		play.WaitFor("11/group/bg");
 		for (int i = 0; i < 40 && !play.Shown.Contains("[UI_Victory]") && !play.Shown.Contains("[UI_MsgFail]"); i++)
 		{
-			play.Run(Move(play.Shown, a.team.Values.Select(id => a.cards[id].itemid).Append(1007), play.server.tables));
+			// Between stages the board is away for a moment: a move waits for it.
+			string shown = play.Shown;
+			play.Run(shown.Contains("11/group/bg") ? Move(shown, a.team.Values.Select(id => a.cards[id].itemid).Append(1007), play.server.tables) : new[] { "wait 1" });
 		}
 		Assert.True(play.Shown.Contains("[UI_Victory]"), play.Shown);
 		play.WaitFor("lbLv: Lv:");
@@ -175,6 +177,7 @@ public class GameTests
 			play.WaitFor("item(Clone)/lbName");
 			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 			play.WaitFor("lbNum: " + Base.GetLocMsg("UI_CalraVik6"));
+			play.WaitFor("11/group/bg");
 			Assert.Equal(80, a.rmb);
 			Assert.Equal(1, a.gameBuyUsed[106]);
 			// A new minute: a move goes on fighting rather than ending on the last play's clock.

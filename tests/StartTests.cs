@@ -43,6 +43,7 @@ public class StartTests
 		{
 			play.StartGame();
 			play.server.Stop();
+			play.WaitFor("lbMsg: " + Base.GetLocMsg("UI_Update"));
 			play.Run("press", "release");
 			play.WaitFor("txtMsg: " + Base.GetLocMsg("server_not"));
 			play.server.Start(play.host, Play.port);
