@@ -30,6 +30,22 @@ public class TownTests
 		return a;
 	}
 
+	/// <summary>Draws the same number each time (within the range asked for).</summary>
+	class Roll : System.Random
+	{
+		readonly int value;
+
+		public Roll(int value)
+		{
+			this.value = value;
+		}
+
+		public override int Next(int maxValue)
+		{
+			return value % maxValue;
+		}
+	}
+
 	static Peer Rival(Play play, string login, int country)
 	{
 		Peer peer = new Peer(play, login);
@@ -170,13 +186,18 @@ public class TownTests
 				Assert.Contains("btnGo/Label", play.Shown);
 				Assert.Empty(play.server.occupations);
 
-				// Met on the map: the walk's dropped player, a weaker card than the team.
-				Msg_Friend met = new Msg_Friend { id = play.server.accounts["strong"].id, name = "strong", lv = 1 };
-				met.card = new Msg_Card { id = 1, itemid = 1001, lv = 1, star = 1 };
-				UI_MapGo.dropFriend = met;
-				play.Run("click btnReturn");
-				((UI_TownGo)DataMng.s_instance.mUI["UI_TownGo"]).FightWithOther();
-				play.WaitFor("pos2/Label: strong" + T("UI_TownName") + "542");
+				// Met on the map: a step of the walk draws the other player; when the pop-up has grown, Fight.
+				play.server.adventureRandom = new Roll(7);
+				play.Run("click btnReturn", "click btnFight", "wait 1", "click btn1", "wait 1", "click item(Clone)", "click btnEnter");
+				play.WaitFor("lbName: " + T("UI_Map_title").Replace("%s", "1"));
+				play.Run("click item(Clone)");
+				play.WaitFor("[UI_MapGo]");
+				play.Run("click btnGo");
+				play.WaitFor("posFriend/lbName: strong");
+				play.WaitFor("btnGo/Label");
+				play.Run("click btnFight");
+				GameServer.Account met = play.server.accounts["strong"];
+				play.WaitFor("pos2/Label: strong" + T("UI_TownName") + VGet.CardFight(met.cards[met.team[1]]));
 				play.WaitFor("posDown/btnOK/Label: " + T("UI_Town_zhu"));
 				play.Run("click btnOK");
 				play.WaitFor("[UI_CardLook]");

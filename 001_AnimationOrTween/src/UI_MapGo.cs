@@ -476,7 +476,6 @@ public class UI_MapGo : BaseUI {
         }
         else if (id == 4)
         { //掉落动画完成
-            nowDrop = DropItem.e_none;
             SetBtnShow(true);
         }
     }
@@ -554,8 +553,8 @@ public class UI_MapGo : BaseUI {
 
     /// <summary>
     /// Called when the walk animation ends. It shows whatever drop Scene_Drop recorded and clears
-    /// nowDrop, except for cards, monsters and players, which are cleared later by ScaleOver, the
-    /// countdown or a fight.
+    /// nowDrop, except for cards (cleared later by ScaleOver), monsters (by the countdown or a
+    /// fight) and players (by the next Go or the exit prompt).
     /// </summary>
     public void GoOver() { //走动画完成
 

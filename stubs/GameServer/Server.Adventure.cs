@@ -18,7 +18,8 @@ namespace GameServer
 		// Scene_Drop codes the client knows (UI_MapGo.NetData). A step with nothing is an AP drop of 0,
 		// which the client shows as nothing (a code it does not know would leave its buttons hidden).
 		const int dropExp = 102, dropMoney = 103, dropCard = 104, dropPlayer = 106, dropMonster = 108, dropAp = 109, dropApEmpty = 68;
-		readonly Random adventureRandom = new Random();
+		/// <summary>Draws a step's drop; a test may set its own.</summary>
+		public Random adventureRandom = new Random();
 
 		partial void RegisterAdventure()
 		{
