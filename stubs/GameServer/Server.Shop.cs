@@ -215,8 +215,7 @@ namespace GameServer
 		/// price, else in Gems; a discount buys one at (int)(price * discount%), as UI_Shop shows it.
 		/// R ID_Money or ID_Gift_Rmb (new total), for a discount the new ID_Shop, and ID_Item_Buy
 		/// {item, new count}. Refused: ID_Item_Error 1 not sold (or none left today), ID_Money_error
-		/// too little Gold, ID_Item_Error 2 (which the client shows no text for) a count below 1 or
-		/// too few Gems.
+		/// too little Gold or Gems, ID_Item_Error 2 (which the client shows no text for) a count below 1.
 		/// </summary>
 		void ShopBuy(Account a, Msg_Int3 m)
 		{
@@ -259,7 +258,7 @@ namespace GameServer
 			{
 				if (a.rmb < cost)
 				{
-					Send(a, MsgType.ID_Item_Error, 2, 0);
+					Send(a, MsgType.ID_Money_error, null);
 					return;
 				}
 				a.rmb -= cost;
