@@ -1,8 +1,8 @@
 // Stand-in for NGUI's UITextList: a text box of many lines (the chat window) printing into textLabel.
 // It keeps the added texts as paragraphs (at most paragraphHistory; the oldest goes first), each
 // wrapped into lines at textLabel's width and font size; mTotalLines counts all lines. mScroll (0..1)
-// says how far down the lines the view is: 0 shows the first lines, 1 the last (it stays 0: scrolling
-// by wheel or drag is left out, nothing in the game scrolls a list). UpdateVisibleText
+// says how far down the lines the view is: 0 shows the first lines, 1 the last; a drag over this
+// object (OnDrag) moves it by the lines dragged, upwards towards the last. UpdateVisibleText
 // shows the lines that fit in textLabel's height (one line = one font size) in textLabel.
 // The game's NTextList subclasses it: it calls Add(text, false), overrides UpdateVisibleText and
 // reads textLabel, isValid, mTotalLines, mScroll, mParagraphs; UI_Chat calls Clear and Rebuild.
@@ -92,6 +92,16 @@ public class UITextList : MonoBehaviour
 			p.lines = NGUIText.Wrap(p.text, textLabel.fontSize, textLabel.width).ToArray();
 			mTotalLines += p.lines.Length;
 		}
+	}
+
+	/// <summary>Scrolls by the lines dragged (delta in pixels, one line = one font size) and refreshes the view.</summary>
+	void OnDrag(Vector2 delta)
+	{
+		if (!isValid || textLabel.fontSize <= 0) return;
+		int hidden = mTotalLines - textLabel.height / textLabel.fontSize;
+		if (hidden <= 0) return;
+		mScroll = Mathf.Clamp01(mScroll + delta.y / textLabel.fontSize / hidden);
+		UpdateVisibleText();
 	}
 
 	/// <summary>Prints in textLabel the lines that fit its height, starting at the scroll position.</summary>
