@@ -58,8 +58,8 @@ public class HubTests
 			play.WaitFor("[UI_Main]");
 			Assert.Contains("posHead/labMoney: " + (1050 + 700), play.Shown);
 			Assert.Contains("posHead/labRmb: 105", play.Shown);
-			Assert.True(play.scene.Find("posRight/up/btnFriend/eFriend").activeSelf);
-			Assert.True(play.scene.Find("buf_exp").activeSelf);
+			Assert.Contains("posRight/up/btnFriend/eFriend (tip_new)", play.Shown);
+			Assert.Contains("buf_exp (buf_exp)", play.Shown);
 		}
 	}
 
@@ -133,7 +133,7 @@ public class HubTests
 			id = FirstBounty(a);
 			a.rmb = 0;
 			play.Run("click btnFinish", "click btnOK");
-			Assert.Contains("lbTip: " + Base.GetLocMsg("Fail_empty"), play.Shown);
+			play.WaitFor("lbTip: " + Base.GetLocMsg("Fail_empty"));
 			a.rmb = 100;
 			play.Run("click btnFinish", "click btnOK");
 			play.Wait(2.5f);
