@@ -70,14 +70,14 @@ public class AdventureTests
 			Assert.Contains("lbTitle: Burning Canyon", play.Shown);
 			a.ap = 2;
 			play.Run("click btnGo", "wait 2");
-			Assert.Contains("lbTip: " + Base.GetLocMsg("ap_emyty"), play.Shown);
+			play.WaitFor("lbTip: " + Base.GetLocMsg("ap_emyty"));
 			a.ap = 0;
 			play.Run("click btnGo", "wait 2");
-			Assert.Contains("lbTip: " + Base.GetLocMsg("UI_MapGo_noAp"), play.Shown);
+			play.WaitFor("lbTip: " + Base.GetLocMsg("UI_MapGo_noAp"));
 			Assert.Contains("lbInfo2: " + Base.GetLocMsg("UI_MapGo_Info2") + "0", play.Shown);
 			a.ap = 50;
 			play.Run("click btnGo", "wait 2");
-			Assert.Contains("lbInfo1: " + Base.GetLocMsg("UI_MapGo_Info1") + "16/100", play.Shown);
+			play.WaitFor("lbInfo1: " + Base.GetLocMsg("UI_MapGo_Info1") + "16/100");
 			Assert.Contains("lbInfo2: " + Base.GetLocMsg("UI_MapGo_Info2") + a.ap, play.Shown);
 		}
 	}
@@ -135,7 +135,7 @@ public class AdventureTests
 			}
 			a.rmb = 5;
 			play.Run("click btnOk", "wait 1");
-			Assert.Contains("txtMsg: " + Base.GetLocMsg("Fail_empty"), play.Shown);
+			play.WaitFor("txtMsg: " + Base.GetLocMsg("Fail_empty"));
 			Assert.Contains("[UI_Main]", play.Shown);
 		}
 	}

@@ -170,7 +170,7 @@ public class GameTests
 			Fight(play, a);
 			Assert.Contains("lbGoldNum: " + a.gameHit / 10, play.Shown);
 			play.Run("click btnNext2", "click btnGame", "wait 1", "click btnEnter#6");
-			Assert.Contains("lbCount: " + Base.GetLocMsg("UI_Game_count").Replace("%s", "0").Replace("%k", "3"), play.Shown);
+			play.WaitFor("lbCount: " + Base.GetLocMsg("UI_Game_count").Replace("%s", "0").Replace("%k", "3"));
 			play.Run("click btnFight");
 			Assert.Contains("txtMsg: " + Base.GetLocMsg("UI_CalraVik_BuyMsg"), play.Shown);
 			play.Run("click btnOK");
@@ -244,10 +244,10 @@ public class GameTests
 			play.Run("click btn333");
 			Assert.Contains("txtMsg: Receive " + Base.GetLocMsg("zhong3") + " x 1?", play.Shown);
 			play.Run("click btnOK", "wait 1");
-			Assert.Contains("txtMsg: " + Base.GetLocMsg("zhong_err4").Replace("a", Base.GetLocMsg("zhong3")), play.Shown);
+			play.WaitFor("txtMsg: " + Base.GetLocMsg("zhong_err4").Replace("a", Base.GetLocMsg("zhong3")));
 			Assert.Contains(a.cards.Values, c => c.itemid == 1020);
 			play.Run("click btnOK", "click btn333", "click btnOK", "wait 1");
-			Assert.Contains("lbTip: " + Base.GetLocMsg("zhong_err1"), play.Shown);
+			play.WaitFor("lbTip: " + Base.GetLocMsg("zhong_err1"));
 			GameServer.Account b = play.server.accounts["i8peer"];
 			while (b.cards.Count < 60)
 			{

@@ -116,7 +116,7 @@ public class HubTests
 			Assert.Equal(2, a.tasks[101]);
 			play.Run("click btnReceive");
 			play.Wait(2.5f);
-			Assert.Contains("lbName: " + play.server.tables.tasks[102].name, play.Shown);
+			play.WaitFor("lbName: " + play.server.tables.tasks[102].name);
 			Assert.DoesNotContain(play.server.tables.tasks[101].name, play.Shown);
 			Assert.Equal(1000 + 500, a.money);
 			Assert.Equal(5, a.friendPoints);
@@ -129,14 +129,14 @@ public class HubTests
 			play.Wait(2.5f);
 			Assert.False(a.tasks.ContainsKey(id));
 			play.Run("click btnAccept");
-			play.Wait(2.5f);
+			play.WaitFor("btnFinish/Label");
 			id = FirstBounty(a);
 			a.rmb = 0;
 			play.Run("click btnFinish", "click btnOK");
 			play.WaitFor("lbTip: " + Base.GetLocMsg("Fail_empty"));
 			a.rmb = 100;
 			play.Run("click btnFinish", "click btnOK");
-			play.Wait(2.5f);
+			play.WaitFor("btnReceive/Label");
 			Assert.Equal(100 - Math.Max(1, play.server.tables.tasks[id].minMoney / 100), a.rmb);
 			int money = a.money;
 			play.Run("click btnReceive");

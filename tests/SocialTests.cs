@@ -164,7 +164,10 @@ public class SocialTests
 			play.WaitFor("lbTip: " + Base.GetLocMsg("UI_Chat_err"));
 
 			play.Run("type Input/Label @add:101,3", "click btnSend");
-			play.Wait(1);
+			for (int i = 0; i < 100 && !UI_Bag.mBagList.ContainsKey(101); i++)
+			{
+				play.Wait(0.1f);
+			}
 			Assert.Equal(3, me.bag[101]);
 			Assert.Equal(3, UI_Bag.mBagList[101]);
 		}

@@ -28,10 +28,12 @@ public class StartTests
 			Assert.Contains("Label: " + Base.GetLocMsg("version"), play.Shown);
 
 			play.StartGame();
+			play.WaitFor("[UI_Begin]");
 			Assert.StartsWith("[UI_Begin]", play.Shown);
 
 			File.WriteAllText(Path.Combine(play.config, "version.txt"), "2");
 			play.StartGame();
+			play.WaitFor("[UI_Update]");
 			Assert.StartsWith("[UI_Update]", play.Shown);
 		}
 	}
