@@ -7,7 +7,7 @@ using Xunit;
 public class AdventureTests
 {
 	/// <summary>Enters stage 1 of a chapter from UI_Main through the chapters and the stage list.</summary>
-	static void EnterStage(Play play, string tab)
+	internal static void EnterStage(Play play, string tab)
 	{
 		play.Run("click btnFight", "wait 1", "click " + tab, "wait 1", "click item(Clone)", "click btnEnter");
 		play.WaitFor("lbName: " + Base.GetLocMsg("UI_Map_title").Replace("%s", "1"));

@@ -188,10 +188,8 @@ public class TownTests
 
 				// Met on the map: a step of the walk draws the other player; when the pop-up has grown, Fight.
 				play.server.adventureRandom = new Roll(7);
-				play.Run("click btnReturn", "click btnFight", "wait 1", "click btn1", "wait 1", "click item(Clone)", "click btnEnter");
-				play.WaitFor("lbName: " + T("UI_Map_title").Replace("%s", "1"));
-				play.Run("click item(Clone)");
-				play.WaitFor("[UI_MapGo]");
+				play.Run("click btnReturn");
+				AdventureTests.EnterStage(play, "btn1");
 				play.Run("click btnGo");
 				play.WaitFor("posFriend/lbName: strong");
 				play.WaitFor("btnGo/Label");
