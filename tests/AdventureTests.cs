@@ -69,10 +69,10 @@ public class AdventureTests
 			EnterStage(play, "btn2");
 			Assert.Contains("lbTitle: Burning Canyon", play.Shown);
 			a.ap = 2;
-			play.Run("click btnGo", "wait 2");
+			play.Run("click btnGo");
 			play.WaitFor("lbTip: " + Base.GetLocMsg("ap_emyty"));
 			a.ap = 0;
-			play.Run("click btnGo", "wait 2");
+			play.Run("click btnGo");
 			play.WaitFor("lbTip: " + Base.GetLocMsg("UI_MapGo_noAp"));
 			Assert.Contains("lbInfo2: " + Base.GetLocMsg("UI_MapGo_Info2") + "0", play.Shown);
 			a.ap = 50;

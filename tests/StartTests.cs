@@ -50,6 +50,10 @@ public class StartTests
 			play.WaitFor("txtMsg: " + Base.GetLocMsg("server_not"));
 			play.server.Start(play.host, Play.port);
 			play.Run("click btnOK");
+			for (int i = 0; i < 300 && play.Shown.Contains("UI_Loading"); i++)
+			{
+				play.Wait(1f / 30f);
+			}
 			Assert.Equal("[UI_Begin]", play.Shown.Split('\n')[0]);
 			Assert.DoesNotContain("UI_Loading", play.Shown);
 		}
