@@ -122,11 +122,7 @@ public class AdventureTests
 			string box = "lbYb: " + Base.GetLocMsg("Fail_rmb").Replace("%s", "" + gems).Replace("\n", "\\n");
 			Assert.Contains(box, play.Shown);
 			play.Run("click btnOk");
-			for (int i = 0; i < 50 && play.Shown.Contains(box); i++)
-			{
-				play.Wait(0.1f);
-			}
-			Assert.DoesNotContain(box, play.Shown);
+			play.WaitGone(box);
 			Assert.Equal(gems - 30, a.rmb);
 			Assert.Contains("my1/Label:", play.Shown);
 			for (int i = 0; i < 30 && !play.Shown.Contains("[UI_MsgFail]"); i++)
@@ -175,14 +171,14 @@ public class AdventureTests
 			Msg_Int3 now = peer.Get<Msg_Int3>(MsgType.ID_Scene_Now);
 			Assert.Equal(2, now.z);
 			peer.Send(MsgType.ID_Scene_Pass, 101, 1);
-			play.Wait(0.5f);
+			play.Until(() => a.scenePass[1] == 2);
 			Assert.Equal(2, a.scenePass[1]);
 			a.scenePass[1] = 3;
 			a.bossBeaten = true;
 			a.walkMap = 101;
 			a.walkPass = 3;
 			peer.Send(MsgType.ID_Scene_Pass, 101, 3);
-			play.Wait(0.5f);
+			play.Until(() => a.sceneId[1] == 102);
 			Assert.Equal(102, a.sceneId[1]);
 			Assert.Equal(1, a.scenePass[1]);
 		}

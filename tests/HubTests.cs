@@ -208,7 +208,7 @@ public class HubTests
 			UI_Begin.ChangeState(true, DataMng.s_instance.mUI["UI_Main"], UI_Begin.NewPlayerState.e_main_f);
 			play.Wait(0.5f);
 			play.Run("click btnHide2");
-			play.Wait(0.5f);
+			play.Until(() => !a.tutorial);
 			Assert.False(a.tutorial);
 			play.LogIn();
 			Assert.StartsWith("[UI_LoginReward]", play.Shown);

@@ -135,6 +135,25 @@ public class Play : IDisposable
 		Wait(0.2f);
 	}
 
+	/// <summary>Lets the game run until the screen no longer shows the text, ten seconds at most.</summary>
+	public void WaitGone(string text)
+	{
+		for (int i = 0; i < 300 && Shown.Contains(text); i++)
+		{
+			Wait(1f / 30f);
+		}
+		Assert.DoesNotContain(text, Shown);
+	}
+
+	/// <summary>Lets the game run until the condition holds, ten seconds at most.</summary>
+	public void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			Wait(1f / 30f);
+		}
+	}
+
 	public string Shown
 	{
 		get { return scene.Show(); }

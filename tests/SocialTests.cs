@@ -148,7 +148,7 @@ public class SocialTests
 			Assert.Contains("btnShield/Label: " + Base.GetLocMsg("UI_Chat_yes"), play.Shown);
 			line.name = "world#anyone?";
 			bob.Send(MsgType.ID_Talk_World, line);
-			play.Wait(1);
+			play.Until(() => me.shield);
 			Assert.True(me.shield);
 			Assert.DoesNotContain("anyone?", play.Shown);
 
@@ -164,10 +164,7 @@ public class SocialTests
 			play.WaitFor("lbTip: " + Base.GetLocMsg("UI_Chat_err"));
 
 			play.Run("type Input/Label @add:101,3", "click btnSend");
-			for (int i = 0; i < 100 && !UI_Bag.mBagList.ContainsKey(101); i++)
-			{
-				play.Wait(0.1f);
-			}
+			play.Until(() => UI_Bag.mBagList.ContainsKey(101));
 			Assert.Equal(3, me.bag[101]);
 			Assert.Equal(3, UI_Bag.mBagList[101]);
 		}
@@ -250,7 +247,7 @@ public class SocialTests
 				play.Run("click btnLeave");
 				play.WaitFor("txtMsg: " + Base.GetLocMsg("UI_Town_ask"));
 				play.Run("click btnOK");
-				play.Wait(1);
+				play.Until(() => play.server.occupations.Count == 0 && UI_Bag.mCardList[stay.card].state == stay.cardState);
 				Assert.Empty(play.server.occupations);
 				Assert.Equal(stay.cardState, UI_Bag.mCardList[stay.card].state);
 				Assert.DoesNotContain("lbName: Bob", play.Shown);

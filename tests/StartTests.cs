@@ -50,12 +50,8 @@ public class StartTests
 			play.WaitFor("txtMsg: " + Base.GetLocMsg("server_not"));
 			play.server.Start(play.host, Play.port);
 			play.Run("click btnOK");
-			for (int i = 0; i < 300 && play.Shown.Contains("UI_Loading"); i++)
-			{
-				play.Wait(1f / 30f);
-			}
+			play.WaitGone("[UI_Loading]");
 			Assert.Equal("[UI_Begin]", play.Shown.Split('\n')[0]);
-			Assert.DoesNotContain("UI_Loading", play.Shown);
 		}
 	}
 
@@ -103,8 +99,7 @@ public class StartTests
 			play.server.Stop();
 			play.WaitFor("[UI_Loading]");
 			play.server.Start(play.host, Play.port);
-			play.Wait(6);
-			Assert.DoesNotContain("[UI_Loading]", play.Shown);
+			play.WaitGone("[UI_Loading]");
 			Assert.NotNull(play.server.accounts["uc_b5"].conn);
 			Assert.Equal("uc_b5", UI_Begin.loginName);
 		}
