@@ -178,7 +178,7 @@ public class AdventureTests
 			a.walkMap = 101;
 			a.walkPass = 3;
 			peer.Send(MsgType.ID_Scene_Pass, 101, 3);
-			play.Until(() => a.sceneId[1] == 102);
+			play.Until(() => a.scenePass[1] == 1);
 			Assert.Equal(102, a.sceneId[1]);
 			Assert.Equal(1, a.scenePass[1]);
 		}

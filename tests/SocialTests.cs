@@ -148,7 +148,7 @@ public class SocialTests
 			Assert.Contains("btnShield/Label: " + Base.GetLocMsg("UI_Chat_yes"), play.Shown);
 			line.name = "world#anyone?";
 			bob.Send(MsgType.ID_Talk_World, line);
-			play.Until(() => me.shield);
+			play.Wait(1);
 			Assert.True(me.shield);
 			Assert.DoesNotContain("anyone?", play.Shown);
 
@@ -250,7 +250,7 @@ public class SocialTests
 				play.Until(() => play.server.occupations.Count == 0 && UI_Bag.mCardList[stay.card].state == stay.cardState);
 				Assert.Empty(play.server.occupations);
 				Assert.Equal(stay.cardState, UI_Bag.mCardList[stay.card].state);
-				Assert.DoesNotContain("lbName: Bob", play.Shown);
+				play.WaitGone("lbName: Bob");
 			}
 		}
 	}

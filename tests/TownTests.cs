@@ -137,7 +137,7 @@ public class TownTests
 				Assert.Equal(a.id, owner.a);
 				Assert.Equal("Rhea", peer.Get<Msg_Int4>(MsgType.ID_Occupy_Get).name);
 				Assert.Equal(card, peer.Get<Msg_Card>(MsgType.ID_Occupy_Card).id);
-				play.Until(() => UI_Town.mOccupys.Count > 0);
+				play.Until(() => UI_Town.mOccupys.Count > 0 && UI_Bag.mCardList[card].state == 2);
 				UI_Town.OccData mine = Assert.Single(UI_Town.mOccupys);
 				Assert.Equal(rivalId, mine.occID);
 				Assert.Equal(card, mine.cardID);
@@ -159,7 +159,7 @@ public class TownTests
 				peer.Get<Msg_Int2>(MsgType.ID_Release_Ask);
 				peer.Send(MsgType.ID_Walk_Release, new Msg_Int3 { x = a.id, y = card, z = 2 });
 				Assert.Equal("rival", peer.Get<Msg_Int_Str>(MsgType.ID_Occupy_GetNull).name);
-				play.Until(() => UI_Town.mOccupys.Count == 0);
+				play.Until(() => UI_Town.mOccupys.Count == 0 && UI_Bag.mCardList[card].state == a.cards[card].state);
 				Assert.Empty(UI_Town.mOccupys);
 				Assert.Equal(a.cards[card].state, UI_Bag.mCardList[card].state);
 				Assert.NotEqual((int)MsgType.SCardOccupy, a.cards[card].state);
