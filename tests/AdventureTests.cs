@@ -41,14 +41,14 @@ public class AdventureTests
 			play.Run("click btnEnter", "click btnFight", "wait 1", "click item(Clone)", "click btnEnter", "wait 1", "click item(Clone)");
 			play.WaitFor("lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info3"));
 			play.Run("click btnHide1", "click btnGo", "wait 2");
-			Assert.Contains("posNewPlayer/lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info5"), play.Shown);
+			play.WaitFor("posNewPlayer/lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info5"));
 			play.Run("click btnFight");
 			play.WaitFor("lbName: Ancient Dragon");
 			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 			play.WaitFor("11/group/bg");
 			Assert.Contains("card", Regex.Match(play.Shown, @"card\d/png \(s\d+\)").Value);
 			play.Run("click btnHide", "press 11", DragRight(11), "release", "wait 6");
-			Assert.Contains("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"), play.Shown);
+			play.WaitFor("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"));
 			play.Run("click btnHide", "click my1", "click btnOK");
 			// Map 101 stage 1: gold is the monsters' attack (40 + 10), exp a tenth of their hp (300 + 50).
 			play.WaitFor("lbGoldNum: 50");
