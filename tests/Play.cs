@@ -21,6 +21,14 @@ public class Play : IDisposable
 	public GameServer.Server server;
 	public Scene scene;
 
+	// The game's socket callbacks run on the thread pool, and a test holds a pool thread while it steps
+	// frames: with as few pool threads as cores, a reply could wait for the pool to grow and come after
+	// the animation or the wait that should have shown it.
+	static Play()
+	{
+		ThreadPool.SetMinThreads(32, 32);
+	}
+
 	public Play(string account)
 	{
 		Environment.SetEnvironmentVariable("UC_ACCOUNT", account);
