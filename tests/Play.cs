@@ -146,10 +146,7 @@ public class Play : IDisposable
 	/// <summary>Lets the game run until the screen no longer shows the text, ten seconds at most.</summary>
 	public void WaitGone(string text)
 	{
-		for (int i = 0; i < 300 && Shown.Contains(text); i++)
-		{
-			Wait(1f / 30f);
-		}
+		Until(() => !Shown.Contains(text));
 		Assert.DoesNotContain(text, Shown);
 	}
 
