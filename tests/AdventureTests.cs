@@ -32,6 +32,13 @@ public class AdventureTests
 		return "drag " + (62.5 + slot % 10 * 103) + " " + (440 - (slot / 10 - 1) * 96);
 	}
 
+	/// <summary>Lets the game run until the board's first build has settled and the turn is the player's.</summary>
+	static void WaitMyTurn(Play play)
+	{
+		UI_FightGame fight = (UI_FightGame)DataMng.s_instance.mUI["UI_FightGame"];
+		play.Until(() => fight.mType == UI_FightGame.GameType.e_myTurn && fight.nowType == UI_FightGame.FType.e_wait);
+	}
+
 	[Fact]
 	public void TutorialGoesFromTheMapThroughAFightToVictoryAndBackToMain()
 	{
@@ -47,7 +54,9 @@ public class AdventureTests
 			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 			play.WaitFor("11/group/bg");
 			Assert.Contains("card", Regex.Match(play.Shown, @"card\d/png \(s\d+\)").Value);
-			play.Run("click btnHide", "press 11", DragRight(11), "release", "wait 6");
+			play.Run("click btnHide");
+			WaitMyTurn(play);
+			play.Run("press 11", DragRight(11), "release", "wait 6");
 			play.WaitFor("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"));
 			play.Run("click btnHide", "click my1", "click btnOK");
 			// Map 101 stage 1: gold is the monsters' attack (40 + 10), exp a tenth of their hp (300 + 50).
@@ -107,6 +116,7 @@ public class AdventureTests
 				play.Run("click btn1");
 			}
 			play.WaitFor("11/group/bg");
+			WaitMyTurn(play);
 			Dictionary<int, string> before = Board(play.Shown);
 			play.Run("press 11", DragRight(11));
 			Dictionary<int, string> held = Board(play.Shown);
