@@ -74,6 +74,50 @@ public class NetTests
 	}
 
 	[Fact]
+	public void FrameSplitOverThreeReceivesComesBackWhole()
+	{
+		Msg_Int2 sale = new Msg_Int2();
+		sale.id = 300;
+		sale.state = 7;
+		Msg_Int_Str2 login = new Msg_Int_Str2();
+		login.name = "baidu_9";
+		login.state = "test";
+		byte[] first = GameServer.Server.Frame(MsgType.ID_Card_Sale, sale);
+		byte[] second = GameServer.Server.Frame(MsgType.ID_User_Login, login);
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		new Thread(() =>
+		{
+			using (Socket s = server.AcceptSocket())
+			{
+				// After the connect, the first frame and 3 bytes of the second, then 3 more, then the rest.
+				Thread.Sleep(300);
+				byte[] head = new byte[first.Length + 3];
+				Array.Copy(first, head, first.Length);
+				Array.Copy(second, 0, head, first.Length, 3);
+				s.Send(head);
+				Thread.Sleep(300);
+				s.Send(second, 3, 3, SocketFlags.None);
+				Thread.Sleep(300);
+				s.Send(second, 6, second.Length - 6, SocketFlags.None);
+				Thread.Sleep(1000);
+			}
+		}) { IsBackground = true }.Start();
+		NetSocket net = NewSocket();
+		net.isNet = true;
+		net.mIP = "127.0.0.1";
+		net.mPort = ((IPEndPoint)server.LocalEndpoint).Port;
+		net.OpenConnect();
+		StepUntil(3);
+		Assert.Equal(MsgType.ID_Card_Sale, ids[1]);
+		Assert.Equal(MsgType.ID_User_Login, ids[2]);
+		Msg_Int_Str2 b = (Msg_Int_Str2)NetSocket.mSender.DePacketData(bodies[2], typeof(Msg_Int_Str2));
+		Assert.Equal("baidu_9", b.name);
+		Assert.Equal("test", b.state);
+		server.Stop();
+	}
+
+	[Fact]
 	public void LocalModeAnswersTest()
 	{
 		NetSocket.isNetMode = false;

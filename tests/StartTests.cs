@@ -31,6 +31,14 @@ public class StartTests
 			play.WaitFor("[UI_Begin]");
 			Assert.StartsWith("[UI_Begin]", play.Shown);
 
+			// No version from the server: the game asks to try again, and OK does.
+			play.server.Close();
+			play.StartGame();
+			play.WaitFor("txtMsg: " + Base.GetLocMsg("not_update"));
+			play.server.Start(play.host, Play.port);
+			play.Run("click btnOK");
+			play.WaitFor("[UI_Begin]");
+
 			File.WriteAllText(Path.Combine(play.config, "version.txt"), "2");
 			play.StartGame();
 			play.WaitFor("[UI_Update]");
@@ -43,9 +51,15 @@ public class StartTests
 	{
 		using (Play play = new Play("b2"))
 		{
+			// A failed download keeps no packet and asks to try again; OK downloads.
+			play.server.Close();
 			play.StartGame();
-			play.server.Stop();
+			play.WaitFor("txtMsg: " + Base.GetLocMsg("not_update"));
+			Assert.False(File.Exists(Path.Combine(play.data, "packet.txt")));
+			play.server.Start(play.host, Play.port);
+			play.Run("click btnOK");
 			play.WaitFor("lbMsg: " + Base.GetLocMsg("UI_Update"));
+			play.server.Stop();
 			play.Run("press", "release");
 			play.WaitFor("txtMsg: " + Base.GetLocMsg("server_not"));
 			play.server.Start(play.host, Play.port);

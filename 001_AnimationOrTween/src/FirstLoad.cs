@@ -53,6 +53,11 @@ public class FirstLoad : BaseUI
 		WWW down = new WWW(netPath + "packet.txt");
 		yield return down;
 		Log("---------" + down.isDone);
+		if (down.error != null)
+		{
+			UI_Msg2.s_instance.ShowMsg(this, 1, GetLocMsg("not_update"));
+			yield break;
+		}
 		File.WriteAllBytes(path + "/packet.txt", down.bytes);
 		Log("===1111=========");
 		DataMng.s_instance.LoadConfig(down.assetBundle);
@@ -84,7 +89,12 @@ public class FirstLoad : BaseUI
 			WWW netVer = new WWW(netPath + "version.txt");
 			yield return netVer;
 			Log("dl net ver===" + netVer.text);
-			int net = int.Parse(netVer.text);
+			int net;
+			if (!int.TryParse(netVer.text, out net))
+			{
+				UI_Msg2.s_instance.ShowMsg(this, 1, GetLocMsg("not_update"));
+				yield break;
+			}
 			
 			byte[] allbyte = File.ReadAllBytes(path + "/packet.txt");
 			Log("00000");

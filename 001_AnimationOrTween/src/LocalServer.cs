@@ -127,7 +127,7 @@ public class LocalServer : Base {
 	public static string AESSave(string id, string plainText)
 	{
 		SymmetricAlgorithm rijndael = Rijndael.Create();
-		byte[] data = Encoding.Default.GetBytes(plainText);
+		byte[] data = Encoding.UTF8.GetBytes(plainText);
 		string value = System.Convert.ToBase64String(data);
 		PlayerPrefs.SetString (id, value);
 		return value;

@@ -84,8 +84,6 @@ public class MusicMng : Base
 
 	public void SetEffBg(float big)
 	{
-	    // Stores the effect volume but sets the background source's volume.
-	    bgAudio.volume = big;
 		PlayerPrefs.SetFloat ("effVolume", big);
 	}
 
@@ -132,7 +130,7 @@ public class MusicMng : Base
 		{
 			LogError("找不到音源="+effName);
 		}
-		NGUITools.PlaySound (ac);
+		NGUITools.PlaySound (ac, PlayerPrefs.GetFloat ("effVolume", 1f));
 	}
 
 }

@@ -10,7 +10,7 @@ public class NGUI_Btn : Base
 		if (mFather == null)
 		{
 			Transform t = this.transform.parent;
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < 10 && t != null; i++)
 			{
 				UIData td = t.GetComponent<UIData>();
 				if (td != null)

@@ -23,7 +23,7 @@ public class NList : Base
 		mFather = tt.parent.GetComponent<UIData>();
 		for (int i = 0; i < 10; i++)
 		{
-			if (mFather != null)
+			if (mFather != null || tt.parent.parent == null)
 			{
 				break;	
 			}

@@ -12,7 +12,7 @@ public class NListItem : NGUI_Btn
 	private void Start()
 	{
 		Transform tf = transform.parent;
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < 10 && tf != null; i++)
 		{
 			mList = tf.GetComponent<NList>();
 			if (mList != null)
@@ -23,7 +23,7 @@ public class NListItem : NGUI_Btn
 			tf = tf.parent;
 		}
 		
-		Transform curTf = mList.transform;
+		Transform curTf = isNlist ? mList.transform : transform;
         UIData fa = curTf.parent.GetComponent<UIData>();
         for (int i = 0; i < 10; i++)
         {

@@ -76,7 +76,7 @@ public class NetSocket : Base
 		msgData a = new msgData ();
 		a.id = wantID;
 		a.body = body;
-		mMsgRecv.Add (a);
+		lock (_recvLock) { mMsgRecv.Add (a); }
 	}
 	// Update is called once per frame
 	void Update () {
@@ -140,7 +140,7 @@ public class NetSocket : Base
 					msgData md = new msgData();
 					md.id=(int)MsgType.tip_conn_ok;
 					md.body =null;
-					mMsgRecv.Add(md);
+					lock (_recvLock) { mMsgRecv.Add(md); }
 				}
 			}
 			else
@@ -148,7 +148,7 @@ public class NetSocket : Base
 				msgData md = new msgData();
 				md.id=(int)MsgType.tip_not_server;
 				md.body =null;
-				mMsgRecv.Add(md);
+				lock (_recvLock) { mMsgRecv.Add(md); }
 			}
 		}
 		catch( Exception ex )
@@ -156,7 +156,7 @@ public class NetSocket : Base
 			msgData md = new msgData();
 			md.id=(int)MsgType.tip_lost_server;
 			md.body =null;
-			mMsgRecv.Add(md);
+			lock (_recvLock) { mMsgRecv.Add(md); }
 			Base.Log( "######11 连接错误error " + ex.Message );
 		}
 	}
@@ -184,11 +184,12 @@ public class NetSocket : Base
 				else
 				{
 					
+					client.Close();
 					nowType = ConnType.e_disConn;
 					msgData md = new msgData();
 					md.id=(int)MsgType.tip_disconn;
 					md.body =null;
-					mMsgRecv.Add(md);
+					lock (_recvLock) { mMsgRecv.Add(md); }
 
 
 					Base.Log ("@@@@@@@@@@@@@@连接断开");
@@ -204,7 +205,7 @@ public class NetSocket : Base
 				msgData md = new msgData();
 				md.id=(int)MsgType.tip_disconn;
 				md.body =null;
-				mMsgRecv.Add(md);
+				lock (_recvLock) { mMsgRecv.Add(md); }
 
 			}
 		}
@@ -261,14 +262,14 @@ public class NetSocket : Base
 					else
 					{
 						m_buff.Position = 0;
-						m_buff.Write(MsgBuffer, allLength, lastByte);
+						m_buff.Write(m_buff.GetBuffer(), allLength, lastByte);
 						break;
 					}
 				}
 				else
 				{
 					m_buff.Position = 0;
-					m_buff.Write(MsgBuffer, allLength, lastByte);
+					m_buff.Write(m_buff.GetBuffer(), allLength, lastByte);
 					break;
 				}
 				

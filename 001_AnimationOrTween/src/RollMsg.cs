@@ -49,6 +49,7 @@ public class RollMsg : Base
     void SetOne()
     {
         nowType = MoveType.e_move;
+        mbg.gameObject.SetActive(true);
 
         UILabel ul = mtrans.GetComponent<UILabel>();
         ul.text = msgList[0];

@@ -204,7 +204,7 @@ public class UI_Begin : BaseUI {
             UI_Main.isGameStart = true;
             DataMng.s_instance.mUI["UI_Loading"].Hide();
             DataMng.s_instance.ChangeScene(DataMng.SceneType.e_main);
-            string roleInfo="{\"roleId\":\""+UI_MyInfo.selfInfo.id+"\",\"roleName\":\""+UI_MyInfo.selfInfo.nick+"\",\"roleLevel\":\""+UI_MyInfo.selfInfo.lv+"\",\"zoneId\":1001,\"zoneName\":\"Server1\"}";
+            string roleInfo="{\"roleId\":\""+UI_MyInfo.selfInfo.id+"\",\"roleName\":\""+(UI_MyInfo.selfInfo.nick+string.Empty).Replace("\\","\\\\").Replace("\"","\\\"")+"\",\"roleLevel\":\""+UI_MyInfo.selfInfo.lv+"\",\"zoneId\":1001,\"zoneName\":\"Server1\"}";
             UCGameSdk.submitExtendData("loginGameRole",roleInfo);
         }
         else if(id == MsgType.ID_First_Load)

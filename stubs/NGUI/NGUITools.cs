@@ -12,8 +12,8 @@ public static class NGUITools
 
 	static AudioSource mSource;
 
-	/// <summary>Plays a UI sound once; null clip plays nothing and gives null.</summary>
-	public static AudioSource PlaySound(AudioClip clip)
+	/// <summary>Plays a UI sound once at the volume; null clip plays nothing and gives null.</summary>
+	public static AudioSource PlaySound(AudioClip clip, float volume = 1f)
 	{
 		if (clip == null) return null;
 		playedSounds.Add(clip.name);
@@ -24,7 +24,7 @@ public static class NGUITools
 			mSource = go.AddComponent<AudioSource>();
 		}
 		mSource.clip = clip;
-		mSource.volume = 1f;
+		mSource.volume = volume;
 		mSource.loop = false;
 		mSource.Play();
 		return mSource;
