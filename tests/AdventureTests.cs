@@ -108,8 +108,10 @@ public class AdventureTests
 			play.Run("press", "release", "wait 1");
 			play.WaitFor("lbName: c3peer");
 			play.Run("click item(Clone)", "click btnChoose", "wait 1");
-			play.Run("press card1", "drag 200 330", "release", "wait 1");
+			// A tap on an empty slot while the swapped cards glide back lets them settle.
+			play.Run("press card1", "drag 200 330", "release", "press card5", "release card5", "wait 1");
 			Assert.Contains("card2/png/pngHead (h" + a.cards[a.team[1]].itemid + ")", play.Shown);
+			Assert.Equal(0f, play.scene.Find("card1/png").transform.localPosition.x);
 			play.Run("click btnFight", "wait 2");
 			if (play.Shown.Contains("[UI_Mission]"))
 			{

@@ -499,20 +499,18 @@ public class UI_PreFight : BaseUI
         {
             if (isPress)
             {
-                // Reads the single digit after "card", which works only for slots 1 to 9.
-                nowIndex = int.Parse(cmd.Substring(4, 1));
-                string strIcon = mCards[nowIndex].nowMove.FindChild("pngHead").GetComponent<UISprite>().spriteName;
+                // Reads the single digit after "card", which works only for slots 1 to 9. A press
+                // on an empty slot leaves nowIndex to a swap that is still gliding back.
+                int index = int.Parse(cmd.Substring(4, 1));
+                string strIcon = mCards[index].nowMove.FindChild("pngHead").GetComponent<UISprite>().spriteName;
                 if (strIcon != "fime05")
                 {
+                    nowIndex = index;
                     nowDrap = DrapType.e_move;
                     // Reparented to the screen root while dragging so Update can move it in
                     // screen-local coordinates and it draws above the other slots at depth 15.
                     mCards[nowIndex].nowMove.parent = mTrans;
                     mCards[nowIndex].nowMove.FindChild("pngHead").GetComponent<UISprite>().depth = 15;
-                }
-                else
-                {
-                    nowIndex = 0;
                 }
 
             }
