@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using protoNet;
@@ -118,6 +119,12 @@ public class GameTests
 	{
 		using (Play play = new Play("i" + mode))
 		{
+			if (mode == 3)
+			{
+				// Its first two stages with a single monster beside the boss.
+				string rows = Path.Combine(play.config, "CalraVik3.json");
+				File.WriteAllText(rows, File.ReadAllText(rows).Replace("\"mon#2001,mon#2002\"", "\"mon#2001\"").Replace("\"mon#2003,mon#2008,mon#2025\"", "\"mon#2003\""));
+			}
 			GameServer.Account a = Player(play, 35);
 			play.Run("click btnGame", "wait 1", "click btnEnter#" + mode);
 			if (hard)
@@ -146,6 +153,10 @@ public class GameTests
 			{
 				Assert.Contains("lbExpNum: 100", play.Shown);
 				Assert.Contains("Label: Goblin Chief", play.Shown);
+				play.Run("click btnNext2", "wait 1");
+				Assert.Contains("card1/png (s2003)", play.Shown);
+				Assert.Contains("card3/png (s2041)", play.Shown);
+				Assert.DoesNotContain("card2/png", play.Shown);
 			}
 			else if (mode == 4)
 			{

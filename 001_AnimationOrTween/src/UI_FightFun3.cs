@@ -102,9 +102,10 @@ public class UI_FightFun3 : FightFun
 		UI_PreFight.tarList.Clear ();
 		string monstersS = DataMng.mCalraVik3 [nowIndex].monsters;
 		UI_PreFight.tarList [3] = "#" + DataMng.mCalraVik3 [nowIndex].bossId;
-		string[] sp = monstersS.Split (',');
-		// One extra slot for the boss at 3, so all listed monsters fit, e.g. 4 ids fill 1,2,4,5.
-		int count = sp.Length+1;
+		string[] sp = monstersS.Split (new char[] {','}, System.StringSplitOptions.RemoveEmptyEntries);
+		// One extra slot for the boss at 3 once the monsters reach it, so all listed monsters fit,
+		// e.g. 4 ids fill 1,2,4,5 and a single id fills 1.
+		int count = sp.Length < 3 ? sp.Length : sp.Length+1;
 		int scount = 1;
 		for (int i = 1; i <= count; i++)
 		{

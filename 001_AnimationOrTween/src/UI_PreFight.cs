@@ -353,10 +353,10 @@ public class UI_PreFight : BaseUI
             tarList.Add(3, "#" + bossID);
             idList = DataMng.mCalraVik5[1].monsters;
         }
-        string[] arrMons = idList.Split(',');
-        // One extra step for the boss slot; for example four monsters fill slots 1, 2, 4 and 5,
-        // with index moving past slot 3.
-        int count = arrMons.Length + 1;
+        string[] arrMons = idList.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+        // One extra step for the boss slot, and always as far as slot 3; for example four monsters
+        // fill slots 1, 2, 4 and 5, with index moving past slot 3, and a single one fills slot 1.
+        int count = Mathf.Max(arrMons.Length + 1, 3);
         int index = 1;
         for (int i = 1; i <= count; i++)
         {
@@ -364,7 +364,7 @@ public class UI_PreFight : BaseUI
             {
                 SetOtherPng(i, tarList[3]);
             }
-            else
+            else if (index <= arrMons.Length)
             {
                 string mid = arrMons[index - 1];
                 Base.Log("i====" + i + "===" + mid);
