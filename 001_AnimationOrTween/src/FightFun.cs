@@ -691,6 +691,13 @@ public class FightFun:BaseUI {
             mOther[other].lbHP.text=string.Empty;
             mOther[other].slider.sliderValue=(float)((float)(mOther[other].hp)/(float)(mOther[other].maxHP));
         }
+        // The splash of a large match can drop an enemy that no powered slot targets.
+        foreach(int key in mOther.Keys) {
+            if(!mOther[key].isDead && mOther[key].hp<=0) {
+                mOther[key].pos.gameObject.SetActive(false);
+                mOther[key].isDead=true;
+            }
+        }
         mSelfPower.Clear();
         bool end=IsComputerDead();
         if(!end) {
