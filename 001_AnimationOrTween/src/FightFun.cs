@@ -842,11 +842,10 @@ public class FightFun:BaseUI {
                     if(mOther[key].type==2)
                         oAtk*=0.5f;
                 }
-                // oAtk and iHit, with reductions and element, only set the projectile's shown
-                // number. mOtherPower stores the raw atk, and that value is what LaterBeAttack
-                // subtracts.
-                int iHit = VGet.Check_Attack_Up((int)oAtk, mSelf[mPos].type, mOther[key].type);
-                mOtherPower[key]=mOther[key].atk;
+                // iHit, with reductions and the attacker's element first, is both the projectile's
+                // shown number and what LaterBeAttack subtracts.
+                int iHit = VGet.Check_Attack_Up((int)oAtk, mOther[key].type, mSelf[mPos].type);
+                mOtherPower[key]=iHit;
 			    EffectAttack(mOther[key].pos,mSelf[mPos].pos,iHit,EffectMng.EffType.att_ball);
                 MusicMng.s_instance.PlayEffect("shougongji");
         }
