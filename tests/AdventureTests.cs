@@ -100,6 +100,8 @@ public class AdventureTests
 			// Another player with a team: the first helper listed, a weak one.
 			peer.Send(MsgType.ID_Country, 1, 0);
 			GameServer.Account a = play.Returning("Vet", "btn1");
+			// The guild's hp buff: the cards start with 20% more hp, and a revival gives it again.
+			play.server.AddBuff(a, 6);
 			EnterStage(play, "btn2");
 			for (int i = 0; i < 12 && !play.Shown.Contains("pos/lbName"); i++)
 			{
@@ -119,6 +121,7 @@ public class AdventureTests
 			}
 			play.WaitFor("11/group/bg");
 			WaitMyTurn(play);
+			string hp = Regex.Match(play.Shown, @"my1/Label: \d+").Value;
 			Dictionary<int, string> before = Board(play.Shown);
 			play.Run("press 11", DragRight(11));
 			Dictionary<int, string> held = Board(play.Shown);
@@ -136,7 +139,7 @@ public class AdventureTests
 			play.Run("click btnOk");
 			play.WaitGone(box);
 			Assert.Equal(gems - 30, a.rmb);
-			Assert.Contains("my1/Label:", play.Shown);
+			Assert.Contains(hp + "\n", play.Shown);
 			for (int i = 0; i < 30 && !play.Shown.Contains("[UI_MsgFail]"); i++)
 			{
 				play.Run("press 11", DragRight(11), "release", "wait 4");

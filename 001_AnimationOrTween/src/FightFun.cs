@@ -514,10 +514,10 @@ public class FightFun:BaseUI {
             float fhit;
             fhit=mSelfPower[key];
             // The element adjustment comes first, then buffs and the passive multiply the result.
-            // The guild buff multiplies by buffUp/100 here, so a buffUp of 120 gives x1.2.
+            // The guild buff adds buffUp percent, so a buffUp of 20 gives x1.2.
             fhit = VGet.Check_Attack_Up((int)fhit, mSelf[key].type, mOther[other].type);
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_g_atk)) {
-                fhit*=(DataMng.mCalraVik4[1].buffUp*0.01f);
+                fhit*=(1f+DataMng.mCalraVik4[1].buffUp*0.01f);
             }
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_i_atk)) {
                 fhit*=1.1f;
@@ -964,7 +964,7 @@ public class FightFun:BaseUI {
             if(!mSelf[key].isDead) {
                 float add=(1f+addNum)*mSelf[key].re;
                 if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_g_re)) {
-                    add*=(DataMng.mCalraVik4[3].buffUp*0.01f);
+                    add*=(1f+DataMng.mCalraVik4[3].buffUp*0.01f);
                 }
                 if(add>maxAdd) maxAdd=add;
                 Base.Log("add hp==="+add+"==addNum="+addNum+"==="+"re="+mSelf[key].re+"=="+DataMng.mCalraVik4[3].buffUp);
@@ -1149,7 +1149,7 @@ public class FightFun:BaseUI {
             
             float f=VGet.Card_Hp(card);
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_g_hp)) {
-                f*=(DataMng.mCalraVik4[2].buffUp*0.01f);
+                f*=(1f+DataMng.mCalraVik4[2].buffUp*0.01f);
             }
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_i_hp)) {
                 f*=(1.1f);
