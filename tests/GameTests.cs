@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using protoNet;
 using Xunit;
@@ -107,6 +108,62 @@ public class GameTests
 			Assert.Matches(@"card\d/png \(s\d+\)", play.Shown);
 			Assert.Equal(1, a.gameStage);
 			Assert.Equal(1, a.gameFreeUsed[101]);
+		}
+	}
+
+	static T Field<T>(FightFun fight, string name)
+	{
+		return (T)typeof(FightFun).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(fight);
+	}
+
+	[Fact]
+	public void ASixMatchSplashDropsEveryEnemyItKillsAndBuffsAndElementsCount()
+	{
+		using (Play play = new Play("i9"))
+		{
+			GameServer.Account a = Player(play, 20);
+			// The guild's attack buff.
+			play.server.AddBuff(a, 5);
+			play.Run("click btnGame", "wait 1", "click btnEnter#1", "click btnFight", "wait 1");
+			play.WaitFor("item(Clone)/lbName");
+			play.Run("click item(Clone)", "click btnChoose", "wait 1");
+			// A light Golem faces the dark Dusk Blade in slot 1, a Goblin and a Slime stand further off.
+			UI_PreFight.tarList.Clear();
+			UI_PreFight.tarList[1] = "mon#2005";
+			UI_PreFight.tarList[3] = "mon#2001";
+			UI_PreFight.tarList[5] = "mon#2002";
+			play.Run("click btnFight");
+			play.WaitFor("11/group/bg");
+			UI_FightGame board = (UI_FightGame)DataMng.s_instance.mUI["UI_FightGame"];
+			play.Until(() => board.mType == UI_FightGame.GameType.e_myTurn && board.nowType == UI_FightGame.FType.e_wait);
+			FightFun fight = (FightFun)DataMng.s_instance.mUI["UI_FightFun1"];
+			Dictionary<int, FightFun.FightData> self = Field<Dictionary<int, FightFun.FightData>>(fight, "mSelf");
+			Dictionary<int, FightFun.FightData> other = Field<Dictionary<int, FightFun.FightData>>(fight, "mOther");
+			Dictionary<int, int> power = Field<Dictionary<int, int>>(null, "mSelfPower");
+			// Only the Dusk Blade matches; the Golem and the Slime outlast the turn.
+			self[2].type = 0;
+			self[6].type = 0;
+			other[1].hp = 1000000;
+			other[5].hp = 1000000;
+			// Row 1 dark but for 12, whose dark comes up from 22; the rest a checker of water and thunder.
+			foreach (int key in board.mSlots.Keys)
+			{
+				int r = key / 10, c = key % 10;
+				board.mSlots[key].type = r == 1 ? (c == 2 ? 1 : 5) : key == 22 ? 5 : (r + c) % 2 == 0 ? 1 : 3;
+				fight.SetOneSlot(key);
+			}
+			int hp = self[1].hp;
+			play.Run("press 22", "drag 165.5 440", "release");
+			int hit = 0;
+			play.Until(() => (hit = power.GetValueOrDefault(1)) > 0);
+			play.Until(() => play.Shown.Contains("[UI_FightFun1]") && !play.Shown.Contains("my1/Label: " + hp + "\n"));
+			// The splash of six killed the Goblin although the Dusk Blade's own hit went to the Golem.
+			Assert.DoesNotContain("card3/png", play.Shown);
+			Assert.Contains("card1/png", play.Shown);
+			// Dark on light is weak, the guild buff adds its buffUp percent, the leader's Dark Pact doubles dark.
+			Assert.Equal((int)(VGet.Check_Attack_Up(hit, 5, 4) * (1f + DataMng.mCalraVik4[1].buffUp * 0.01f) * 2f), Field<int>(fight, "allHit"));
+			// The Golem's 40 is strong on dark: 48 off the Dusk Blade.
+			Assert.Contains("my1/Label: " + (hp - 48) + "\n", play.Shown);
 		}
 	}
 
