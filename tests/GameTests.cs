@@ -32,6 +32,12 @@ public class GameTests
 		play.WaitFor("item(Clone)/lbName");
 		play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 		play.WaitFor("11/group/bg");
+		Win(play, a);
+	}
+
+	/// <summary>Moves that line up three (the team's types first) until the stage on the board ends.</summary>
+	static void Win(Play play, GameServer.Account a)
+	{
 		for (int i = 0; i < 40 && !play.Shown.Contains("[UI_Victory]") && !play.Shown.Contains("[UI_MsgFail]"); i++)
 		{
 			// Between stages the board is away for a moment: a move waits for it.
@@ -108,6 +114,21 @@ public class GameTests
 			Assert.Matches(@"card\d/png \(s\d+\)", play.Shown);
 			Assert.Equal(1, a.gameStage);
 			Assert.Equal(1, a.gameFreeUsed[101]);
+			// Stages 2 to 5 end row 1 of the tower's table and stage 6 starts row 2; the run is left there.
+			for (int stage = 2; stage <= 5; stage++)
+			{
+				Win(play, a);
+				play.Run("click btnNext2", "wait 1");
+			}
+			play.Run("click btnReturn", "click btnOK");
+			play.WaitFor("[UI_Main]");
+			// The next run starts again at row 1: stage 2 lines up three of its monsters.
+			play.Run("click btnGame", "wait 1", "click btnEnter#1", "click btnFight", "wait 1");
+			Fight(play, a);
+			play.Run("click btnNext2", "wait 1");
+			MatchCollection enemies = Regex.Matches(play.Shown, @"card\d/png \(s(\d+)\)");
+			Assert.Equal(3, enemies.Count);
+			Assert.All(enemies, m => Assert.Contains("mon#" + m.Groups[1].Value, DataMng.mCalraVik1[1].monsters));
 		}
 	}
 

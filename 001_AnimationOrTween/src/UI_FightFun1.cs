@@ -13,6 +13,7 @@ public class UI_FightFun1 : FightFun
 	public override void Show ()
 	{
 		nowIndex = 1;
+		changeIndex = 1;
 		UI_MapGo.isBossTurn = false;
 		base.Show ();
 		Base.Log ("now game----1111");
