@@ -152,6 +152,21 @@ public class AdventureTests
 	}
 
 	[Fact]
+	public void APowerNumberThatHasLandedCountsTheNextAmountOnce()
+	{
+		using (Play play = new Play("c5"))
+		{
+			play.StartGame();
+			UI_Hit2.s_instance.ShowPower(1, 100, UnityEngine.Vector3.zero);
+			play.WaitFor("[UI_Hit2]\n  Label: 100\n");
+			play.Wait(1);
+			UI_Hit2.s_instance.ShowPower(1, 20, UnityEngine.Vector3.zero);
+			play.Wait(2);
+			Assert.Contains("[UI_Hit2]\n  Label: 120\n", play.Shown);
+		}
+	}
+
+	[Fact]
 	public void ServerOpensStagesByBossesAndPaysOnlyForFightsMet()
 	{
 		using (Play play = new Play("c4"))

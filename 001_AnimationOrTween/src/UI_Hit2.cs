@@ -68,14 +68,17 @@ public class UI_Hit2 : BaseUI
 	{
 		isJumpOver = false;
 		// A key that is already showing queues the new amount. If it has finished its bounce, it
-		// jumps again right away with that amount.
+		// jumps again right away with that amount instead.
 		if (mJumps.ContainsKey(key)) 
 		{
-			mJumps[key].hpLs.Add(num);
 			if (mJumps[key].myType == JumpType.e_downWait || mJumps[key].myType == JumpType.e_waitDead) 
 			{
 				mJumps[key].allHP = num;
 				mJumps[key].myType = JumpType.e_up;
+			}
+			else
+			{
+				mJumps[key].hpLs.Add(num);
 			}
 		}
 		else
