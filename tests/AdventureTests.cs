@@ -122,6 +122,12 @@ public class AdventureTests
 			play.WaitFor("11/group/bg");
 			WaitMyTurn(play);
 			string hp = Regex.Match(play.Shown, @"my1/Label: \d+").Value;
+			// The helper's line clear sweeps rows 2 and 4 from end to end.
+			UI_PveFlash.helpID = 1002;
+			play.Run("click btnHelp");
+			play.Until(() => !play.Shown.Contains("  21/group/bg"));
+			Assert.DoesNotContain("  26/group/bg", play.Shown);
+			WaitMyTurn(play);
 			Dictionary<int, string> before = Board(play.Shown);
 			play.Run("press 11", DragRight(11));
 			Dictionary<int, string> held = Board(play.Shown);

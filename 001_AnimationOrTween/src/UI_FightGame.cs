@@ -946,7 +946,7 @@ public class UI_FightGame : BaseUI
     {
         yield return new WaitForSeconds(0.05f);
         DeleteReset();
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= 6; i++)
         {
             int id = 20 + i;
             mCheckRes[checkIndex].Add(id);
