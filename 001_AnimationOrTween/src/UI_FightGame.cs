@@ -530,7 +530,7 @@ public class UI_FightGame : BaseUI
                         // never overshoots past the origin.
                         if (child.localPosition.y > (move * 2))
                         {
-                            child.localPosition -= new Vector3(move, move, 0);
+                            child.localPosition -= new Vector3(0, move, 0);
                             oks = false;
                         }
                         else

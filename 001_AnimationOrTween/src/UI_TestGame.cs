@@ -435,13 +435,13 @@ public class UI_TestGame : BaseUI
 					{
 						isEnd = false;
 						Transform child = mSlots[id].trans.GetChild(0);
-						// Moved tiles keep their old local offset under the new parent and slide
-						// back to zero, with x and y reduced alike, until y reaches 10 or less,
+						// Moved tiles keep their old local offset under the new parent, straight
+						// above their slot, and drop back to zero until y reaches 10 or less,
 						// when they snap into place.
 						if (child.localPosition.y > 10)
 						{
 							float pass = mDropSpeed * Time.deltaTime * 10;
-							child.localPosition -= new Vector3(pass, pass, 0);
+							child.localPosition -= new Vector3(0, pass, 0);
 						}
 						else
 						{
