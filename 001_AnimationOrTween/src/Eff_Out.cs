@@ -52,7 +52,6 @@ public class Eff_Out : MonoBehaviour {
                     {
                         Destroy(mList[i].gameObject);
                         mList.RemoveAt(i);
-                        CreateOne();
                         break;
                     }
                 }
