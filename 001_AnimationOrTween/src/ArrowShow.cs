@@ -34,14 +34,14 @@ public class ArrowShow : Base {
             if (isIconShow)
             {
                 passTime += Time.deltaTime;
-                // Reduces to 1 - passTime, so 0.2 s into the fade gives alpha 0.8.
-                mAlpha = (255.0f - 255.0f * passTime) / 255.0f;
+                // Fades over shakeTime, so 0.1 s into a 0.5 s fade gives alpha 0.8.
+                mAlpha = (255.0f - 255.0f * passTime / shakeTime) / 255.0f;
                 mTrans.GetComponent<UISprite>().color = new Color(255.0f, 255.0f, 255.0f, mAlpha);
             }
             else
             {
                 passTime += Time.deltaTime;
-                mAlpha = (255.0f * passTime) / 255.0f;
+                mAlpha = (255.0f * passTime / shakeTime) / 255.0f;
                 mTrans.GetComponent<UISprite>().color = new Color(255.0f, 255.0f, 255.0f, mAlpha);
             }
         }
