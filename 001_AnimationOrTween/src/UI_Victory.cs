@@ -160,8 +160,9 @@ public class UI_Victory : BaseUI {
 		// Lerp by deltaTime moves the bar a fraction of the remaining gap each frame, easing
 		// toward the target.
 		slider.value = Mathf.Lerp (slider.value, val, Time.deltaTime);
-		// Stops within 0.1 of the target, so the bar can stay up to 0.1 away from the true value.
+		// Within 0.1 of the target the bar is set to the true value and stops.
 		if (Mathf.Abs (slider.value - val) < 0.1f) {
+			slider.value = val;
 			getExp = 0;
 		}
 	}
