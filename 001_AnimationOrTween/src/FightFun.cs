@@ -1632,8 +1632,8 @@ public class FightFun:BaseUI {
         }
     }
     /// <summary>
-    /// Hides or refreshes one enemy, then checks for victory. The board is unlocked even after
-    /// victory locked it.
+    /// Hides or refreshes one enemy, then checks for victory. The board stays locked after
+    /// victory and is unlocked otherwise.
     /// </summary>
     private void LaterShowOther(int to) {
         if(mOther[to].hp<=0) {
@@ -1658,7 +1658,9 @@ public class FightFun:BaseUI {
             Invoke("GameOver",2f);
             mGame.SetNotMove(true);
         }
-        mGame.SetNotMove(false);
+        else {
+            mGame.SetNotMove(false);
+        }
     }
     /// <summary>
     /// Attack multiplier: 1 plus the buffs plus all skills' general and element bonuses for this
