@@ -886,7 +886,7 @@ public class FightFun:BaseUI {
                 }
                 mOther[key].hp-=(int)fit;
                 mOther[key].pos.GetComponent<Eff_Shake>().ShakeOther();
-                if(mOther[key].hp<0) {
+                if(mOther[key].hp<=0) {
                     mOther[key].pos.gameObject.SetActive(false);
                     mOther[key].isDead=true;
                 }
