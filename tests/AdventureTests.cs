@@ -100,6 +100,8 @@ public class AdventureTests
 			// Another player with a team: the first helper listed, a weak one.
 			peer.Send(MsgType.ID_Country, 1, 0);
 			GameServer.Account a = play.Returning("Vet", "btn1");
+			// The guild's hp buff: the cards start with 20% more hp, and a revival gives it again.
+			play.server.AddBuff(a, 6);
 			EnterStage(play, "btn2");
 			for (int i = 0; i < 12 && !play.Shown.Contains("pos/lbName"); i++)
 			{
@@ -108,14 +110,23 @@ public class AdventureTests
 			play.Run("press", "release", "wait 1");
 			play.WaitFor("lbName: c3peer");
 			play.Run("click item(Clone)", "click btnChoose", "wait 1");
-			play.Run("press card1", "drag 200 330", "release", "wait 1");
+			// A tap on an empty slot while the swapped cards glide back lets them settle.
+			play.Run("press card1", "drag 200 330", "release", "press card5", "release card5", "wait 1");
 			Assert.Contains("card2/png/pngHead (h" + a.cards[a.team[1]].itemid + ")", play.Shown);
+			Assert.Equal(0f, play.scene.Find("card1/png").transform.localPosition.x);
 			play.Run("click btnFight", "wait 2");
 			if (play.Shown.Contains("[UI_Mission]"))
 			{
 				play.Run("click btn1");
 			}
 			play.WaitFor("11/group/bg");
+			WaitMyTurn(play);
+			string hp = Regex.Match(play.Shown, @"my1/Label: \d+").Value;
+			// The helper's line clear sweeps rows 2 and 4 from end to end.
+			UI_PveFlash.helpID = 1002;
+			play.Run("click btnHelp");
+			play.Until(() => !play.Shown.Contains("  21/group/bg"));
+			Assert.DoesNotContain("  26/group/bg", play.Shown);
 			WaitMyTurn(play);
 			Dictionary<int, string> before = Board(play.Shown);
 			play.Run("press 11", DragRight(11));
@@ -134,7 +145,7 @@ public class AdventureTests
 			play.Run("click btnOk");
 			play.WaitGone(box);
 			Assert.Equal(gems - 30, a.rmb);
-			Assert.Contains("my1/Label:", play.Shown);
+			Assert.Contains(hp + "\n", play.Shown);
 			for (int i = 0; i < 30 && !play.Shown.Contains("[UI_MsgFail]"); i++)
 			{
 				play.Run("press 11", DragRight(11), "release", "wait 4");
@@ -143,6 +154,21 @@ public class AdventureTests
 			play.Run("click btnOk", "wait 1");
 			play.WaitFor("txtMsg: " + Base.GetLocMsg("Fail_empty"));
 			Assert.Contains("[UI_Main]", play.Shown);
+		}
+	}
+
+	[Fact]
+	public void APowerNumberThatHasLandedCountsTheNextAmountOnce()
+	{
+		using (Play play = new Play("c5"))
+		{
+			play.StartGame();
+			UI_Hit2.s_instance.ShowPower(1, 100, UnityEngine.Vector3.zero);
+			play.WaitFor("[UI_Hit2]\n  Label: 100\n");
+			play.Wait(1);
+			UI_Hit2.s_instance.ShowPower(1, 20, UnityEngine.Vector3.zero);
+			play.Wait(2);
+			Assert.Contains("[UI_Hit2]\n  Label: 120\n", play.Shown);
 		}
 	}
 

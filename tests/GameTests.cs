@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using protoNet;
 using Xunit;
@@ -30,6 +32,12 @@ public class GameTests
 		play.WaitFor("item(Clone)/lbName");
 		play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 		play.WaitFor("11/group/bg");
+		Win(play, a);
+	}
+
+	/// <summary>Moves that line up three (the team's types first) until the stage on the board ends.</summary>
+	static void Win(Play play, GameServer.Account a)
+	{
 		for (int i = 0; i < 40 && !play.Shown.Contains("[UI_Victory]") && !play.Shown.Contains("[UI_MsgFail]"); i++)
 		{
 			// Between stages the board is away for a moment: a move waits for it.
@@ -106,6 +114,77 @@ public class GameTests
 			Assert.Matches(@"card\d/png \(s\d+\)", play.Shown);
 			Assert.Equal(1, a.gameStage);
 			Assert.Equal(1, a.gameFreeUsed[101]);
+			// Stages 2 to 5 end row 1 of the tower's table and stage 6 starts row 2; the run is left there.
+			for (int stage = 2; stage <= 5; stage++)
+			{
+				Win(play, a);
+				play.Run("click btnNext2", "wait 1");
+			}
+			play.Run("click btnReturn", "click btnOK");
+			play.WaitFor("[UI_Main]");
+			// The next run starts again at row 1: stage 2 lines up three of its monsters.
+			play.Run("click btnGame", "wait 1", "click btnEnter#1", "click btnFight", "wait 1");
+			Fight(play, a);
+			play.Run("click btnNext2", "wait 1");
+			MatchCollection enemies = Regex.Matches(play.Shown, @"card\d/png \(s(\d+)\)");
+			Assert.Equal(3, enemies.Count);
+			Assert.All(enemies, m => Assert.Contains("mon#" + m.Groups[1].Value, DataMng.mCalraVik1[1].monsters));
+		}
+	}
+
+	static T Field<T>(FightFun fight, string name)
+	{
+		return (T)typeof(FightFun).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(fight);
+	}
+
+	[Fact]
+	public void ASixMatchSplashDropsEveryEnemyItKillsAndBuffsAndElementsCount()
+	{
+		using (Play play = new Play("i9"))
+		{
+			GameServer.Account a = Player(play, 20);
+			// The guild's attack buff.
+			play.server.AddBuff(a, 5);
+			play.Run("click btnGame", "wait 1", "click btnEnter#1", "click btnFight", "wait 1");
+			play.WaitFor("item(Clone)/lbName");
+			play.Run("click item(Clone)", "click btnChoose", "wait 1");
+			// A light Golem faces the dark Dusk Blade in slot 1, a Goblin and a Slime stand further off.
+			UI_PreFight.tarList.Clear();
+			UI_PreFight.tarList[1] = "mon#2005";
+			UI_PreFight.tarList[3] = "mon#2001";
+			UI_PreFight.tarList[5] = "mon#2002";
+			play.Run("click btnFight");
+			play.WaitFor("11/group/bg");
+			UI_FightGame board = (UI_FightGame)DataMng.s_instance.mUI["UI_FightGame"];
+			play.Until(() => board.mType == UI_FightGame.GameType.e_myTurn && board.nowType == UI_FightGame.FType.e_wait);
+			FightFun fight = (FightFun)DataMng.s_instance.mUI["UI_FightFun1"];
+			Dictionary<int, FightFun.FightData> self = Field<Dictionary<int, FightFun.FightData>>(fight, "mSelf");
+			Dictionary<int, FightFun.FightData> other = Field<Dictionary<int, FightFun.FightData>>(fight, "mOther");
+			Dictionary<int, int> power = Field<Dictionary<int, int>>(null, "mSelfPower");
+			// Only the Dusk Blade matches; the Golem and the Slime outlast the turn.
+			self[2].type = 0;
+			self[6].type = 0;
+			other[1].hp = 1000000;
+			other[5].hp = 1000000;
+			// Row 1 dark but for 12, whose dark comes up from 22; the rest a checker of water and thunder.
+			foreach (int key in board.mSlots.Keys)
+			{
+				int r = key / 10, c = key % 10;
+				board.mSlots[key].type = r == 1 ? (c == 2 ? 1 : 5) : key == 22 ? 5 : (r + c) % 2 == 0 ? 1 : 3;
+				fight.SetOneSlot(key);
+			}
+			int hp = self[1].hp;
+			play.Run("press 22", "drag 165.5 440", "release");
+			int hit = 0;
+			play.Until(() => (hit = power.GetValueOrDefault(1)) > 0);
+			play.Until(() => play.Shown.Contains("[UI_FightFun1]") && !play.Shown.Contains("my1/Label: " + hp + "\n"));
+			// The splash of six killed the Goblin although the Dusk Blade's own hit went to the Golem.
+			Assert.DoesNotContain("card3/png", play.Shown);
+			Assert.Contains("card1/png", play.Shown);
+			// Dark on light is weak, the guild buff adds its buffUp percent, the leader's Dark Pact doubles dark.
+			Assert.Equal((int)(VGet.Check_Attack_Up(hit, 5, 4) * (1f + DataMng.mCalraVik4[1].buffUp * 0.01f) * 2f), Field<int>(fight, "allHit"));
+			// The Golem's 40 is strong on dark: 48 off the Dusk Blade.
+			Assert.Contains("my1/Label: " + (hp - 48) + "\n", play.Shown);
 		}
 	}
 
@@ -118,6 +197,12 @@ public class GameTests
 	{
 		using (Play play = new Play("i" + mode))
 		{
+			if (mode == 3)
+			{
+				// Its first two stages with a single monster beside the boss.
+				string rows = Path.Combine(play.config, "CalraVik3.json");
+				File.WriteAllText(rows, File.ReadAllText(rows).Replace("\"mon#2001,mon#2002\"", "\"mon#2001\"").Replace("\"mon#2003,mon#2008,mon#2025\"", "\"mon#2003\""));
+			}
 			GameServer.Account a = Player(play, 35);
 			play.Run("click btnGame", "wait 1", "click btnEnter#" + mode);
 			if (hard)
@@ -146,6 +231,10 @@ public class GameTests
 			{
 				Assert.Contains("lbExpNum: 100", play.Shown);
 				Assert.Contains("Label: Goblin Chief", play.Shown);
+				play.Run("click btnNext2", "wait 1");
+				Assert.Contains("card1/png (s2003)", play.Shown);
+				Assert.Contains("card3/png (s2041)", play.Shown);
+				Assert.DoesNotContain("card2/png", play.Shown);
 			}
 			else if (mode == 4)
 			{

@@ -514,10 +514,10 @@ public class FightFun:BaseUI {
             float fhit;
             fhit=mSelfPower[key];
             // The element adjustment comes first, then buffs and the passive multiply the result.
-            // The guild buff multiplies by buffUp/100 here, so a buffUp of 120 gives x1.2.
+            // The guild buff adds buffUp percent, so a buffUp of 20 gives x1.2.
             fhit = VGet.Check_Attack_Up((int)fhit, mSelf[key].type, mOther[other].type);
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_g_atk)) {
-                fhit*=(DataMng.mCalraVik4[1].buffUp*0.01f);
+                fhit*=(1f+DataMng.mCalraVik4[1].buffUp*0.01f);
             }
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_i_atk)) {
                 fhit*=1.1f;
@@ -691,6 +691,13 @@ public class FightFun:BaseUI {
             mOther[other].lbHP.text=string.Empty;
             mOther[other].slider.sliderValue=(float)((float)(mOther[other].hp)/(float)(mOther[other].maxHP));
         }
+        // The splash of a large match can drop an enemy that no powered slot targets.
+        foreach(int key in mOther.Keys) {
+            if(!mOther[key].isDead && mOther[key].hp<=0) {
+                mOther[key].pos.gameObject.SetActive(false);
+                mOther[key].isDead=true;
+            }
+        }
         mSelfPower.Clear();
         bool end=IsComputerDead();
         if(!end) {
@@ -835,11 +842,10 @@ public class FightFun:BaseUI {
                     if(mOther[key].type==2)
                         oAtk*=0.5f;
                 }
-                // oAtk and iHit, with reductions and element, only set the projectile's shown
-                // number. mOtherPower stores the raw atk, and that value is what LaterBeAttack
-                // subtracts.
-                int iHit = VGet.Check_Attack_Up((int)oAtk, mSelf[mPos].type, mOther[key].type);
-                mOtherPower[key]=mOther[key].atk;
+                // iHit, with reductions and the attacker's element first, is both the projectile's
+                // shown number and what LaterBeAttack subtracts.
+                int iHit = VGet.Check_Attack_Up((int)oAtk, mOther[key].type, mSelf[mPos].type);
+                mOtherPower[key]=iHit;
 			    EffectAttack(mOther[key].pos,mSelf[mPos].pos,iHit,EffectMng.EffType.att_ball);
                 MusicMng.s_instance.PlayEffect("shougongji");
         }
@@ -880,7 +886,7 @@ public class FightFun:BaseUI {
                 }
                 mOther[key].hp-=(int)fit;
                 mOther[key].pos.GetComponent<Eff_Shake>().ShakeOther();
-                if(mOther[key].hp<0) {
+                if(mOther[key].hp<=0) {
                     mOther[key].pos.gameObject.SetActive(false);
                     mOther[key].isDead=true;
                 }
@@ -958,7 +964,7 @@ public class FightFun:BaseUI {
             if(!mSelf[key].isDead) {
                 float add=(1f+addNum)*mSelf[key].re;
                 if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_g_re)) {
-                    add*=(DataMng.mCalraVik4[3].buffUp*0.01f);
+                    add*=(1f+DataMng.mCalraVik4[3].buffUp*0.01f);
                 }
                 if(add>maxAdd) maxAdd=add;
                 Base.Log("add hp==="+add+"==addNum="+addNum+"==="+"re="+mSelf[key].re+"=="+DataMng.mCalraVik4[3].buffUp);
@@ -1143,7 +1149,7 @@ public class FightFun:BaseUI {
             
             float f=VGet.Card_Hp(card);
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_g_hp)) {
-                f*=(DataMng.mCalraVik4[2].buffUp*0.01f);
+                f*=(1f+DataMng.mCalraVik4[2].buffUp*0.01f);
             }
             if(UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_i_hp)) {
                 f*=(1.1f);
@@ -1626,8 +1632,8 @@ public class FightFun:BaseUI {
         }
     }
     /// <summary>
-    /// Hides or refreshes one enemy, then checks for victory. The board is unlocked even after
-    /// victory locked it.
+    /// Hides or refreshes one enemy, then checks for victory. The board stays locked after
+    /// victory and is unlocked otherwise.
     /// </summary>
     private void LaterShowOther(int to) {
         if(mOther[to].hp<=0) {
@@ -1652,7 +1658,9 @@ public class FightFun:BaseUI {
             Invoke("GameOver",2f);
             mGame.SetNotMove(true);
         }
-        mGame.SetNotMove(false);
+        else {
+            mGame.SetNotMove(false);
+        }
     }
     /// <summary>
     /// Attack multiplier: 1 plus the buffs plus all skills' general and element bonuses for this

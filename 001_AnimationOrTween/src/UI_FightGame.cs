@@ -530,7 +530,7 @@ public class UI_FightGame : BaseUI
                         // never overshoots past the origin.
                         if (child.localPosition.y > (move * 2))
                         {
-                            child.localPosition -= new Vector3(move, move, 0);
+                            child.localPosition -= new Vector3(0, move, 0);
                             oks = false;
                         }
                         else
@@ -946,7 +946,7 @@ public class UI_FightGame : BaseUI
     {
         yield return new WaitForSeconds(0.05f);
         DeleteReset();
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= 6; i++)
         {
             int id = 20 + i;
             mCheckRes[checkIndex].Add(id);

@@ -353,10 +353,10 @@ public class UI_PreFight : BaseUI
             tarList.Add(3, "#" + bossID);
             idList = DataMng.mCalraVik5[1].monsters;
         }
-        string[] arrMons = idList.Split(',');
-        // One extra step for the boss slot; for example four monsters fill slots 1, 2, 4 and 5,
-        // with index moving past slot 3.
-        int count = arrMons.Length + 1;
+        string[] arrMons = idList.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+        // One extra step for the boss slot, and always as far as slot 3; for example four monsters
+        // fill slots 1, 2, 4 and 5, with index moving past slot 3, and a single one fills slot 1.
+        int count = Mathf.Max(arrMons.Length + 1, 3);
         int index = 1;
         for (int i = 1; i <= count; i++)
         {
@@ -364,7 +364,7 @@ public class UI_PreFight : BaseUI
             {
                 SetOtherPng(i, tarList[3]);
             }
-            else
+            else if (index <= arrMons.Length)
             {
                 string mid = arrMons[index - 1];
                 Base.Log("i====" + i + "===" + mid);
@@ -499,20 +499,18 @@ public class UI_PreFight : BaseUI
         {
             if (isPress)
             {
-                // Reads the single digit after "card", which works only for slots 1 to 9.
-                nowIndex = int.Parse(cmd.Substring(4, 1));
-                string strIcon = mCards[nowIndex].nowMove.FindChild("pngHead").GetComponent<UISprite>().spriteName;
+                // Reads the single digit after "card", which works only for slots 1 to 9. A press
+                // on an empty slot leaves nowIndex to a swap that is still gliding back.
+                int index = int.Parse(cmd.Substring(4, 1));
+                string strIcon = mCards[index].nowMove.FindChild("pngHead").GetComponent<UISprite>().spriteName;
                 if (strIcon != "fime05")
                 {
+                    nowIndex = index;
                     nowDrap = DrapType.e_move;
                     // Reparented to the screen root while dragging so Update can move it in
                     // screen-local coordinates and it draws above the other slots at depth 15.
                     mCards[nowIndex].nowMove.parent = mTrans;
                     mCards[nowIndex].nowMove.FindChild("pngHead").GetComponent<UISprite>().depth = 15;
-                }
-                else
-                {
-                    nowIndex = 0;
                 }
 
             }
