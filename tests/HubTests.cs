@@ -64,6 +64,29 @@ public class HubTests
 	}
 
 	[Fact]
+	public void AnotherTownSeenFromFriendsLeavesTheOwnTownWhole()
+	{
+		using (Play play = new Play("f7"))
+		{
+			Account a = NewPlayer(play, "Ola");
+			play.Run("click btnFriend");
+			protoNet.Msg_MyInfo other = new protoNet.Msg_MyInfo();
+			other.id = 20001;
+			other.nick = "Max";
+			other.lv = 9;
+			other.power = 900;
+			play.server.Send(a, MsgType.ID_Other_Town, other);
+			play.WaitFor("posHead/lbName: Max");
+			Assert.DoesNotContain("posHead/labMoney", play.Shown);
+			play.Run("click btnExit");
+			play.WaitFor("posHead/lbName: Ola");
+			Assert.Contains("posHead/labMoney: 1000", play.Shown);
+			play.Run("click btnTask");
+			play.WaitFor("[UI_Task]");
+		}
+	}
+
+	[Fact]
 	public void ProfileRenamesAndSignsWithinTheirLengths()
 	{
 		using (Play play = new Play("f2"))

@@ -356,10 +356,23 @@ public class UI_Main : BaseUI
 
     void SetHead()
     {
-        // The own-town view gets full stats and a head icon. The other-town view disables
-        // interactive buttons and shows the other player's name, level and power.
+        // The own-town view gets full stats and a head icon, and turns back on what the
+        // other-town view disables. The other-town view disables interactive buttons and shows
+        // the other player's name, level and power.
         if (UI_Town.nowTown == UI_MyInfo.selfInfo.id)
         {
+            mTrans.FindChild("btnChat").gameObject.SetActive(true);
+            mTrans.FindChild("btnTask").gameObject.SetActive(true);
+            mTrans.FindChild("btnFarm").GetComponent<BoxCollider>().enabled = true;
+            mTrans.FindChild("btnFight").GetComponent<BoxCollider>().enabled = true;
+            mTrans.FindChild("btnRaffle").GetComponent<BoxCollider>().enabled = true;
+            mTrans.FindChild("btnGame").gameObject.SetActive(true);
+            mTrans.FindChild("btnShop").gameObject.SetActive(true);
+            mTrans.FindChild("posHead/btnHead").GetComponent<BoxCollider>().enabled = true;
+            mTrans.Find("posHead/labAP").gameObject.SetActive(true);
+            mTrans.Find("posHead/labMoney").gameObject.SetActive(true);
+            mTrans.Find("posHead/labRmb").gameObject.SetActive(true);
+            mTrans.FindChild("posRight").gameObject.SetActive(true);
             SetText("posHead/lbName", UI_MyInfo.selfInfo.nick);
             SetText("posHead/lbLv", "" + UI_MyInfo.selfInfo.lv);
             Base.Log("CountryId = " + UI_ChoiceForces.mForces);
