@@ -217,6 +217,7 @@ public class UI_Main : BaseUI
         }
         else
         {
+            mTrans.Find("btnFarm/Background").gameObject.SetActive(true);
             Texture aa = Resources.Load("bg/bg07_4") as Texture;
             mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = aa;
             isShowFram = true;
