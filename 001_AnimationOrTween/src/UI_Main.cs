@@ -94,6 +94,7 @@ public class UI_Main : BaseUI
     }
 
     private FarmData mFarms;
+    private Material mBgMaterial;
     void CheckTip()
     {
         // Walks every EType value from eBag=1 through eMail=7. This relies on the enum values
@@ -300,12 +301,16 @@ public class UI_Main : BaseUI
             l.ShowBroad();
             UI_MailList.isHave = false;
         }
-        // Each button background gets a fresh material with the default sprite shader every time
-        // the screen is shown.
-        mTrans.Find("btnPrism/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
-        mTrans.Find("btnFight/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
-        mTrans.Find("btnRaffle/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
-        mTrans.Find("btnTown/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
+        // The button backgrounds share one material with the default sprite shader, made the
+        // first time the screen is shown.
+        if (mBgMaterial == null)
+        {
+            mBgMaterial = new Material(Shader.Find("Sprites/Default"));
+        }
+        mTrans.Find("btnPrism/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
+        mTrans.Find("btnFight/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
+        mTrans.Find("btnRaffle/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
+        mTrans.Find("btnTown/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
 
         bool b = UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_Exp);
         mTrans.FindChild("buf_exp").gameObject.SetActive(b);
