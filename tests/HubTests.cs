@@ -64,6 +64,22 @@ public class HubTests
 	}
 
 	[Fact]
+	public void GoldGainedOnTheMapIsKeptForTheMainScreen()
+	{
+		using (Play play = new Play("f8"))
+		{
+			Account a = NewPlayer(play, "Mia");
+			AdventureTests.EnterStage(play, "btn1");
+			a.money += 120;
+			play.server.Send(a, MsgType.ID_Money, a.money, 0);
+			play.Run("click btnReturn", "click btnOK");
+			play.WaitFor("[UI_Map]");
+			play.Run("click btnExit");
+			play.WaitFor("posHead/labMoney: 1120");
+		}
+	}
+
+	[Fact]
 	public void AnotherTownSeenFromFriendsLeavesTheOwnTownWhole()
 	{
 		using (Play play = new Play("f7"))

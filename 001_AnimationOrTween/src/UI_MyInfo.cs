@@ -84,10 +84,7 @@ public class UI_MyInfo : BaseUI {
 				// Only a rise during a game shows a tip, and none while the map view is open; e.g.
 				// 120 to 200 shows 80.
 				int nowNum=data.id-selfInfo.money;
-				if(nowNum>0){
-					if(DataMng.s_instance.mUI["UI_MapGo"].isShow)
-						return;
-					
+				if(nowNum>0 && !DataMng.s_instance.mUI["UI_MapGo"].isShow){
 					string str=Base.GetLocMsg("item_get_money");
 					str=str.Replace("%s",""+nowNum);
 					UI_Tip.AddTip(str);
