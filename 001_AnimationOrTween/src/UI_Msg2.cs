@@ -44,7 +44,7 @@ public class UI_Msg2 : BaseUI {
     {
         base.NClick(cmd);
         // The callback is cleared before it is called, so a second click or a nested pop-up cannot
-        // fire it twice.
+        // fire it twice. A click that leaves the box open keeps it.
         BaseUI tar = callBack;
         callBack = null;
 
@@ -59,6 +59,10 @@ public class UI_Msg2 : BaseUI {
                     tar.CallBackMsg(callID, true);
                 }
                 Hide();
+            }
+            else
+            {
+                callBack = tar;
             }
             return;
         }
