@@ -193,4 +193,32 @@ public class AdventureTests
 			Assert.Equal(1, a.scenePass[1]);
 		}
 	}
+
+	[Fact]
+	public void AGameFightLostWithTooFewGemsForTheReviveClosesItsView()
+	{
+		using (Play play = new Play("c5"))
+		using (Peer peer = new Peer(play, "c5peer"))
+		{
+			// Another player with a team: the first helper listed, a weak one.
+			peer.Send(MsgType.ID_Country, 1, 0);
+			GameServer.Account a = play.Returning("Vet", "btn1");
+			a.lv = 35;
+			play.LogIn();
+			play.Run("click btnGame", "wait 1", "click btnEnter#3", "click btnFight", "wait 1");
+			play.WaitFor("lbName: c5peer");
+			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
+			play.WaitFor("11/group/bg");
+			WaitMyTurn(play);
+			for (int i = 0; i < 30 && !play.Shown.Contains("[UI_MsgFail]"); i++)
+			{
+				play.Run("press 11", DragRight(11), "release", "wait 4");
+			}
+			a.rmb = 5;
+			play.Run("click btnOk");
+			play.WaitFor("txtMsg: " + Base.GetLocMsg("Fail_empty"));
+			Assert.Contains("[UI_Main]", play.Shown);
+			Assert.DoesNotContain("[UI_FightFun3]", play.Shown);
+		}
+	}
 }

@@ -23,6 +23,7 @@ public class UI_MsgFail : BaseUI {
 				//钱不够 回主页
 				DataMng.s_instance.mUI["UI_Main"].Show();
 				DataMng.s_instance.mUI["UI_FightPVE"].Hide();
+				FightFun.nowFun.Hide();
 				DataMng.s_instance.mUI["UI_FightGame"].Hide();
 				Hide();
 				UI_Msg1.s_instance.ShowMsgID("Fail_empty");
