@@ -23,6 +23,10 @@ public class UI_Task : BaseUI {
         NetSocket.s_Instance.NetMsg += NetData;
     }
 
+    void OnDestroy() {
+        NetSocket.s_Instance.NetMsg -= NetData;
+    }
+
     private void NetData(MsgType id, byte[] body) {
         if (id == MsgType.ID_Task) {
             protoNet.Msg_Int2 data = NetSocket.mSender.DeCode_Msg_Int2(body);
