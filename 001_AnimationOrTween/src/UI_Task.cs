@@ -414,10 +414,10 @@ public class UI_Task : BaseUI {
         } else if (cmd == "btnRefresh") {
             //刷新任务  等待时间显示
             Base.Log("refresh the bounty task.");
-            // While the countdown is running, a confirmation dialog with id 2 is shown; a yes
+            // While the countdown is running, a confirmation dialog with id -1 is shown; a yes
             // answer reaches FindNext through CallBackMsg.
             if (flashTime > 0) {
-                UI_Msg2.s_instance.ShowMsg(this, 2, Base.GetLocMsg("UI_task_1"));
+                UI_Msg2.s_instance.ShowMsg(this, -1, Base.GetLocMsg("UI_task_1"));
             } else {
                 FindNext();
             } 
@@ -452,9 +452,9 @@ public class UI_Task : BaseUI {
         if (!isYes) {
             return;
         }
-        // Id 2 is reserved for the refresh confirmation. Any other id is a task id from the finish
-        // dialog, so a task with id 2 would be taken as a refresh.
-        if (id == 2) {
+        // Id -1 is reserved for the refresh confirmation, which no task id can be. Any other id is
+        // a task id from the finish dialog.
+        if (id == -1) {
             //刷新确认
             Base.Log("====update=="+isYes);
             FindNext();
