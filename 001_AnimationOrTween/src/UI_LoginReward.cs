@@ -214,11 +214,11 @@ public class UI_LoginReward : BaseUI {
 	}
 	
 	/// <summary>
-	/// mPos is never cleared, so another flip in the same session adds nine more slot numbers and a
-	/// slot can be drawn twice.
+	/// mPos is filled afresh with the nine slot numbers on each flip, so no slot can be drawn twice.
 	/// </summary>
 	void FlopItem()//翻奖  第一步：后端构造了9个空位   第二步：每个空位中  分别插入一个 接受到的物品
 	{
+		mPos.Clear();
 		for(int i = 1; i <= 9; i++)
 		{
 			mPos.Add(i);
