@@ -64,6 +64,45 @@ public class HubTests
 	}
 
 	[Fact]
+	public void GoldGainedOnTheMapIsKeptForTheMainScreen()
+	{
+		using (Play play = new Play("f8"))
+		{
+			Account a = NewPlayer(play, "Mia");
+			AdventureTests.EnterStage(play, "btn1");
+			a.money += 120;
+			play.server.Send(a, MsgType.ID_Money, a.money, 0);
+			play.Run("click btnReturn", "click btnOK");
+			play.WaitFor("[UI_Map]");
+			play.Run("click btnExit");
+			play.WaitFor("posHead/labMoney: 1120");
+		}
+	}
+
+	[Fact]
+	public void AnotherTownSeenFromFriendsLeavesTheOwnTownWhole()
+	{
+		using (Play play = new Play("f7"))
+		{
+			Account a = NewPlayer(play, "Ola");
+			play.Run("click btnFriend");
+			protoNet.Msg_MyInfo other = new protoNet.Msg_MyInfo();
+			other.id = 20001;
+			other.nick = "Max";
+			other.lv = 9;
+			other.power = 900;
+			play.server.Send(a, MsgType.ID_Other_Town, other);
+			play.WaitFor("posHead/lbName: Max");
+			Assert.DoesNotContain("posHead/labMoney", play.Shown);
+			play.Run("click btnExit");
+			play.WaitFor("posHead/lbName: Ola");
+			Assert.Contains("posHead/labMoney: 1000", play.Shown);
+			play.Run("click btnTask");
+			play.WaitFor("[UI_Task]");
+		}
+	}
+
+	[Fact]
 	public void ProfileRenamesAndSignsWithinTheirLengths()
 	{
 		using (Play play = new Play("f2"))
@@ -164,6 +203,31 @@ public class HubTests
 			}
 		}
 		return 0;
+	}
+
+	[Fact]
+	public void TutorialSkillBoxStillAnswersOkAfterAnotherButton()
+	{
+		using (Play play = new Play("f9"))
+		{
+			NewPlayer(play, "Kai", false);
+			play.Run("click btnEnter", "click btnFight", "wait 1", "click item(Clone)", "click btnEnter", "wait 1", "click item(Clone)");
+			play.WaitFor("lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info3"));
+			play.Run("click btnHide1", "click btnGo", "wait 2");
+			play.WaitFor("posNewPlayer/lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info5"));
+			play.Run("click btnFight");
+			play.WaitFor("lbName: Ancient Dragon");
+			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
+			play.WaitFor("11/group/bg");
+			play.Run("click btnHide");
+			UI_FightGame fight = (UI_FightGame)DataMng.s_instance.mUI["UI_FightGame"];
+			play.Until(() => fight.mType == UI_FightGame.GameType.e_myTurn && fight.nowType == UI_FightGame.FType.e_wait);
+			play.Run("press 11", "drag 165.5 440", "release", "wait 6");
+			play.WaitFor("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"));
+			// Only OK answers the skill's box in this step: another button first leaves it waiting.
+			play.Run("click btnHide", "click my1", "click btnCancel", "click btnOK");
+			play.WaitFor("lbGoldNum: 50");
+		}
 	}
 
 	[Fact]

@@ -94,6 +94,7 @@ public class UI_Main : BaseUI
     }
 
     private FarmData mFarms;
+    private Material mBgMaterial;
     void CheckTip()
     {
         // Walks every EType value from eBag=1 through eMail=7. This relies on the enum values
@@ -217,6 +218,7 @@ public class UI_Main : BaseUI
         }
         else
         {
+            mTrans.Find("btnFarm/Background").gameObject.SetActive(true);
             Texture aa = Resources.Load("bg/bg07_4") as Texture;
             mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = aa;
             isShowFram = true;
@@ -299,12 +301,16 @@ public class UI_Main : BaseUI
             l.ShowBroad();
             UI_MailList.isHave = false;
         }
-        // Each button background gets a fresh material with the default sprite shader every time
-        // the screen is shown.
-        mTrans.Find("btnPrism/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
-        mTrans.Find("btnFight/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
-        mTrans.Find("btnRaffle/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
-        mTrans.Find("btnTown/bg").GetComponent<SpriteRenderer>().material = new Material(Shader.Find("Sprites/Default"));
+        // The button backgrounds share one material with the default sprite shader, made the
+        // first time the screen is shown.
+        if (mBgMaterial == null)
+        {
+            mBgMaterial = new Material(Shader.Find("Sprites/Default"));
+        }
+        mTrans.Find("btnPrism/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
+        mTrans.Find("btnFight/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
+        mTrans.Find("btnRaffle/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
+        mTrans.Find("btnTown/bg").GetComponent<SpriteRenderer>().material = mBgMaterial;
 
         bool b = UI_MyInfo.mBuff.ContainsKey(UI_MyInfo.Buff.Buff_Exp);
         mTrans.FindChild("buf_exp").gameObject.SetActive(b);
@@ -356,10 +362,23 @@ public class UI_Main : BaseUI
 
     void SetHead()
     {
-        // The own-town view gets full stats and a head icon. The other-town view disables
-        // interactive buttons and shows the other player's name, level and power.
+        // The own-town view gets full stats and a head icon, and turns back on what the
+        // other-town view disables. The other-town view disables interactive buttons and shows
+        // the other player's name, level and power.
         if (UI_Town.nowTown == UI_MyInfo.selfInfo.id)
         {
+            mTrans.FindChild("btnChat").gameObject.SetActive(true);
+            mTrans.FindChild("btnTask").gameObject.SetActive(true);
+            mTrans.FindChild("btnFarm").GetComponent<BoxCollider>().enabled = true;
+            mTrans.FindChild("btnFight").GetComponent<BoxCollider>().enabled = true;
+            mTrans.FindChild("btnRaffle").GetComponent<BoxCollider>().enabled = true;
+            mTrans.FindChild("btnGame").gameObject.SetActive(true);
+            mTrans.FindChild("btnShop").gameObject.SetActive(true);
+            mTrans.FindChild("posHead/btnHead").GetComponent<BoxCollider>().enabled = true;
+            mTrans.Find("posHead/labAP").gameObject.SetActive(true);
+            mTrans.Find("posHead/labMoney").gameObject.SetActive(true);
+            mTrans.Find("posHead/labRmb").gameObject.SetActive(true);
+            mTrans.FindChild("posRight").gameObject.SetActive(true);
             SetText("posHead/lbName", UI_MyInfo.selfInfo.nick);
             SetText("posHead/lbLv", "" + UI_MyInfo.selfInfo.lv);
             Base.Log("CountryId = " + UI_ChoiceForces.mForces);
