@@ -146,16 +146,17 @@ public class UI_FightFun2 : FightFun
 		Base.Log ("ram fight====" + nowIndex + "===key=" + index);
 
 		string monstersS = DataMng.mCalraVik2 [index].monsters;
-		string[] sp = monstersS.Split (',');
+		string[] sp = monstersS.Split (new char[] {','}, System.StringSplitOptions.RemoveEmptyEntries);
         
 		int count = sp.Length;
 		if (UI_MapGo.isBossTurn)
 		{	
 			UI_PreFight.tarList [3] = "#"+DataMng.mCalraVik2 [index].bossId;
 			Base.Log ("boss 关");
-			// One slot is added for the boss so every listed monster still gets placed around
-			// position 3.
-			count++;
+			// One slot is added for the boss once the monsters reach position 3, so every listed
+			// monster still gets placed around it.
+			if (count >= 3)
+				count++;
 		}
 		Base.Log ("count==="+count);
 		int scount = 1;
