@@ -69,6 +69,7 @@ public class CardTests
 			play.Run("click btnInfo#3");
 			Assert.Contains("lbMaxLv: " + Loc("UI_Team_maxLv") + "30", play.Shown);
 			Assert.Contains("lbSkill: Mend", play.Shown);
+			Assert.Contains("lbCardInfo2: A playful spirit of the lakes.\\nIts gentle splash heals allies.", play.Shown);
 			play.Run("click btnExit", "click item(Clone)#3", "click item(Clone)#4", "click btnOK");
 			// VGet.Sale_Card_Get_Money: star*lv*lv + saleMoney*lv = 1 + 50, twice.
 			Assert.Contains("lbPriceNum: 102", play.Shown);

@@ -57,11 +57,10 @@ public class UI_CardInfo : BaseUI {
 
         //技能信息
         string temp = DataMng.mCardDic[card.itemid].selfInfo;
-        // The description text stores line breaks as an escaped "\n": the backslashes are removed,
-        // then every 'n' becomes a newline. Any plain letter n in the text is turned into a line
-        // break as well.
+        // The description text stores line breaks as an escaped "\n": each becomes a newline, then
+        // any other backslash is removed.
+        temp = temp.Replace("\\n", "\n");
         temp = temp.Replace("\\",string.Empty);
-        temp = temp.Replace("n", "\n");
 
         mTrans.FindChild("lbCardInfo2").GetComponent<UILabel>().text = temp;
         int skillId = DataMng.mCardDic[card.itemid].skillID;
