@@ -38,6 +38,9 @@ public class CardTests
 		{
 			play.Run("click btnCard");
 			play.WaitFor("window1/lbCost: " + Loc("UI_Team_cost") + "10/20");
+			// The open tab's button shows the tab again.
+			play.Run("click pos/btnTeam");
+			play.WaitFor("window1/lbCost: " + Loc("UI_Team_cost") + "10/20");
 			play.Run("click member3", "click item(Clone)");
 			Assert.Contains("window2/lbCostAll: " + Loc("UI_Team_cost") + "(10+2) / 20", play.Shown);
 			play.Run("click btnOk");

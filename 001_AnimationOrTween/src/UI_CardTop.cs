@@ -177,8 +177,7 @@ public class UI_CardTop : BaseUI {
         else
         {
             // Outside the tutorial, every click hides all child tabs and clears the highlights
-            // before the command is handled. Clicking the current tab therefore leaves the screen
-            // with no child visible: the early return below skips ShowChild.
+            // before the command is handled. Clicking the current tab shows it again.
             if (DataMng.s_instance.mUI["UI_CardLook"].isShow)
             {
                 DataMng.s_instance.mUI["UI_CardLook"].Hide();
@@ -210,6 +209,7 @@ public class UI_CardTop : BaseUI {
         {
             if (nowType == CardType.e_card)
             {
+                ShowChild();
                 return;
             }
             mTrans.Find("pos/btnCard/bg").gameObject.SetActive(true);
@@ -221,6 +221,7 @@ public class UI_CardTop : BaseUI {
         {
             if (nowType == CardType.e_com)
             {
+                ShowChild();
                 return;
             }
             mTrans.Find("pos/btnCom/bg").gameObject.SetActive(true);
@@ -231,6 +232,7 @@ public class UI_CardTop : BaseUI {
         {
             if (nowType == CardType.e_team)
             {
+                ShowChild();
                 return;
             }
             mTrans.Find("pos/btnTeam/bg").gameObject.SetActive(true);
@@ -241,6 +243,7 @@ public class UI_CardTop : BaseUI {
         {
             if (nowType == CardType.e_up)
             {
+                ShowChild();
                 return;
             }
             mTrans.Find("pos/btnUp/bg").gameObject.SetActive(true);
