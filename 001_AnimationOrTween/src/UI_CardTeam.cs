@@ -79,6 +79,7 @@ public class UI_CardTeam : BaseUI
         else if (id == MsgType.ID_Team_Error)
         {
             Msg_Int2 item = NetSocket.mSender.DeCode_Msg_Int2(body);
+            DataMng.s_instance.mUI["UI_Loading"].Hide();
 
             // The error code is in id. Codes other than 1, 2 and 3 show nothing.
             if (item.id == 1)        ///卡不是空状态
