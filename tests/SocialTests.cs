@@ -128,10 +128,12 @@ public class SocialTests
 			Befriend(play, bob, me, "bob");
 			play.Run("click btnChat");
 			Msg_Int_Str line = new Msg_Int_Str();
+			line.name = "world#look";
+			bob.Send(MsgType.ID_Talk_World, line);
 			line.name = "card#1033|2016";
 			bob.Send(MsgType.ID_Talk_World, line);
 			play.WaitFor("展示了");
-			play.Run("click ChatWindow/New Game Object");
+			play.Run("click ChatWindow/New Game Object#2");
 			play.WaitFor("lbName: " + DataMng.mCardDic[2016].name);
 			Assert.Contains("lbName: " + DataMng.mCardDic[1033].name, play.Shown);
 			play.Run("click btnExit", "type Input/Label hello all", "click btnSend");

@@ -8,6 +8,7 @@ public class UI_Chat : BaseUI
     List<ChatData> mSelfChat = new List<ChatData>();
 
     int maxCount = 50;
+    int msgCount = 0;
     ChatType nowType = ChatType.e_world;
 
     bool isShowCard = false;
@@ -57,7 +58,7 @@ public class UI_Chat : BaseUI
             Base.Log("-->>" + id + ":" +  data.name + ";" + data.state);
             ChatData tempData = new ChatData();
             tempData.id = data.id;
-            tempData.msgId = (int)Time.time;
+            tempData.msgId = ++msgCount;
             tempData.msgTag = GetMessageTag(data.state);
             tempData.name = data.name;
             tempData.state = GetMessageText(data.state);
@@ -77,7 +78,7 @@ public class UI_Chat : BaseUI
             Base.Log("-->>" + id + ":" + data.name + ";" + data.state);
             ChatData tempData = new ChatData();
             tempData.id = data.id;
-            tempData.msgId = (int)Time.time;
+            tempData.msgId = ++msgCount;
             tempData.msgTag = "self";
             tempData.name = data.name;
             tempData.state = data.state;
@@ -101,7 +102,7 @@ public class UI_Chat : BaseUI
             Msg_Int_Str2 data = NetSocket.mSender.DeCode_Msg_Int_Str2(body);
             ChatData tempData = new ChatData();
             tempData.id = data.id;
-            tempData.msgId = (int)Time.time;
+            tempData.msgId = ++msgCount;
             tempData.msgTag = GetMessageTag(data.state);
             tempData.name = Base.GetLocMsg("system");
             Base.Log("TalkBroadCast:msgId = " + data.id + ", msgTag = " + data.state + ", msgName = " + data.name);
