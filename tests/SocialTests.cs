@@ -160,6 +160,11 @@ public class SocialTests
 			Msg_Int_Str2 got = bob.Get<Msg_Int_Str2>(MsgType.ID_Talk_Target);
 			Assert.Equal(me.id, got.id);
 			Assert.Equal("psst", got.state);
+			// A world line clicked makes its sender the one whispered to.
+			play.Run("click btnworld", "click ChatWindow/New Game Object", "click btnself");
+			play.Run("type Input/Label back to you", "click btnSend");
+			play.WaitFor("Ann" + Base.GetLocMsg("talk_to") + "back to you");
+			Assert.Equal("back to you", bob.Get<Msg_Int_Str2>(MsgType.ID_Talk_Target).state);
 			bob.Dispose();
 			play.Wait(0.5f);
 			play.Run("type Input/Label still there?", "click btnSend");

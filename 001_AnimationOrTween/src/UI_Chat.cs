@@ -481,7 +481,6 @@ public class UI_Chat : BaseUI
     void CallText(int id)
     {
         Base.Log("click===" + id);
-        tarID = id;  //设置点击消息栏后临时目标为对方的id.
 
         //添加对卡片类消息的点击处理监听。
         ChatData data = null;
@@ -492,6 +491,7 @@ public class UI_Chat : BaseUI
                 if (tdata.msgId == id)
                 {
                     data = tdata;
+                    tarID = data.id;  //设置点击消息栏后临时目标为对方的id.
                     if (data.msgTag == "card")
                     {
                         Base.Log("你点击了一个卡牌展示的消息。");
