@@ -157,6 +157,7 @@ public class SocialTests
 			play.Run("click btnself", "click btnWho", "click NList1/UIGrid/Item(Clone)", "click btnChat");
 			play.Run("type Input/Label psst", "click btnSend");
 			play.WaitFor("Ann" + Base.GetLocMsg("talk_to") + "psst");
+			Assert.Contains("ChatWindow/New Game Object: Ann" + Base.GetLocMsg("talk_to") + "psst\n", play.Shown);
 			Msg_Int_Str2 got = bob.Get<Msg_Int_Str2>(MsgType.ID_Talk_Target);
 			Assert.Equal(me.id, got.id);
 			Assert.Equal("psst", got.state);

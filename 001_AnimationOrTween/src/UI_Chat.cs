@@ -434,8 +434,6 @@ public class UI_Chat : BaseUI
             {
                 ChatData data = mSelfChat[i];
                 string text = data.name + Base.GetLocMsg("talk_to") + data.state;
-                text += "[FFF000]" + data.name + "[-]" + ":";
-                text += data.state;
                 mList.Add(data.msgId, text);
             }
 
