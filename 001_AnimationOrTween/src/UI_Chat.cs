@@ -152,7 +152,7 @@ public class UI_Chat : BaseUI
 
     string GetMessageText(string message)
     {
-        return message.Split(new char[] { '#' })[1];
+        return message.Substring(message.IndexOf('#') + 1);
     }
 
     public override void NClick(string cmd)
