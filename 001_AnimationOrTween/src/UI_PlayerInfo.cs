@@ -29,14 +29,12 @@ public class UI_PlayerInfo : BaseUI {
 
     void SetDate() {
         Base.Log("tar===" + nowTar.id + "====my=" + UI_MyInfo.selfInfo.id);
-        // The card shown here comes from the local card team at slot 1 and the local bag, not from
-        // nowTar, so every target shows the same card.
-        int nowCardIndex = UI_CardTeam.mCardTeam[1];
+        // The card shown here is the target's own card.
         ModelCard modelCard = mTrans.FindChild("ModelCard/bg").GetComponent<ModelCard>();
         Base.Log("modelCard = " + modelCard);
-        modelCard.SetItem(UI_Bag.mCardList[nowCardIndex]);
+        modelCard.SetItem(nowTar.card);
         ModelStar modelStar = mTrans.Find("ModelCard/ModelStar").GetComponent<ModelStar>();
-        modelStar.SetStart(UI_Bag.mCardList[nowCardIndex]);
+        modelStar.SetStart(nowTar.card);
 
         SetText("lbAchieve", "0");
         SetText("lbFriends", Base.GetLocMsg("atk") + ":" + nowTar.nowfriend);
