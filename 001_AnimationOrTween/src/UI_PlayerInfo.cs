@@ -37,7 +37,7 @@ public class UI_PlayerInfo : BaseUI {
         modelStar.SetStart(nowTar.card);
 
         SetText("lbAchieve", "0");
-        SetText("lbFriends", Base.GetLocMsg("atk") + ":" + nowTar.nowfriend);
+        SetText("lbFriends", Base.GetLocMsg("UI_Friend_count").Replace("%s", "" + nowTar.nowfriend));
         SetText("lbHonour", Base.GetLocMsg("UI_Honour"));
         SetText("lbHonourName", "none");
         SetText("lbId", "ID:" + nowTar.id);
