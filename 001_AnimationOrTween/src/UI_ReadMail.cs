@@ -103,8 +103,8 @@ public class UI_ReadMail : BaseUI {
             else if (this.nowType == MailType.e_system) {
                 string str = UI_MailList.mMails[UI_MailList.target].msg;
                 string[] str2 = str.Split('|');
-                int itemID = int.Parse(str2[1]);
-                int itemNum = int.Parse(str2[2]);
+                int itemID = int.Parse(str2[2]);
+                int itemNum = int.Parse(str2[1]);
                 // The mail key is sent as the third value so the server can tie the compensation
                 // to this mail.
                 NetSocket.mSender.Send_Msg_Int3(

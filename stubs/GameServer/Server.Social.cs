@@ -384,12 +384,14 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Claims the compensation of system mail z, as the mail says: the item into the bag
-		/// (ID_Item_Buy, the new total), ID_BuChang {count, item}, and the mail is deleted.
+		/// Claims the compensation of system mail z, as the mail says (x its item, y its count): the
+		/// item into the bag (ID_Item_Buy, the new total), ID_BuChang {count, item}, and the mail is
+		/// deleted.
 		/// </summary>
 		void Compensate(Conn c, byte[] body)
 		{
-			int id = Read<Msg_Int3>(body).z;
+			Msg_Int3 m = Read<Msg_Int3>(body);
+			int id = m.z;
 			Mail mail;
 			if (!c.account.mails.TryGetValue(id, out mail) || mail.title != "#sys#")
 			{
@@ -398,6 +400,10 @@ namespace GameServer
 			string[] part = mail.msg.Split('|');
 			int count = int.Parse(part[1]);
 			int item = int.Parse(part[2]);
+			if (m.x != item || m.y != count)
+			{
+				return;
+			}
 			BagPut(c.account, item, BagHeld(c.account, item) + count);
 			Send(c.account, MsgType.ID_BuChang, count, item);
 			c.account.mails.Remove(id);
