@@ -208,6 +208,19 @@ public class SocialTests
 				play.Run("click btnOpen", "click btn1");
 				play.WaitFor("[UI_MailList]");
 				Assert.DoesNotContain("lbTitle", play.Shown);
+
+				// A call for help read after a player's mail: its buttons do not delete it.
+				m.title = "#help#";
+				m.msg = string.Empty;
+				bob.Send(MsgType.ID_Mail, m);
+				play.WaitFor("lbTitle: " + Base.GetLocMsg("mail_title") + Base.GetLocMsg("UI_Town_M1"));
+				play.Run("click btnOpen", "click btn1", "wait 0.5");
+				Assert.Contains("lbContent: " + Base.GetLocMsg("UI_Town_MM"), play.Shown);
+				Assert.Single(me.mails);
+				play.Run("click btnExit");
+				play.WaitFor("isRead (mail_read)");
+				play.Run("click btnDelete");
+				play.WaitGone("lbTitle");
 			}
 
 			play.server.Maintenance(new DateTime(2024, 5, 1, 8, 30, 0));

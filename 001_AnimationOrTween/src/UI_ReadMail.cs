@@ -38,6 +38,7 @@ public class UI_ReadMail : BaseUI {
         }
         else if (UI_MailList.mMails[key].title == "#help#")
         {
+            this.nowType = MailType.e_none;
             this.SetText("lbMailTitle", Base.GetLocMsg("UI_Town_M1"));
             this.SetText("lbContent", Base.GetLocMsg("UI_Town_MM"));
             this.SetText("btn1/Label", Base.GetLocMsg("UI_Town_look"));
