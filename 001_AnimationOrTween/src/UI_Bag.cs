@@ -36,8 +36,8 @@ public class UI_Bag : BaseUI {
     }
 
     /// <summary>
-    /// With a key found in the list only that row's count is refreshed; otherwise the whole list is
-    /// rebuilt.
+    /// With a key found in the list and still in the bag only that row's count is refreshed;
+    /// otherwise the whole list is rebuilt.
     /// </summary>
     public void Create(int key)
     {
@@ -51,7 +51,7 @@ public class UI_Bag : BaseUI {
         for (int i = 0, imax = tr.childCount; i < imax; i++)
         {
             int itemid = tr.GetChild(i).GetComponent<NListItem>().msgID;
-            if (itemid == key)
+            if (itemid == key && mBagList.ContainsKey(itemid))
             {
                 Transform nowTrans = tr.GetChild(i);
                 nowTrans.FindChild("lbHave").GetComponent<UILabel>().text = Base.GetLocMsg("UI_Bag_have") + mBagList[itemid];
