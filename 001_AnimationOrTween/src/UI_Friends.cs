@@ -498,18 +498,16 @@ public class UI_Friends : BaseUI {
 				isAdd=true;
 				string[] m=mail.Split('=');
 				int t=int.Parse(m[1]);
-				// A greeting goes out only when more than one such minute has passed since the
-				// last one to this id; otherwise the stored entry is kept unchanged.
-				if(time-t>1)
+				// A greeting goes out only when ten such minutes have passed since the last one to
+				// this id; otherwise the stored entry is kept unchanged.
+				if(time-t>=10)
 				{
 					newValue=newValue+"|"+id+"="+time;
 					NetSocket.mSender.Send_Msg_Mail(MsgType.ID_Mail,id,"#hello#",string.Empty);
 					UI_Tip.AddTip(Base.GetLocMsg("PlayerInfo_tip"));
 				}else{
 					string str=Base.GetLocMsg("UI_FriendTalk");
-					// Remaining wait shown to the player uses 10 minutes, not the 1-minute
-					// threshold above, so the two numbers differ. Example: t 3 minutes ago gives
-					// 7.
+					// Remaining wait shown to the player. Example: t 3 minutes ago gives 7.
 					int dis=10-time+t;
 					str=str.Replace("%s",""+dis);
 					UI_Tip.AddTip(str);
