@@ -166,8 +166,8 @@ public class UI_NewCardUp : BaseUI
             float nn = 8.0f * Time.deltaTime;
             // Shrinks 8 units per second; for a star of scale 1 enlarged to 4 that takes about
             // 0.375 seconds.
-            mTransStar.localScale -= new Vector3(nn, nn, 1.0f);
-            mTransStar2.localScale -= new Vector3(nn, nn, 1.0f);
+            mTransStar.localScale -= new Vector3(nn, nn, 0.0f);
+            mTransStar2.localScale -= new Vector3(nn, nn, 0.0f);
             if (mTransStar2.localScale.x < starScale2)
             {
                 mTransStar2.localScale = new Vector3(starScale2, starScale2, 1.0f);
@@ -197,7 +197,7 @@ public class UI_NewCardUp : BaseUI
         else if (nowType == UpType.e_ok1)
         {
             float nn = fullSpeed * Time.deltaTime;
-            mTransStar.localScale -= new Vector3(nn, nn, 1.0f);
+            mTransStar.localScale -= new Vector3(nn, nn, 0.0f);
             if (mTransStar.localScale.x < starScale)
             {
                 mTransStar.localScale = new Vector3(starScale, starScale, 1.0f);
@@ -212,7 +212,7 @@ public class UI_NewCardUp : BaseUI
         else if (nowType == UpType.e_ok2)
         {
             float nn = fullSpeed * Time.deltaTime;
-            mTransStar.localScale -= new Vector3(nn, nn, 1.0f);
+            mTransStar.localScale -= new Vector3(nn, nn, 0.0f);
             if (mTransStar.localScale.x < starScale)
             {
                 mTransStar.localScale = new Vector3(starScale, starScale, 1.0f);
@@ -226,7 +226,7 @@ public class UI_NewCardUp : BaseUI
         else if (nowType == UpType.e_ok3)
         {
             float nn =  fullSpeed * Time.deltaTime;
-            mTransStar.localScale -= new Vector3(nn, nn, 1.0f);
+            mTransStar.localScale -= new Vector3(nn, nn, 0.0f);
             if (mTransStar.localScale.x < starScale)
             {
                 mTransStar.localScale = new Vector3(starScale, starScale, 1.0f);
@@ -240,7 +240,7 @@ public class UI_NewCardUp : BaseUI
         else if (nowType == UpType.e_ok4)
         {
             float nn =  fullSpeed * Time.deltaTime;
-            mTransStar.localScale -= new Vector3(nn, nn, 1.0f);
+            mTransStar.localScale -= new Vector3(nn, nn, 0.0f);
             if (mTransStar.localScale.x < starScale)
             {
                 mTransStar.localScale = new Vector3(starScale, starScale, 1.0f);
