@@ -131,6 +131,7 @@ public class UI_MailList : BaseUI {
 		
 		// Mail ids are sorted ascending so the list order does not depend on dictionary order.
 		keys.Sort();
+		mTrans.FindChild("lbCount").GetComponent<UILabel>().text = mMails.Count+"/30";
 		
 		mList.Clear();
 		
