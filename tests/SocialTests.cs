@@ -128,10 +128,12 @@ public class SocialTests
 			Befriend(play, bob, me, "bob");
 			play.Run("click btnChat");
 			Msg_Int_Str line = new Msg_Int_Str();
+			line.name = "world#look";
+			bob.Send(MsgType.ID_Talk_World, line);
 			line.name = "card#1033|2016";
 			bob.Send(MsgType.ID_Talk_World, line);
 			play.WaitFor("展示了");
-			play.Run("click ChatWindow/New Game Object");
+			play.Run("click ChatWindow/New Game Object#2");
 			play.WaitFor("lbName: " + DataMng.mCardDic[2016].name);
 			Assert.Contains("lbName: " + DataMng.mCardDic[1033].name, play.Shown);
 			play.Run("click btnExit", "type Input/Label hello all", "click btnSend");
@@ -155,9 +157,15 @@ public class SocialTests
 			play.Run("click btnself", "click btnWho", "click NList1/UIGrid/Item(Clone)", "click btnChat");
 			play.Run("type Input/Label psst", "click btnSend");
 			play.WaitFor("Ann" + Base.GetLocMsg("talk_to") + "psst");
+			Assert.Contains("ChatWindow/New Game Object: Ann" + Base.GetLocMsg("talk_to") + "psst\n", play.Shown);
 			Msg_Int_Str2 got = bob.Get<Msg_Int_Str2>(MsgType.ID_Talk_Target);
 			Assert.Equal(me.id, got.id);
 			Assert.Equal("psst", got.state);
+			// A world line clicked makes its sender the one whispered to.
+			play.Run("click btnworld", "click ChatWindow/New Game Object", "click btnself");
+			play.Run("type Input/Label back to you", "click btnSend");
+			play.WaitFor("Ann" + Base.GetLocMsg("talk_to") + "back to you");
+			Assert.Equal("back to you", bob.Get<Msg_Int_Str2>(MsgType.ID_Talk_Target).state);
 			bob.Dispose();
 			play.Wait(0.5f);
 			play.Run("type Input/Label still there?", "click btnSend");
@@ -200,6 +208,19 @@ public class SocialTests
 				play.Run("click btnOpen", "click btn1");
 				play.WaitFor("[UI_MailList]");
 				Assert.DoesNotContain("lbTitle", play.Shown);
+
+				// A call for help read after a player's mail: its buttons do not delete it.
+				m.title = "#help#";
+				m.msg = string.Empty;
+				bob.Send(MsgType.ID_Mail, m);
+				play.WaitFor("lbTitle: " + Base.GetLocMsg("mail_title") + Base.GetLocMsg("UI_Town_M1"));
+				play.Run("click btnOpen", "click btn1", "wait 0.5");
+				Assert.Contains("lbContent: " + Base.GetLocMsg("UI_Town_MM"), play.Shown);
+				Assert.Single(me.mails);
+				play.Run("click btnExit");
+				play.WaitFor("isRead (mail_read)");
+				play.Run("click btnDelete");
+				play.WaitGone("lbTitle");
 			}
 
 			play.server.Maintenance(new DateTime(2024, 5, 1, 8, 30, 0));

@@ -8,6 +8,7 @@ public class UI_Chat : BaseUI
     List<ChatData> mSelfChat = new List<ChatData>();
 
     int maxCount = 50;
+    int msgCount = 0;
     ChatType nowType = ChatType.e_world;
 
     bool isShowCard = false;
@@ -57,7 +58,7 @@ public class UI_Chat : BaseUI
             Base.Log("-->>" + id + ":" +  data.name + ";" + data.state);
             ChatData tempData = new ChatData();
             tempData.id = data.id;
-            tempData.msgId = (int)Time.time;
+            tempData.msgId = ++msgCount;
             tempData.msgTag = GetMessageTag(data.state);
             tempData.name = data.name;
             tempData.state = GetMessageText(data.state);
@@ -77,7 +78,7 @@ public class UI_Chat : BaseUI
             Base.Log("-->>" + id + ":" + data.name + ";" + data.state);
             ChatData tempData = new ChatData();
             tempData.id = data.id;
-            tempData.msgId = (int)Time.time;
+            tempData.msgId = ++msgCount;
             tempData.msgTag = "self";
             tempData.name = data.name;
             tempData.state = data.state;
@@ -101,7 +102,7 @@ public class UI_Chat : BaseUI
             Msg_Int_Str2 data = NetSocket.mSender.DeCode_Msg_Int_Str2(body);
             ChatData tempData = new ChatData();
             tempData.id = data.id;
-            tempData.msgId = (int)Time.time;
+            tempData.msgId = ++msgCount;
             tempData.msgTag = GetMessageTag(data.state);
             tempData.name = Base.GetLocMsg("system");
             Base.Log("TalkBroadCast:msgId = " + data.id + ", msgTag = " + data.state + ", msgName = " + data.name);
@@ -151,7 +152,7 @@ public class UI_Chat : BaseUI
 
     string GetMessageText(string message)
     {
-        return message.Split(new char[] { '#' })[1];
+        return message.Substring(message.IndexOf('#') + 1);
     }
 
     public override void NClick(string cmd)
@@ -433,8 +434,6 @@ public class UI_Chat : BaseUI
             {
                 ChatData data = mSelfChat[i];
                 string text = data.name + Base.GetLocMsg("talk_to") + data.state;
-                text += "[FFF000]" + data.name + "[-]" + ":";
-                text += data.state;
                 mList.Add(data.msgId, text);
             }
 
@@ -480,7 +479,6 @@ public class UI_Chat : BaseUI
     void CallText(int id)
     {
         Base.Log("click===" + id);
-        tarID = id;  //设置点击消息栏后临时目标为对方的id.
 
         //添加对卡片类消息的点击处理监听。
         ChatData data = null;
@@ -491,6 +489,7 @@ public class UI_Chat : BaseUI
                 if (tdata.msgId == id)
                 {
                     data = tdata;
+                    tarID = data.id;  //设置点击消息栏后临时目标为对方的id.
                     if (data.msgTag == "card")
                     {
                         Base.Log("你点击了一个卡牌展示的消息。");

@@ -38,6 +38,7 @@ public class UI_ReadMail : BaseUI {
         }
         else if (UI_MailList.mMails[key].title == "#help#")
         {
+            this.nowType = MailType.e_none;
             this.SetText("lbMailTitle", Base.GetLocMsg("UI_Town_M1"));
             this.SetText("lbContent", Base.GetLocMsg("UI_Town_MM"));
             this.SetText("btn1/Label", Base.GetLocMsg("UI_Town_look"));
@@ -103,8 +104,8 @@ public class UI_ReadMail : BaseUI {
             else if (this.nowType == MailType.e_system) {
                 string str = UI_MailList.mMails[UI_MailList.target].msg;
                 string[] str2 = str.Split('|');
-                int itemID = int.Parse(str2[1]);
-                int itemNum = int.Parse(str2[2]);
+                int itemID = int.Parse(str2[2]);
+                int itemNum = int.Parse(str2[1]);
                 // The mail key is sent as the third value so the server can tie the compensation
                 // to this mail.
                 NetSocket.mSender.Send_Msg_Int3(
