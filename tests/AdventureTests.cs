@@ -58,7 +58,8 @@ public class AdventureTests
 			WaitMyTurn(play);
 			play.Run("press 11", DragRight(11), "release", "wait 6");
 			play.WaitFor("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"));
-			play.Run("click btnHide", "click my1", "click btnOK");
+			// Only OK answers the skill's box in this step: another button first leaves it waiting.
+			play.Run("click btnHide", "click my1", "click btnCancel", "click btnOK");
 			// Map 101 stage 1: gold is the monsters' attack (40 + 10), exp a tenth of their hp (300 + 50).
 			play.WaitFor("lbGoldNum: 50");
 			Assert.Contains("lbExpNum: 35", play.Shown);
@@ -223,8 +224,8 @@ public class AdventureTests
 	[Fact]
 	public void AGameFightLostWithTooFewGemsForTheReviveClosesItsView()
 	{
-		using (Play play = new Play("c5"))
-		using (Peer peer = new Peer(play, "c5peer"))
+		using (Play play = new Play("c6"))
+		using (Peer peer = new Peer(play, "c6peer"))
 		{
 			// Another player with a team: the first helper listed, a weak one.
 			peer.Send(MsgType.ID_Country, 1, 0);
@@ -232,7 +233,7 @@ public class AdventureTests
 			a.lv = 35;
 			play.LogIn();
 			play.Run("click btnGame", "wait 1", "click btnEnter#3", "click btnFight", "wait 1");
-			play.WaitFor("lbName: c5peer");
+			play.WaitFor("lbName: c6peer");
 			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
 			play.WaitFor("11/group/bg");
 			WaitMyTurn(play);

@@ -206,31 +206,6 @@ public class HubTests
 	}
 
 	[Fact]
-	public void TutorialSkillBoxStillAnswersOkAfterAnotherButton()
-	{
-		using (Play play = new Play("f9"))
-		{
-			NewPlayer(play, "Kai", false);
-			play.Run("click btnEnter", "click btnFight", "wait 1", "click item(Clone)", "click btnEnter", "wait 1", "click item(Clone)");
-			play.WaitFor("lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info3"));
-			play.Run("click btnHide1", "click btnGo", "wait 2");
-			play.WaitFor("posNewPlayer/lbInfo3: " + Base.GetLocMsg("UI_MapGo_Info5"));
-			play.Run("click btnFight");
-			play.WaitFor("lbName: Ancient Dragon");
-			play.Run("click item(Clone)", "click btnChoose", "wait 1", "click btnFight");
-			play.WaitFor("11/group/bg");
-			play.Run("click btnHide");
-			UI_FightGame fight = (UI_FightGame)DataMng.s_instance.mUI["UI_FightGame"];
-			play.Until(() => fight.mType == UI_FightGame.GameType.e_myTurn && fight.nowType == UI_FightGame.FType.e_wait);
-			play.Run("press 11", "drag 165.5 440", "release", "wait 6");
-			play.WaitFor("lbInfo: " + Base.GetLocMsg("UI_Fight_Info2"));
-			// Only OK answers the skill's box in this step: another button first leaves it waiting.
-			play.Run("click btnHide", "click my1", "click btnCancel", "click btnOK");
-			play.WaitFor("lbGoldNum: 50");
-		}
-	}
-
-	[Fact]
 	public void RankingsOrderThePlayersAndGiveTheirRewardOnce()
 	{
 		using (Play play = new Play("f5"))
