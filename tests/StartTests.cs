@@ -39,7 +39,7 @@ public class StartTests
 			play.Run("click btnOK");
 			play.WaitFor("[UI_Begin]");
 
-			File.WriteAllText(Path.Combine(play.config, "version.txt"), "2");
+			File.WriteAllText(Path.Combine(play.config, "version.txt"), "3");
 			play.StartGame();
 			play.WaitFor("[UI_Update]");
 			Assert.StartsWith("[UI_Update]", play.Shown);
