@@ -37,7 +37,7 @@ public class UI_Broadcast : BaseUI {
             lbTrans = mTrans.FindChild("NList/Label");
             mTrans.FindChild("bg").gameObject.SetActive(true);
         }
-        if ((int)nowType == 0)
+        if (nowType == MoveType.e_none)
         {
             SetOne();
             Base.Log("lineWidth="+width);
@@ -78,7 +78,7 @@ public class UI_Broadcast : BaseUI {
         {
             return;
         }
-        if((int)nowType == 0)
+        if(nowType == MoveType.e_none)
         {
             return;
         }

@@ -135,7 +135,7 @@ public class UI_CalraVikMain : BaseUI
 			{
 				// With no plays left, the tip is cleared only while the stored "et4" value is
 				// zero, so another timer can keep it lit.
-				int endTime = PlayerPrefs.GetInt("et"+4);
+				int endTime = PlayerPrefs.GetInt("et"+(int)UI_Main.EType.eGame);
 				if (endTime == 0) 
 				{
 					UI_Main mm = (UI_Main)DataMng.s_instance.mUI["UI_Main"];

@@ -42,7 +42,7 @@ public class UI_CalraVik3:CalraVik
             else if(UI_CalraVikMain.mGame[UI_CalraVikMain.nowGameID].buy > 0)
             {
                 UI_Msg2 pUI = (UI_Msg2)DataMng.s_instance.mUI["UI_Msg2"];
-                pUI.ShowMsg(this,1,Base.GetLocMsg("UI_CalraVik_BuyMsg"));
+                pUI.ShowMsg(this,MSG_BUY_TIMES_ID,Base.GetLocMsg("UI_CalraVik_BuyMsg"));
             }
             else
             {
@@ -65,7 +65,7 @@ public class UI_CalraVik3:CalraVik
             return;
         }
         // Only dialog id 1 (the purchase offer) is acted on here; MSG_RECHAGE_ID is not handled.
-        if (id == 1)
+        if (id == MSG_BUY_TIMES_ID)
         {
             UI_ChooseFriend.nowType = UI_FightGame.FightType.e_calraVik3;
             DataMng.s_instance.mUI["UI_ChooseFriend"].Show();

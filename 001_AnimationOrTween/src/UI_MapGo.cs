@@ -49,26 +49,26 @@ public class UI_MapGo : BaseUI {
 			Msg_Int2 dropMsg = NetSocket.mSender.DeCode_Msg_Int2(body);
             // Server drop codes map to DropItem. Any code not listed falls back to e_none, so
             // GoOver shows nothing for that step.
-            if (dropMsg.id == 108)
+            if (dropMsg.id == (int)MsgType.Drop_Monster)
             {
                 nowDrop = DropItem.e_monster;
             }
-			else if(dropMsg.id==109)
+			else if(dropMsg.id==(int)MsgType.Drop_AP)
 			{
 				nowDrop = DropItem.e_ap;
 			}
-			else if(dropMsg.id== 104){
+			else if(dropMsg.id== (int)MsgType.Drop_Card){
 				nowDrop = DropItem.e_card;
 			}
-			else if(dropMsg.id== 102){
+			else if(dropMsg.id== (int)MsgType.Drop_Exp){
 				nowDrop = DropItem.e_exp;
 			}
-			else if(dropMsg.id== 103){
+			else if(dropMsg.id== (int)MsgType.Drop_Money){
 				nowDrop = DropItem.e_money;
 			}
-			else if(dropMsg.id== 106){
+			else if(dropMsg.id== (int)MsgType.Drop_Player){
 				nowDrop = DropItem.e_player;
-            }else if(dropMsg.id== 68){ //ap不足
+            }else if(dropMsg.id== (int)MsgType.ID_Ap_Empty){ //ap不足
                 nowDrop = DropItem.e_ap_empty;
             }
 			else{
