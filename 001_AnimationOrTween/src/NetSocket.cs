@@ -253,7 +253,7 @@ public class NetSocket : Base
 						lock (_recvLock)
 						{
 							msgData md = new msgData();
-							md.id=(int)tyInt;
+							md.id=tyInt;
 							md.body =readBy;
 							mMsgRecv.Add(md);
 						}

@@ -106,7 +106,7 @@ public class TextProgress : Base
 		string strABC = data[0] + "\n" + data[1];
 		Log("*****\n" + strABC);
 		int id = 1001;													// 纯文本情况
-        nowTalk = (int)id;
+        nowTalk = id;
 		return strABC;
 	}
 

@@ -645,7 +645,7 @@ public class UI_Chat : BaseUI
 
             if (i == 0 && mGly_lable != null)
             {
-                TextHeight = (int)mGly_lable.height;
+                TextHeight = mGly_lable.height;
             }
         }
 
