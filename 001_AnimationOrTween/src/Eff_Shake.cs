@@ -17,8 +17,7 @@ public class Eff_Shake : Base {
 	}
 
     public void ShakeOther() {
-        Object a = Resources.Load("2d effect/attEff/att");
-        GameObject mCEff = Instantiate(a) as GameObject;
+        GameObject mCEff = Instantiate(Resources.Load("2d effect/attEff/att")) as GameObject;
         mCEff.transform.parent = transform;
         mCEff.transform.localPosition = new Vector3(45,0,0);
         mCEff.transform.localScale = new Vector3(150,150,1);

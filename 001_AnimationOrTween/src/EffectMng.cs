@@ -43,8 +43,7 @@ public class EffectMng : Base {
             LogError("create effect error:" + eName);
             return null;
         }
-        GameObject child = Instantiate(go) as GameObject;
-        return child;
+        return Instantiate(go) as GameObject;
     }
     public GameObject Create(EffType et, Vector3 pos)
     {

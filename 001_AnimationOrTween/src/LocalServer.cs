@@ -144,8 +144,7 @@ public class LocalServer : Base {
 		if(string.IsNullOrEmpty(s))
 			return string.Empty;
 		byte[] data = System.Convert.FromBase64String(s);
-		string endcode = Encoding.UTF8.GetString(data).Replace("\0", string.Empty);
-		return endcode;
+		return Encoding.UTF8.GetString(data).Replace("\0", string.Empty);
 	}
 	
 	public static void AESDelete(string id)

@@ -861,8 +861,7 @@ public class UI_FightGame : BaseUI
     }
     GameObject GetEffect(Vector3 pos)
     {
-        GameObject obj = EffectMng.s_instance.Create(EffectMng.EffType.iceBallBase, pos);
-        return obj;
+        return EffectMng.s_instance.Create(EffectMng.EffType.iceBallBase, pos);
     }
     /// <summary>
     /// Special clears use group ids from 100 upward so that UpdateDelete can tell them apart from
@@ -1164,8 +1163,7 @@ public class UI_FightGame : BaseUI
 
     public void SetLight(Transform from,Transform to)
     {
-        Object b = Resources.Load("2d effect/slote/state");
-        GameObject effect = Instantiate(b) as GameObject;
+        GameObject effect = Instantiate(Resources.Load("2d effect/slote/state")) as GameObject;
         effect.transform.parent = from.parent;
         effect.transform.eulerAngles = new Vector3(0,0,0);
         effect.transform.localPosition = new Vector3(0, 0, 0);
@@ -1186,8 +1184,7 @@ public class UI_FightGame : BaseUI
         {
             return;
         }
-        Object b = Resources.Load("2d effect/slote/zt0");
-        GameObject effect = Instantiate(b) as GameObject;
+        GameObject effect = Instantiate(Resources.Load("2d effect/slote/zt0")) as GameObject;
         effect.transform.parent = tr.GetChild(0);
         effect.transform.localScale = new Vector3(70,70,1);
         effect.transform.eulerAngles = new Vector3(0, 0, 315);

@@ -61,8 +61,7 @@ public class UI_Recruiter : BaseUI {
             // Only the id of each pair is kept; the second value is ignored.
             Msg_ReInt2 msg = NetSocket.mSender.DeCode_Msg_ReInt2(body);
             for (int i = 0; i < msg.msg.Count; i++) {
-                Msg_Int2 id1 = msg.msg[i];
-                int itemId = id1.id;
+                int itemId = msg.msg[i].id;
                 UI_Recruiter.mItem.Add(itemId);
                 UI_Recruiter.mTemp.Add(itemId);
 

@@ -76,8 +76,7 @@ public class UI_Town : BaseUI
         else if (id == MsgType.ID_Occupy_Card)
         {
             nowCard = NetSocket.mSender.DeCode_Msg_Card(body);
-            int id1 = UI_MyInfo.selfInfo.id;
-            if (nowTown == id1)
+            if (nowTown == UI_MyInfo.selfInfo.id)
             {
                 // A short delay lets the view settle before the refresh; a card for the player's
                 // own town refreshes the own view, and any other card refreshes the visited one.

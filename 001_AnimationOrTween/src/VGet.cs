@@ -213,9 +213,7 @@ public class VGet
 		int lv = UI_MyInfo.selfInfo.lv;
 		
 		// Cost of the current level only, the same term Player_Exp adds per level.
-		int result = lv * lv * (lv + DataMng.mPlayer.addExp) + DataMng.mPlayer.baseExp;
-		
-		return result;
+		return lv * lv * (lv + DataMng.mPlayer.addExp) + DataMng.mPlayer.baseExp;
 	}
 
 	public static int Player_Friend()
