@@ -176,8 +176,8 @@ public class BaseUI : Base
 		{
 			float sScale = 640f / Screen.width;
 			float sh = Screen.height * sScale;
-			Vector3 xlo = Input.mousePosition * sScale - new Vector3(640f / 2f, sh / 2f, 0f);
-			return xlo;
+			Vector3 localPos = Input.mousePosition * sScale - new Vector3(640f / 2f, sh / 2f, 0f);
+			return localPos;
 		}
 	}
 }

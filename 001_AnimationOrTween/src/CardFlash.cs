@@ -16,15 +16,15 @@ public class CardFlash : MonoBehaviour
 	void Start ()
 	{
 		int num = transform.childCount;
-		List<string> kkms = new List<string>();
+		List<string> names = new List<string>();
 		for (int i = 0; i < num; i++)
 		{
-			kkms.Add(transform.GetChild(i).name);
+			names.Add(transform.GetChild(i).name);
 		}
-		kkms.Sort();
+		names.Sort();
 		for (int i = 0; i < num; i++)
 		{
-			mCards.Add(transform.FindChild(kkms[i]));
+			mCards.Add(transform.FindChild(names[i]));
 		}
 		for (int j = 0; j < mCards.Count; j++)
 		{

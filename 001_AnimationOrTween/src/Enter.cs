@@ -24,15 +24,15 @@ public class Enter : Base {
         int move = 1 << LayerMask.NameToLayer("Move");
         if (Physics.Raycast(p1, Vector3.forward, out hit, 50, move))
         { //move
-            string tmp = hit.transform.name;
-            if (tmp != nowHit)
+            string hitName = hit.transform.name;
+            if (hitName != nowHit)
             {
                 if (game == null)
                 {
                     game = (UI_FightGame)DataMng.s_instance.mUI["UI_FightGame"];
                 }
-                nowHit = tmp;
-                game.MyTriggerEnter(tmp);
+                nowHit = hitName;
+                game.MyTriggerEnter(hitName);
             }
 
         }

@@ -199,17 +199,17 @@ public class FightFun:BaseUI {
 		mSelf.Clear();
         mySkills.Clear();
         for(int t=1;t<=6;t++) {
-            Msg_Card card2 = UI_ChooseFriend.nowFriend.card;
+            Msg_Card card = UI_ChooseFriend.nowFriend.card;
             if(t<6) {
                 // Comparing t with Count assumes the team keys run 1..Count with no gaps.
                 if(t>UI_CardTeam.mNowTeam.Count) continue;
                 Base.Log("mNowTeam Length = "+UI_CardTeam.mNowTeam.Count+", i = "+t);
-                int id2 = UI_CardTeam.mNowTeam[t];
-                if(id2==0) continue;
-                Base.Log("newid==="+id2+"==="+t);
-                card2=UI_Bag.mCardList[id2];
+                int id = UI_CardTeam.mNowTeam[t];
+                if(id==0) continue;
+                Base.Log("newid==="+id+"==="+t);
+                card=UI_Bag.mCardList[id];
             }
-            int cid2 = card2.itemid;
+            int cid = card.itemid;
             // During the tutorial info step, only slot 1 gets skill 101. No leader or card skills
             // are created.
             if(UI_Begin.isNewPlayer && UI_Begin.nowState==UI_Begin.NewPlayerState.e_fightUIInfo) {
@@ -218,10 +218,10 @@ public class FightFun:BaseUI {
                 continue;
             }    
             if(t==1) {
-                InitAllSkill(DataMng.mCardDic[cid2].leaderID,7);
+                InitAllSkill(DataMng.mCardDic[cid].leaderID,7);
             }
-            if(DataMng.mCardDic[cid2].skillID>0) {
-                InitAllSkill(DataMng.mCardDic[cid2].skillID,t);
+            if(DataMng.mCardDic[cid].skillID>0) {
+                InitAllSkill(DataMng.mCardDic[cid].skillID,t);
             }
         }
         
@@ -689,7 +689,7 @@ public class FightFun:BaseUI {
             }
             Base.Log("other hp=="+other+"==="+"hp="+mOther[other].hp);
             mOther[other].lbHP.text=string.Empty;
-            mOther[other].slider.sliderValue=(float)((float)(mOther[other].hp)/(float)(mOther[other].maxHP));
+            mOther[other].slider.sliderValue=(float)(mOther[other].hp)/(float)(mOther[other].maxHP);
         }
         // The splash of a large match can drop an enemy that no powered slot targets.
         foreach(int key in mOther.Keys) {
@@ -710,7 +710,7 @@ public class FightFun:BaseUI {
                     OtherAttack();
                 }
                 else {
-                    UI_FightFun6 ff6=(UI_FightFun6)(object)this;
+                    UI_FightFun6 ff6=(UI_FightFun6)this;
                     if(ff6.isOver) {
                         GameOver();
                     }
@@ -870,7 +870,7 @@ public class FightFun:BaseUI {
                 continue;
             }
             int oAtk=mOtherPower[key];
-            mSelf[mPos].hp -= (int)oAtk;
+            mSelf[mPos].hp -= oAtk;
             mSelf[mPos].pos.GetComponent<Eff_Shake>().StartShake();
             // Reflect: skill 201 fixes it at 40% and 247 at 60%, otherwise the summed factor
             // applies. Example: 300 atk under 201 reflects 120.
@@ -892,7 +892,7 @@ public class FightFun:BaseUI {
                 }
                 else {
                     mOther[key].lbHP.text=string.Empty;
-                    mOther[key].slider.sliderValue=(float)((float)(mOther[key].hp)/(float)(mOther[key].maxHP));
+                    mOther[key].slider.sliderValue=(float)(mOther[key].hp)/(float)(mOther[key].maxHP);
                 }
                 EffectAttack(mSelf[mPos].pos,mOther[key].pos,(int)fit,EffectMng.EffType.att_ball);
                 Base.Log("反击"+fit+"==hp=="+mOther[key].hp+"=="+"pos="+key);
@@ -914,7 +914,7 @@ public class FightFun:BaseUI {
                 continue;
             }
             mSelf[mPos].lbHP.text=mSelf[mPos].hp+string.Empty;
-            mSelf[mPos].slider.sliderValue = (float)((float)(mSelf[mPos].hp)/(float)(mSelf[mPos].maxHP));
+            mSelf[mPos].slider.sliderValue = (float)(mSelf[mPos].hp)/(float)(mSelf[mPos].maxHP);
         }
         mOtherPower.Clear();
 	    bool isAllDead=true;
@@ -973,7 +973,7 @@ public class FightFun:BaseUI {
                 mSelf[key].hp = mSelf[key].hp >mSelf[key].maxHP ? mSelf[key].maxHP : mSelf[key].hp;
             
                 mSelf[key].slider = mTrans.Find("my"+key+"/hpProgress").GetComponent<UISlider>();
-                mSelf[key].slider.sliderValue =(float)((float)(mSelf[key].hp)/(float)(mSelf[key].maxHP));
+                mSelf[key].slider.sliderValue =(float)(mSelf[key].hp)/(float)(mSelf[key].maxHP);
                 mSelf[key].lbHP = mTrans.Find("my"+key+"/Label").GetComponent<UILabel>();
                 mSelf[key].lbHP.text=mSelf[key].hp+string.Empty;
                 EffectHit(6,mSelf[key].pos.position);
@@ -1288,18 +1288,18 @@ public class FightFun:BaseUI {
     }
     /// <summary>
     /// Destroy is deferred to the end of the frame, so the removed icon is still counted in the
-    /// loops below. Its x equals xx, so it is not shifted. The icons beyond it close the gap by 35.
+    /// loops below. Its x equals delX, so it is not shifted. The icons beyond it close the gap by 35.
     /// </summary>
     public void DeleteIcon(int id) {
         Transform parent=mTrans.FindChild("posOther");
         int delSlot=-1;
-        float xx=0f;
+        float delX=0f;
         int space=35;
         for(int i=0;i<parent.GetChildCount();i++) {
             Base.Log("delete icon11=="+id+"==find="+parent.GetChild(i).name);
             if(parent.GetChild(i).name=="o"+id) {
                 delSlot=i;
-                xx=parent.GetChild(i).localPosition.x;
+                delX=parent.GetChild(i).localPosition.x;
                 break;
             }
         }
@@ -1307,7 +1307,7 @@ public class FightFun:BaseUI {
             Object.Destroy(parent.GetChild(delSlot).gameObject);
             for(int i=0;i<parent.GetChildCount();i++) {
                 Vector3 pos=parent.GetChild(i).localPosition;
-                if(pos.x<xx) {
+                if(pos.x<delX) {
                     pos.x+=space;
                     parent.GetChild(i).localPosition=pos;
                 }
@@ -1321,7 +1321,7 @@ public class FightFun:BaseUI {
             Base.Log("delete icon22=="+id+"==find="+parent.GetChild(i).name);
             if(parent.GetChild(i).name=="mm"+id) {
                 delSlot=i;
-                xx=parent.GetChild(i).localPosition.x;
+                delX=parent.GetChild(i).localPosition.x;
                 break;
             }
         }
@@ -1329,7 +1329,7 @@ public class FightFun:BaseUI {
             Object.Destroy(parent.GetChild(delSlot).gameObject);
             for(int i=0;i<parent.GetChildCount();i++) {
                 Vector3 pos=parent.GetChild(i).localPosition;
-                if(pos.x>xx) {
+                if(pos.x>delX) {
                     pos.x-=space;
                     parent.GetChild(i).localPosition=pos;
                 }
@@ -1419,8 +1419,7 @@ public class FightFun:BaseUI {
 			if(mGame.mType!=UI_FightGame.GameType.e_myTurn) {
 				return;
 			}
-			int ss=int.Parse(cmd.Substring(2,1));
-                WantUseSkill(ss);
+			WantUseSkill(int.Parse(cmd.Substring(2,1)));
 		}
 		else if(cmd=="btnReturn") {
             if(UI_Begin.isNewPlayer) {
@@ -1508,7 +1507,7 @@ public class FightFun:BaseUI {
             if(UI_Begin.isNewPlayer) {
                 skillAtk+=9999;
             }
-            mOther[key].hp -= (int)skillAtk;
+            mOther[key].hp -= skillAtk;
             mOther[key].pos.GetComponent<Eff_Shake>().ShakeOther();
             allHit+=skillAtk;
             EffectAttack(mSelf[mySlot].pos,mOther[key].pos,skillAtk,EffectMng.EffType.att_ball);
@@ -1547,7 +1546,7 @@ public class FightFun:BaseUI {
         UI_Tip.AddHp((int)(cre),mSelf[maxPos].pos.localPosition);
         mSelf[maxPos].hp = mSelf[maxPos].hp >mSelf[maxPos].maxHP ? mSelf[maxPos].maxHP : mSelf[maxPos].hp;
         mSelf[maxPos].lbHP.text=mSelf[maxPos].hp+string.Empty;
-        mSelf[maxPos].slider.sliderValue=(float)((float)(mSelf[maxPos].hp)/(float)(mSelf[maxPos].maxHP));
+        mSelf[maxPos].slider.sliderValue=(float)(mSelf[maxPos].hp)/(float)(mSelf[maxPos].maxHP);
         EffectHit(6,mSelf[maxPos].pos.position);
     }
     /// <summary>
@@ -1576,7 +1575,7 @@ public class FightFun:BaseUI {
             UI_Tip.AddHp((int)(cre),mSelf[key].pos.localPosition);
             mSelf[key].hp = mSelf[key].hp >mSelf[key].maxHP ? mSelf[key].maxHP : mSelf[key].hp;
             mSelf[key].lbHP.text=mSelf[key].hp+string.Empty;
-            mSelf[key].slider.sliderValue=(float)((float)(mSelf[key].hp)/(float)(mSelf[key].maxHP));   
+            mSelf[key].slider.sliderValue=(float)(mSelf[key].hp)/(float)(mSelf[key].maxHP);   
             EffectHit(6,mSelf[key].pos.position);
         }
         
@@ -1643,7 +1642,7 @@ public class FightFun:BaseUI {
         }
         else {
             mOther[to].lbHP.text=string.Empty;
-            mOther[to].slider.sliderValue=(float)((float)(mOther[to].hp)/(float)(mOther[to].maxHP));
+            mOther[to].slider.sliderValue=(float)(mOther[to].hp)/(float)(mOther[to].maxHP);
         }
         bool isComputerDead=true;
         foreach(int o in mOther.Keys) {

@@ -84,8 +84,8 @@ public class FirstLoad : BaseUI
 		}
 		else
 		{	
-			string kkkk = netPath + "version.txt";
-			Log("pp=" + kkkk);
+			string verPath = netPath + "version.txt";
+			Log("pp=" + verPath);
 			WWW netVer = new WWW(netPath + "version.txt");
 			yield return netVer;
 			Log("dl net ver===" + netVer.text);

@@ -25,8 +25,8 @@ public class ModelStar : Base
 	/// <param name="card">Card.</param>
 	public void SetStart(Msg_Card card)
 	{
-		int alltype = DataMng.mCardDic[card.itemid].star;
-		int nowType = card.star;
+		int maxStar = DataMng.mCardDic[card.itemid].star;
+		int nowStar = card.star;
 		
 		// Builds the stars as text: ":s" for each earned star, ":h" for each unearned one up to
 		// the card's maximum.
@@ -35,11 +35,11 @@ public class ModelStar : Base
 		lb.text = string.Empty;
 		for(int i = 1;i <= 5;i++)
 		{
-			if(i <= nowType)
+			if(i <= nowStar)
 			{
 				lb.text += ":s";
 			}
-			else if(i <= alltype)
+			else if(i <= maxStar)
 			{
 				lb.text += ":h";
 			}
@@ -55,15 +55,15 @@ public class ModelStar : Base
 		// previous card.
 		InitStar ();
 
-		int alltype = DataMng.mCardDic[card.itemid].star;
-		int nowType = card.star;
+		int maxStar = DataMng.mCardDic[card.itemid].star;
+		int nowStar = card.star;
 
-		Log("maxStar = "+alltype+", nowStar = "+nowType);
-		for (int i = 1; i <= alltype; i++) 
+		Log("maxStar = "+maxStar+", nowStar = "+nowStar);
+		for (int i = 1; i <= maxStar; i++) 
 		{
 			mTrans.FindChild("starNone"+i).gameObject.SetActive(true);
 		}
-		for (int i = 1; i <= nowType; i++) 
+		for (int i = 1; i <= nowStar; i++) 
 		{
 			mTrans.FindChild("starOn"+i).gameObject.SetActive(true);
 		}

@@ -59,15 +59,15 @@ public class NTextList : UITextList
 
                         BoxCollider bc = lab.gameObject.AddComponent<BoxCollider>();
                         bc.size = new Vector3(100, lab.height, 1);
-                        bc.center = new Vector3(50, (int)(lab.height / 2), 0);
+                        bc.center = new Vector3(50, lab.height / 2, 0);
                         bc.isTrigger = true;
 
                         NTextListCall c = lab.gameObject.AddComponent<NTextListCall>();
                         c.mList = this;
-                        int aaa = -1;
-                        if (temps.Length > 1 && int.TryParse(temps[0], out aaa))
+                        int parsedId = -1;
+                        if (temps.Length > 1 && int.TryParse(temps[0], out parsedId))
                         {
-                            c.id = aaa;
+                            c.id = parsedId;
                         }
                         
                         mLabs2.Add(lab);

@@ -268,7 +268,7 @@ public class UI_CardTeam : BaseUI
         int itemId = UI_Bag.mCardList[id].itemid;
         mTrans.Find("window2/icon").GetComponent<UISprite>().spriteName = "h" + itemId;
         mTrans.Find("window2/star").gameObject.SetActive(true);
-        ConCard cardData = (ConCard)DataMng.mCardDic[itemId];
+        ConCard cardData = DataMng.mCardDic[itemId];
         Base.Log("++++++++++++++++itemId = " + itemId);
         if (DataMng.mSkill.ContainsKey(cardData.skillID) || DataMng.mSkill.ContainsKey(cardData.leaderID))
         {
@@ -316,7 +316,7 @@ public class UI_CardTeam : BaseUI
 
         // Shows the cost of the other slots plus this card against the limit. Example: others 12,
         // this card 5, limit 24 gives "(12+5) / 24".
-        string cost = Base.GetLocMsg("UI_Team_cost")  + "("+  myMaxCost()+"+";
+        string cost = Base.GetLocMsg("UI_Team_cost")  + "("+  myOtherCost()+"+";
         cost+= VGet.Card_Cost(UI_Bag.mCardList[id]) + ") / " + GetMaxCost();
         SetText("window2/lbCostAll", cost);
 
@@ -457,7 +457,7 @@ public class UI_CardTeam : BaseUI
     /// </summary>
     bool CheckCost()
     {
-        int now = myMaxCost();
+        int now = myOtherCost();
         int max = GetMaxCost();
         now += VGet.Card_Cost(UI_Bag.mCardList[nowChoose]);
         // A total equal to the limit is allowed. Only going over it is refused.
@@ -472,7 +472,7 @@ public class UI_CardTeam : BaseUI
     /// 已有卡片费用总和
     /// </summary>
     /// <returns></returns>
-    int myMaxCost()
+    int myOtherCost()
     {
         int now = 0;
         foreach (int pos in mCardTeam.Keys)

@@ -141,8 +141,8 @@ public class UI_FightFun2 : FightFun
 			UI_MapGo.isBossTurn = false;
 
 		UI_PreFight.tarList.Clear ();
-		int red = GetFightType ();
-		int index = red + nowIndex;
+		int typeBase = GetFightType ();
+		int index = typeBase + nowIndex;
 		Base.Log ("ram fight====" + nowIndex + "===key=" + index);
 
 		string monstersS = DataMng.mCalraVik2 [index].monsters;
@@ -176,8 +176,8 @@ public class UI_FightFun2 : FightFun
 
 	protected override int GetOtherAtk (int pos)
 	{
-		int giftPos = GetFightType();
-		int index = giftPos + nowIndex;
+		int typeBase = GetFightType();
+		int index = typeBase + nowIndex;
 		CalraVik2 fun2 = DataMng.mCalraVik2 [index];
 		if (UI_MapGo.isBossTurn && pos == 3)
 		{
@@ -188,8 +188,8 @@ public class UI_FightFun2 : FightFun
 	
 	protected override int GetOtherHp (int pos)
 	{
-		int giftPos = GetFightType();
-		int index = giftPos + nowIndex;
+		int typeBase = GetFightType();
+		int index = typeBase + nowIndex;
 		CalraVik2 fun2 = DataMng.mCalraVik2 [index];
 		if (UI_MapGo.isBossTurn && pos == 3)
 		{

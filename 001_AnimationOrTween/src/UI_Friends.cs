@@ -457,12 +457,12 @@ public class UI_Friends : BaseUI {
 					NetSocket.mSender.Send_Msg_Int2(MsgType.ID_Friend_Want,key,0);
 					UI_Tip.AddTip(Base.GetLocMsg("UI_Friend_add"));
 				}
-				int chiledID=mList.transform.GetChild(0).childCount;
+				int childCount=mList.transform.GetChild(0).childCount;
 				Transform parentx=mList.transform.GetChild(0);
-				Base.Log("------child="+chiledID);
+				Base.Log("------child="+childCount);
 				// Hides the add button on every visible row so the same requests are not sent
 				// again.
-				for(int i=0;i<chiledID;i++)
+				for(int i=0;i<childCount;i++)
 				{
 					Transform child=parentx.GetChild(i);
 					if(child.gameObject.activeSelf)

@@ -73,8 +73,8 @@ public class UI_Main : BaseUI
                 else
                 {
                     mTrans.Find("btnFarm/Background").gameObject.SetActive(true);
-                    Texture aa = Resources.Load("bg/bg07_4") as Texture;
-                    mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = aa;
+                    Texture tex = Resources.Load("bg/bg07_4") as Texture;
+                    mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = tex;
                     isShowFram = true;
                     // Resetting to 0 delays the first label refresh by one full second of Update
                     // ticks.
@@ -219,8 +219,8 @@ public class UI_Main : BaseUI
         else
         {
             mTrans.Find("btnFarm/Background").gameObject.SetActive(true);
-            Texture aa = Resources.Load("bg/bg07_4") as Texture;
-            mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = aa;
+            Texture tex = Resources.Load("bg/bg07_4") as Texture;
+            mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = tex;
             isShowFram = true;
             // Starting at 0.6 makes the first countdown refresh come after about 0.4 s instead of
             // a full second.
@@ -284,10 +284,9 @@ public class UI_Main : BaseUI
         // The bag-full check is delayed by 2 s. Check guards against mTrans having become null by
         // then.
         Invoke("Check", 2);
-        // Random.Range with int arguments excludes the upper bound, so num is 1 or 2. Each
+        // Random.Range with int arguments excludes the upper bound, so the result is 1 or 2. Each
         // background track is therefore picked half the time.
-        int num = UnityEngine.Random.Range(1, 3);
-        if (num == 2)
+        if (UnityEngine.Random.Range(1, 3) == 2)
         {
             MusicMng.s_instance.PlayBg("zhucheng");
         }
@@ -793,8 +792,8 @@ public class UI_Main : BaseUI
                  {
                      isShowFram = false;
                      SetText("btnFarm/Label", Base.GetLocMsg("UI_Farm_ok"));
-                     Texture aa = Resources.Load("bg/bg07_5") as Texture;
-                    mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = aa ;
+                     Texture tex = Resources.Load("bg/bg07_5") as Texture;
+                    mTrans.Find("btnFarm/Background").GetComponent<UITexture>().mainTexture = tex ;
                 }
                  else
                  {

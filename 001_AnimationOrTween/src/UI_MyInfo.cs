@@ -107,8 +107,8 @@ public class UI_MyInfo : BaseUI {
 			// received is never reported as a gain.
 			if(selfInfo.rmb>0 && selfInfo.rmb<data.id){
 				//增加了 需要显示增加了多少
-				int temp = data.id - selfInfo.rmb;
-				UI_Msg1.s_instance.ShowMsg(Base.GetLocMsg("UI_Victor_rmb")+" "+temp);
+				int addRmb = data.id - selfInfo.rmb;
+				UI_Msg1.s_instance.ShowMsg(Base.GetLocMsg("UI_Victor_rmb")+" "+addRmb);
 			}
 			selfInfo.rmb=data.id;
 			UI_Main mUI = (UI_Main)DataMng.s_instance.mUI ["UI_Main"];

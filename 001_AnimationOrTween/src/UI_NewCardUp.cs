@@ -60,9 +60,9 @@ public class UI_NewCardUp : BaseUI
         int nextExp = VGet.Card_Up_Exp(newCard);
         // Fraction of the next level's requirement already held, for a slider value such as 30 exp
         // of 120 giving 0.25.
-        float maxNum =newCard.exp*1.0f/ nextExp ;
+        float expPer =newCard.exp*1.0f/ nextExp ;
 
-        mTrans.Find("pos/Progress").GetComponent<UISlider>().value = maxNum;
+        mTrans.Find("pos/Progress").GetComponent<UISlider>().value = expPer;
 
         mTrans.Find("ModelCard/bg").GetComponent<ModelCard>().SetItem(oldC);
         mTrans.Find("pos/ModelStar").GetComponent<ModelStar>().SetStart2(oldC);

@@ -213,12 +213,12 @@ public class UI_PreFight : BaseUI
             mTrans.FindChild("btnExit").gameObject.SetActive(false);
         }
         Base.Log("pve ls==" + ls);
-        string[] bossCfg = ls.Split(',');
+        string[] idList = ls.Split(',');
         List<string> tmp = new List<string>();
-        for (int j = 0; j < bossCfg.Length; j++)
+        for (int j = 0; j < idList.Length; j++)
         {
-            Base.Log("add str===" + bossCfg[j]);
-            tmp.Add(bossCfg[j]);
+            Base.Log("add str===" + idList[j]);
+            tmp.Add(idList[j]);
         }
         List<int> listPos = new List<int>();
         for (int i = 1; i < 6; i++)
@@ -259,7 +259,7 @@ public class UI_PreFight : BaseUI
 
     private void SetMonster1()
     {
-        int count = (int)DataMng.mCalraVik1[1].monsterCount;
+        int count = DataMng.mCalraVik1[1].monsterCount;
         string strMons = DataMng.mCalraVik1[1].monsters;
         string[] idList = strMons.Split(',');
         List<string> tmp = new List<string>();
@@ -306,9 +306,9 @@ public class UI_PreFight : BaseUI
     {
         
         // GetFightType is zero-based and the mCalraVik2 keys start at 1.
-        int dTtype = UI_FightFun2.GetFightType() + 1;
-        Base.Log("tem===" + dTtype);
-        string strMons = DataMng.mCalraVik2[dTtype].monsters;
+        int firstKey = UI_FightFun2.GetFightType() + 1;
+        Base.Log("tem===" + firstKey);
+        string strMons = DataMng.mCalraVik2[firstKey].monsters;
         string[] idList = strMons.Split(',');
 
         int count = idList.Length;

@@ -428,16 +428,16 @@ public class UI_Task : BaseUI {
         //先判断是否可以被刷新
         string task = GetTask();
         string[] curTask = task.Split(',');
-        int nullCount = 0;
+        int acceptedCount = 0;
         foreach (string n in curTask) {
             int nn;
             if (int.TryParse(n, out nn) && mTask.ContainsKey(nn)) {
-                nullCount++;
+                acceptedCount++;
             }
         }
         // Refresh is refused when all five saved bounty ids are already accepted, because none
         // could be replaced.
-        if (nullCount == 5) {
+        if (acceptedCount == 5) {
             UI_Msg1.s_instance.ShowMsgID("UI_task_2");
         } else {
             Base.Log("可以刷新");

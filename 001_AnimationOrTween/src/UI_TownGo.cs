@@ -578,13 +578,13 @@ public class UI_TownGo : BaseUI
 		}
 		else if(mType==MoveType.e_lost)
 		{
-			UnityEngine.Transform lb4 = mTrans.Find("posRes/Label");
-			lb4.localPosition-=new Vector3(0,Time.deltaTime*speed*20,0);
+			UnityEngine.Transform lostLabel = mTrans.Find("posRes/Label");
+			lostLabel.localPosition-=new Vector3(0,Time.deltaTime*speed*20,0);
 			// The loss label drops at 20*speed; once below y=3 it is placed at 118 and the bottom
 			// panel rises.
-			if(lb4.localPosition.y<3)
+			if(lostLabel.localPosition.y<3)
 			{
-				lb4.localPosition=new Vector3(0,118,0);
+				lostLabel.localPosition=new Vector3(0,118,0);
 				mType=MoveType.e_downShow;
 				mTrans.FindChild("posDown").gameObject.SetActive(true);
 				mTrans.Find("posDown/btnAdd").gameObject.SetActive(true);
