@@ -28,14 +28,14 @@ namespace GameServer
 			{
 				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 				{
-					string p = Path.Combine(d.FullName, "001_AnimationOrTween", "Config");
+					string p = Path.Combine(d.FullName, "Config");
 					if (Directory.Exists(p))
 					{
 						return p;
 					}
 				}
 			}
-			throw new DirectoryNotFoundException("001_AnimationOrTween/Config");
+			throw new DirectoryNotFoundException("Config");
 		}
 
 		public bool running

@@ -37,7 +37,7 @@ namespace UnityEngine
 			Application.sQuit = false;
 		}
 
-		// The folder Resources.Load reads; by default the folder 001_AnimationOrTween/Resources found
+		// The folder Resources.Load reads; by default the game's folder Resources found
 		// by walking up from the current directory, then from AppContext.BaseDirectory (null if none).
 		public static string ResourcesPath
 		{
@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			for (DirectoryInfo d = string.IsNullOrEmpty(start) ? null : new DirectoryInfo(start); d != null; d = d.Parent)
 			{
-				string candidate = Path.Combine(d.FullName, "001_AnimationOrTween", "Resources");
+				string candidate = Path.Combine(d.FullName, "Resources");
 				if (Directory.Exists(candidate)) return candidate;
 			}
 			return null;
